@@ -1,0 +1,142 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using JaltaBex.Shared.Dto.Entity;
+using JaltaBex.Shared.Bl.Extensions;
+using JaltaBex.Shared.StaticData;
+using JaltaBex.Shared.StaticData.Types;
+
+namespace JaltaBex.Shared.Bl
+{
+    /// <summary>
+    /// Holds a player's resource amounts keyed by object id and raises a change event per known
+    /// currency after each Add, Remove or AddCp.
+    /// </summary>
+    public class Wallet
+    {
+        private readonly IStaticStorage _staticStorage;
+        public event Action<Wallet, float> OnStarsChange = (a, h) => { };
+        public event Action<Wallet, float> OnCpChange = (a, h) => { };
+        public event Action<Wallet, float> OnGoldChange = (a, h) => { };
+        public event Action<Wallet, float> OnSeedsChange = (a, h) => { };
+        /// <summary>
+        /// Shares the same AmountObject instances as the list passed in, so amount changes show up
+        /// in that list too.
+        /// </summary>
+        private readonly Dictionary<string, AmountObject> _resources;
+        private readonly IList<AmountObject> _originResources;
+        private readonly Player _player;
+
+        public float Gold => GetResource(StaticObjects.CaCoins.ToString()).Amount;
+        public float Stars => GetResource(StaticObjects.CaStars.ToString()).Amount;
+        public float Cp => GetResource(StaticObjects.CaComPoints.ToString()).Amount;
+        public float Seeds => GetResource(StaticObjects.CaSeeds.ToString()).Amount;
+
+        public Wallet(IStaticStorage staticStorage, IList<AmountObject> resources, Player player)
+        {
+            _staticStorage = staticStorage;
+            _originResources = resources;
+            _player = player;
+            _resources = new Dictionary<string, AmountObject>();
+            Init(resources);
+        }
+
+        private void Init(IList<AmountObject> resources)
+        {
+            foreach (var resource in resources)
+            {
+                if (!_staticStorage.IsObjectTypeOf(resource.ObjectId, StaticTypes.CaResource))
+                    throw new ArgumentException(string.Format("Object with id {0} is not of type '{1}'", resource.ObjectId,
+                        StaticTypes.CaResource));
+                // A duplicate ObjectId in the input list makes Dictionary.Add throw
+                // ArgumentException.
+                _resources.Add(resource.ObjectId, resource);
+            }
+        }
+
+        public void Add(params AmountObject[] resources)
+        {
+            if (resources == null) throw new ArgumentNullException("resources");
+            foreach (var r in resources)
+            {
+                // Unknown ids of resource type are created at zero on first use; other ids throw
+                // ArgumentException.
+                AmountObject resource = GetResource(r.ObjectId);
+                resource.Amount += r.Amount;
+                InvokeResourceChange(resource);
+            }
+        }
+
+        public void Remove(params AmountObject[] resources)
+        {
+            if (resources == null) throw new ArgumentNullException("resources");
+            foreach (var r in resources)
+            {
+                AmountObject resource = GetResource(r.ObjectId);
+                // The subtraction is stored before the check, so on throw the amount stays
+                // negative and no event fires.
+                resource.Amount -= r.Amount;
+                if (resource.Amount < 0)
+                    throw new InvalidOperationException(
+                        string.Format("Amount existed resource:{0} in wallet can't be smaller than resource to remove",
+                            resource.ObjectId));
+
+                InvokeResourceChange(resource);
+            }
+        }
+
+        /// <summary>
+        /// Resources other than the four currencies change silently.
+        /// </summary>
+        private void InvokeResourceChange(AmountObject resource)
+        {
+            if (resource.ObjectId == StaticObjects.CaCoins.ToString()) OnGoldChange(this, resource.Amount);
+            else if (resource.ObjectId == StaticObjects.CaComPoints.ToString()) OnCpChange(this, resource.Amount);
+            else if (resource.ObjectId == StaticObjects.CaStars.ToString()) OnStarsChange(this, resource.Amount);
+            else if (resource.ObjectId == StaticObjects.CaSeeds.ToString()) OnSeedsChange(this, resource.Amount);
+        }
+
+        private AmountObject GetResource(string resourceId)
+        {
+            AmountObject resource;
+            _resources.TryGetValue(resourceId, out resource);
+            if (resource != null) return resource;
+            if (!_staticStorage.IsObjectTypeOf(resourceId, StaticTypes.CaResource))
+                throw new ArgumentException(string.Format("Object with id {0} is not of type '{1}'", resourceId,
+                    StaticTypes.CaResource));
+            // New entries go into both the dictionary and the caller's list so the two stay in
+            // step.
+            resource = new AmountObject {Amount = 0, ObjectId = resourceId};
+            _resources.Add(resource.ObjectId, resource);
+            _originResources.Add(resource);
+            return resource;
+        }
+
+        public bool EnoughtTo(params AmountObject[] resources)
+        {
+            if (resources == null) throw new ArgumentException("resources");
+            // An empty array returns true.
+            return resources.All(x => this.GetResource(x.ObjectId).Amount >= x.Amount);
+        }
+
+        /// <summary>
+        /// Subtracts without a balance check and without raising change events.
+        /// </summary>
+        public void Pay(params AmountObject[] resources)
+        {
+            if (resources == null) throw new ArgumentException("resources");
+            foreach (var r in resources)
+            {
+                var resource = this.GetResource(r.ObjectId);
+                resource.Amount -= r.Amount;
+            }
+        }
+
+        internal void AddCp(int value)
+        {
+            var resource = GetResource(StaticObjects.CaComPoints.ToString());
+            resource.Amount += value;
+            OnCpChange.Invoke(this, resource.Amount);
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+using JaltaBex.Shared.Dto.Entity;
+
+namespace JaltaBex.Shared.Dto.Response
+{
+    /// <summary>
+    /// Carries no fields beyond the common time and node data.
+    /// </summary>
+    [Serializable]
+    public class ChangeNicknameResponse : ResponseData
+    {
+    }
+}

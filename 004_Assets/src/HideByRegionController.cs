@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class HideByRegionController : MonoBehaviour
+{
+    void Awake()
+    {
+        string country = JaltaBex.Client.GameManager.Instance.localManager.localStaticDataManager.GetUserDataCountry();
+        // The object stays active only where the region allows the logo; decided once at Awake.
+        bool enable = RegionSettings.GetLogoEnabled(country);
+        this.gameObject.SetActive(enable);
+    }
+}

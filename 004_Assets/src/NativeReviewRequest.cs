@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class NativeReviewRequest
+{
+    /// <summary>
+    /// Does nothing, so calls have no effect.
+    /// </summary>
+    public static void RequestReview()
+    {
+    }
+}
