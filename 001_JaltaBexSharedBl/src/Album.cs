@@ -7,6 +7,7 @@ using JaltaBex.Shared.Dto.Commands;
 using JaltaBex.Shared.Dto.Entity;
 using JaltaBex.Shared.StaticData;
 using CardCollection = JaltaBex.Shared.Dto.Entity.CardCollection;
+using AmountObject = JaltaBex.Shared.Dto.Entity.AmountObject;
 
 namespace JaltaBex.Shared.Bl
 {

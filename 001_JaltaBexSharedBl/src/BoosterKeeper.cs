@@ -35,7 +35,7 @@ namespace JaltaBex.Shared.Bl
 		private readonly ICommandRegistrator _commandRegistrator;
 		private List<Booster> _currentBoosters;
 
-	    private static Booster CreateGrowBooster(Dto.Entity.Booster booster, StaticData.Booster staticBooster, Action action)
+	    private static Booster CreateGrowBooster(Dto.Entity.Booster booster, Shared.StaticData.Booster staticBooster, Action action)
 	    {
 	        return new GrowBooster(booster.Id, booster.ObjectId, new BoosterValue(staticBooster), action);
 	    }
@@ -45,22 +45,22 @@ namespace JaltaBex.Shared.Bl
 	        return new Match3LifeBooster(booster.Id, booster.ObjectId, action);
 	    }
 
-	    private static Booster CreateRewardBooster(Dto.Entity.Booster booster, StaticData.Booster staticBooster)
+	    private static Booster CreateRewardBooster(Dto.Entity.Booster booster, Shared.StaticData.Booster staticBooster)
 	    {
 	        return new RewardBooster(booster.Id, booster.ObjectId, staticBooster.Reward.ToDto());
 	    }
 
         private Booster CreateBooster(Dto.Entity.Booster booster, Action action)
         {
-            var staticBooster = _staticStorage.Get<StaticData.Booster>(booster.ObjectId);
+            var staticBooster = _staticStorage.Get<Shared.StaticData.Booster>(booster.ObjectId);
             // A booster with no subtypes cannot be classified, so it fails early with a clearer
             // message.
             if(!staticBooster.Subtypes.Any())
                 throw new ArgumentException(string.Format("Booster Id-{0} doesn't any subtypes", booster.ObjectId));
 
-            if (staticBooster.IsSubtypeOf(StaticSubtypes.SlotStarCountBooster))
+            if (staticBooster.IsSubtypeOf(StaticSubtypes.Grow))
                 return CreateGrowBooster(booster, staticBooster, action);
-            if (staticBooster.IsSubtypeOf(StaticSubtypes.Match3LifeBooster))
+            if (staticBooster.IsSubtypeOf(StaticSubtypes.Match3Life))
                 return CreateMatch3LifeBooster(booster, action);
             
             throw new NotSupportedException(string.Format("Booster Id-{0} have subtypes [{1}]. No one not supported.",
@@ -89,7 +89,7 @@ namespace JaltaBex.Shared.Bl
 		        {
 		            _currentBoosters.Add(
 		                CreateRewardBooster(reward,
-		                                    _staticStorage.Get<StaticData.Booster>(reward.ObjectId)));
+		                                    _staticStorage.Get<Shared.StaticData.Booster>(reward.ObjectId)));
 		        }
 		    }
 		}
@@ -108,7 +108,7 @@ namespace JaltaBex.Shared.Bl
             // twice.
             if (_actionContainer.Exists(guid))
 				throw new InvalidOperationException(string.Format("Duplicate entry for action guid '{0}'", guid));
-            StaticData.Booster staticBooster = _staticStorage.Get<StaticData.Booster>(boosterId);
+            Shared.StaticData.Booster staticBooster = _staticStorage.Get<Shared.StaticData.Booster>(boosterId);
             var time = _timeReader.Time;
             // If an action for this booster type is already running, its duration is extended
             // instead of starting a second one; the new guid is then not stored anywhere.
@@ -166,7 +166,7 @@ namespace JaltaBex.Shared.Bl
                 _boosterContainer.Boosters.Remove(boosterToRemove);
                 // The expired booster turns into a reward booster with the same id when its static
                 // data has a non-empty reward, so ClaimReward can find it by that guid.
-                var staticBooster = _staticStorage.Get<StaticData.Booster>(booster.BoosterId);
+                var staticBooster = _staticStorage.Get<Shared.StaticData.Booster>(booster.BoosterId);
                 var reward = staticBooster.Reward.ToDto();
                 if (!reward.IsNullOrEmpty())
                 {

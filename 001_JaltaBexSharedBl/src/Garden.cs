@@ -105,7 +105,7 @@ namespace JaltaBex.Shared.Bl
         }
         public bool IsCompleted
         {
-            get { return _data.GardenSlots.All(x => x.Phase == DtoGardenSlotPhases.Completed); }
+            get { return _data.GardenSlots.All(x => x.Phase == DtoGardenSlotPhases.Growed); }
         }
 
         public bool IsAvailable

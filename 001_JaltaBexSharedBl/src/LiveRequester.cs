@@ -142,7 +142,7 @@ namespace JaltaBex.Shared.Bl
             var friendsWithInaccessibleStatus = GetInaccessibleFriendsForRequest(friends);
 
             if (friendsWithInaccessibleStatus.Any())
-                throw new InvalidOperationException(string.Format("Can't send requests to next friends: '{0}'", string.Join("'", friendsWithInaccessibleStatus.Select(x => x.FacebookId).ToArray())));
+                throw new InvalidOperationException(string.Format("Can't send requests to next friends: '{0}'", string.Join("', '", friendsWithInaccessibleStatus.Select(x => x.FacebookId).ToArray())));
 
             // Storing the start of the day is enough, since only the day is compared when Outbox
             // is read.

@@ -9,6 +9,7 @@ using JaltaBex.Shared.StaticData.Types;
 using AmountObject = JaltaBex.Shared.Dto.Entity.AmountObject;
 using ObjectPack = JaltaBex.Shared.Dto.Entity.ObjectPack;
 using PricePack = JaltaBex.Shared.Dto.Entity.PricePack;
+using Action = System.Action;
 
 namespace JaltaBex.Shared.Bl
 {
@@ -81,9 +82,9 @@ namespace JaltaBex.Shared.Bl
         public bool CanTakeBonus(params AmountObject[] bonusPacks)
         {
             if (bonusPacks == null || !bonusPacks.Any()) return true;
-            // Only entries whose ObjectId equals the Live object id count; every other pack type
+            // Only entries whose ObjectId equals the pack_life id count; every other pack type
             // is accepted without limit.
-            float lives = bonusPacks.Where(x => x.ObjectId == StaticObjects.Live.ToString()).Sum(x => x.Amount);
+            float lives = bonusPacks.Where(x => x.ObjectId == StaticObjects.pack_life.ToString()).Sum(x => x.Amount);
 
             // Example: with 4 lives, a maximum of 5 and two Live packs of 1, the total is 6, so
             // the bonus is refused.
@@ -379,7 +380,7 @@ namespace JaltaBex.Shared.Bl
             {
                 // A Live entry adds exactly one life regardless of its Amount, and throws when
                 // lives are already full.
-                if (bonusPack.ObjectId == StaticObjects.Live.ToString())
+                if (bonusPack.ObjectId == StaticObjects.pack_life.ToString())
                 {
                     TakeLife();
                     continue;

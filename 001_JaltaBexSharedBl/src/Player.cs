@@ -44,7 +44,7 @@ namespace JaltaBex.Shared.Bl
         {
             get { return _player.Nickname; }
         }
-        public AgumentReality AugmentedReality { get => _player.AgumentReality; }
+        public Dto.Entity.AgumentReality AugmentedReality { get => _player.AgumentReality; }
         public void SetNickname(string newNickname)
         {
             // The first nickname is free; only later changes are charged.

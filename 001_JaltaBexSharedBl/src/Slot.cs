@@ -63,7 +63,7 @@ namespace JaltaBex.Shared.Bl
             }
         }       
 
-        public bool IsDecorSlot { get { return _staticSlot.Type == SlotType.Decoration; } }
+        public bool IsDecorSlot { get { return _staticSlot.Type == SlotType.Decor; } }
 
         public bool IsCharachterSlot { get { return _staticSlot.Type == SlotType.Character; } }
 
@@ -146,6 +146,39 @@ namespace JaltaBex.Shared.Bl
         public bool HasNextStage { get { return NextStage != null; }}
 
         /// <summary>
+        /// Pays the next stage's price and moves the slot to it with the chosen option.
+        /// </summary>
+        public void ChangeStage(int optionIndex, Steward steward)
+        {
+            var nextStage = NextStage;
+            if (nextStage == null)
+                throw new InvalidOperationException(string.Format("Slot {0} of hill {1} has no next stage", Number, _hill.Id));
+            if (!IsAvailable)
+                throw new InvalidOperationException(string.Format("Hill {0} is not available yet", _hill.Id));
+            // The option is read before paying, so a wrong index throws with nothing spent.
+            var option = nextStage.Options[optionIndex];
+            var price = nextStage.Price.ToDto();
+            if (!price.IsNullOrEmpty()) steward.Spend(price);
+
+            _data.StageIndex++;
+            _data.Option = option;
+            _commandRegistrator.RegisterCommand(
+                CommandNames.ChangeSlotStage,
+                new ChangeSlotStageArgs
+                {
+                    AlleyId = _hill.Alley.Id,
+                    HillId = _hill.Id,
+                    ParkId = _hill.Alley.Park.Id,
+                    Number = Number,
+                    OptionIndex = optionIndex
+                });
+            if (OnChange != null)
+            {
+                OnChange(this, EventArgs.Empty);
+            }
+        }
+
+        /// <summary>
         /// Stars needed to grow the slot through every stage, with the last index as the upper
         /// bound.
         /// </summary>
@@ -163,7 +196,7 @@ namespace JaltaBex.Shared.Bl
             // then sums stages 1 to lastStageIndex. For example, stageIndex 2 with 4 stages sums
             // stages 1 and 2. A stage with no price or no star resource adds 0.
             var lastStageIndex = stageIndex >= _staticSlot.Stages.Count ? _staticSlot.Stages.Count - 1 : stageIndex;
-            return _staticSlot.Stages.Skip(1).Take(lastStageIndex).Sum(x => (int?)x.Price?.Resources?.FirstOrDefault(y => y.ObjectId == StaticObjects.Star.ToString())?.Amount ?? 0);
+            return _staticSlot.Stages.Skip(1).Take(lastStageIndex).Sum(x => (int?)x.Price?.Resources?.FirstOrDefault(y => y.ObjectId == StaticObjects.Stars.ToString())?.Amount ?? 0);
         }
 
         /// <summary>

@@ -5,6 +5,7 @@ using JaltaBex.Shared.Dto.Entity;
 using JaltaBex.Shared.Bl.Extensions;
 using JaltaBex.Shared.StaticData;
 using JaltaBex.Shared.StaticData.Types;
+using AmountObject = JaltaBex.Shared.Dto.Entity.AmountObject;
 
 namespace JaltaBex.Shared.Bl
 {
@@ -27,10 +28,10 @@ namespace JaltaBex.Shared.Bl
         private readonly IList<AmountObject> _originResources;
         private readonly Player _player;
 
-        public float Gold => GetResource(StaticObjects.CaCoins.ToString()).Amount;
-        public float Stars => GetResource(StaticObjects.CaStars.ToString()).Amount;
-        public float Cp => GetResource(StaticObjects.CaComPoints.ToString()).Amount;
-        public float Seeds => GetResource(StaticObjects.CaSeeds.ToString()).Amount;
+        public float Gold => GetResource(StaticObjects.Gold.ToString()).Amount;
+        public float Stars => GetResource(StaticObjects.Stars.ToString()).Amount;
+        public float Cp => GetResource(StaticObjects.Cp.ToString()).Amount;
+        public float Seeds => GetResource(StaticObjects.Seeds.ToString()).Amount;
 
         public Wallet(IStaticStorage staticStorage, IList<AmountObject> resources, Player player)
         {
@@ -45,9 +46,9 @@ namespace JaltaBex.Shared.Bl
         {
             foreach (var resource in resources)
             {
-                if (!_staticStorage.IsObjectTypeOf(resource.ObjectId, StaticTypes.CaResource))
+                if (!_staticStorage.IsObjectTypeOf(resource.ObjectId, StaticTypes.Resource))
                     throw new ArgumentException(string.Format("Object with id {0} is not of type '{1}'", resource.ObjectId,
-                        StaticTypes.CaResource));
+                        StaticTypes.Resource));
                 // A duplicate ObjectId in the input list makes Dictionary.Add throw
                 // ArgumentException.
                 _resources.Add(resource.ObjectId, resource);
@@ -90,10 +91,10 @@ namespace JaltaBex.Shared.Bl
         /// </summary>
         private void InvokeResourceChange(AmountObject resource)
         {
-            if (resource.ObjectId == StaticObjects.CaCoins.ToString()) OnGoldChange(this, resource.Amount);
-            else if (resource.ObjectId == StaticObjects.CaComPoints.ToString()) OnCpChange(this, resource.Amount);
-            else if (resource.ObjectId == StaticObjects.CaStars.ToString()) OnStarsChange(this, resource.Amount);
-            else if (resource.ObjectId == StaticObjects.CaSeeds.ToString()) OnSeedsChange(this, resource.Amount);
+            if (resource.ObjectId == StaticObjects.Gold.ToString()) OnGoldChange(this, resource.Amount);
+            else if (resource.ObjectId == StaticObjects.Cp.ToString()) OnCpChange(this, resource.Amount);
+            else if (resource.ObjectId == StaticObjects.Stars.ToString()) OnStarsChange(this, resource.Amount);
+            else if (resource.ObjectId == StaticObjects.Seeds.ToString()) OnSeedsChange(this, resource.Amount);
         }
 
         private AmountObject GetResource(string resourceId)
@@ -101,9 +102,9 @@ namespace JaltaBex.Shared.Bl
             AmountObject resource;
             _resources.TryGetValue(resourceId, out resource);
             if (resource != null) return resource;
-            if (!_staticStorage.IsObjectTypeOf(resourceId, StaticTypes.CaResource))
+            if (!_staticStorage.IsObjectTypeOf(resourceId, StaticTypes.Resource))
                 throw new ArgumentException(string.Format("Object with id {0} is not of type '{1}'", resourceId,
-                    StaticTypes.CaResource));
+                    StaticTypes.Resource));
             // New entries go into both the dictionary and the caller's list so the two stay in
             // step.
             resource = new AmountObject {Amount = 0, ObjectId = resourceId};
@@ -134,7 +135,7 @@ namespace JaltaBex.Shared.Bl
 
         internal void AddCp(int value)
         {
-            var resource = GetResource(StaticObjects.CaComPoints.ToString());
+            var resource = GetResource(StaticObjects.Cp.ToString());
             resource.Amount += value;
             OnCpChange.Invoke(this, resource.Amount);
         }

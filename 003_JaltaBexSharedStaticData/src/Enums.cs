@@ -3,6 +3,18 @@ using System;
 namespace JaltaBex.Shared.StaticData
 {
     /// <summary>
+    /// Languages of the locale files; names and values are those of the client's SystemLanguage.
+    /// </summary>
+    public enum JaltaBexLanguages
+    {
+        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch,
+        English, Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic,
+        Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese,
+        Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish,
+        Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
+    }
+
+    /// <summary>
     /// Absolute adds a fixed value; Relative scales by a proportion.
     /// </summary>
     public enum BoosterValueType

@@ -269,8 +269,8 @@ namespace JaltaBex.Shared.StaticData
                 Type = StaticTypes.Gardener,
                 GrowRewardTable = new[]
                 {
-                    new DropItem {ObjectId = "pack.dynamitBundle", Amount = 5, Weight = 1},
-                    new DropItem {ObjectId = "pack.bombAndSpider", Amount = 1, Weight = 2},
+                    new DropItem {ObjectId = "pack_dynamitBundle", Amount = 5, Weight = 1},
+                    new DropItem {ObjectId = "pack_bombAndSpider", Amount = 1, Weight = 2},
                 },
                 WateringReward = new ObjectPack
                 {
@@ -748,7 +748,7 @@ namespace JaltaBex.Shared.StaticData
                 {
                     new AmountObject()
                     {
-                        ObjectId = "pack1",
+                        ObjectId = "pack_dynamitBundle",
                         Amount = 1
                     }
                 }
@@ -879,7 +879,7 @@ namespace JaltaBex.Shared.StaticData
             {
                 new Match3Bonus
                 {
-                    Id = StaticSubtypes.Cgp.ToString(),
+                    Id = StaticSubtypes.Dynamite.ToString(),
                     Type = StaticTypes.Match3Bonus,
                 },
                 new Match3Bonus
@@ -916,7 +916,7 @@ namespace JaltaBex.Shared.StaticData
             {
                 new Pack
                 {
-                    Id = "pack.dynamitBundle",
+                    Id = "pack_dynamitBundle",
                     Type = StaticTypes.Pack,
                     Objects = new[]
                     {
@@ -929,7 +929,7 @@ namespace JaltaBex.Shared.StaticData
                 },
                 new Pack
                 {
-                    Id = "pack.spider",
+                    Id = "pack_spider",
                     Type = StaticTypes.Pack,
                     Objects = new[]
                     {
@@ -942,7 +942,7 @@ namespace JaltaBex.Shared.StaticData
                 },
                 new Pack
                 {
-                    Id = "pack.bombAndSpider",
+                    Id = "pack_bombAndSpider",
                     Type = StaticTypes.Pack,
                     Objects = new[]
                     {
@@ -960,7 +960,7 @@ namespace JaltaBex.Shared.StaticData
                 },
                 new Pack
                 {
-                    Id = "pack.shovel",
+                    Id = "pack_shovel",
                     Type = StaticTypes.Pack,
                     Objects = new[]
                     {
@@ -987,7 +987,7 @@ namespace JaltaBex.Shared.StaticData
                     {
                         Product = new AmountObject()
                         {
-                            ObjectId = "pack.dynamitBundle",
+                            ObjectId = "pack_dynamitBundle",
                             Amount = 3,
                         },
                         Cost = new PricePack()
@@ -1013,7 +1013,7 @@ namespace JaltaBex.Shared.StaticData
                     {
                         Product = new AmountObject()
                         {
-                            ObjectId = "pack.spider",
+                            ObjectId = "pack_spider",
                             Amount = 3,
                         },
                         Cost = new PricePack()
@@ -1038,7 +1038,7 @@ namespace JaltaBex.Shared.StaticData
                     {
                         Product = new AmountObject()
                         {
-                            ObjectId = "pack.bombAndSpider",
+                            ObjectId = "pack_bombAndSpider",
                             Amount = 3,
                         },
                         Cost = new PricePack()
@@ -1063,7 +1063,7 @@ namespace JaltaBex.Shared.StaticData
                     {
                         Product = new AmountObject()
                         {
-                            ObjectId = "pack.shovel",
+                            ObjectId = "pack_shovel",
                             Amount = 3,
                         },
                         Cost = new PricePack()
@@ -1113,7 +1113,7 @@ namespace JaltaBex.Shared.StaticData
                     {
                         Product = new AmountObject()
                         {
-                            ObjectId = "seed1",
+                            ObjectId = StaticObjects.Seeds.ToString(),
                             Amount = 1,
                         },
                         Cost = new PricePack()
@@ -1138,7 +1138,7 @@ namespace JaltaBex.Shared.StaticData
                     {
                         Product = new AmountObject()
                         {
-                            ObjectId = "seed2",
+                            ObjectId = StaticObjects.Seeds.ToString(),
                             Amount = 1,
                         },
                         Cost = new PricePack()
@@ -1163,7 +1163,7 @@ namespace JaltaBex.Shared.StaticData
                     {
                         Product = new AmountObject()
                         {
-                            ObjectId = "seed3",
+                            ObjectId = StaticObjects.Seeds.ToString(),
                             Amount = 100,
                         },
                         Cost = new PricePack()
@@ -1514,7 +1514,7 @@ namespace JaltaBex.Shared.StaticData
                 _staticData = new StaticData()
                 {
                     ChangeNicknamePrice = CreatePricePack(StaticDataExtensions.Gold(500)),
-                    QuestEmotionCooldown = (long)TimeSpan.FromSeconds(30).TotalSeconds,
+                    QuestEmotionCooldown = (int)TimeSpan.FromSeconds(30).TotalSeconds,
                     Resources = CreateTestResources(),
                     ShopPacks = CreateTestShopPacks(),
                     Boosters = CreateTestBosters(),

@@ -6,6 +6,7 @@ using JaltaBex.Shared.Dto.Entity;
 using JaltaBex.Shared.StaticData;
 using JaltaBex.Shared.StaticData.Types;
 using AmountObject = JaltaBex.Shared.Dto.Entity.AmountObject;
+using ObjectPack = JaltaBex.Shared.Dto.Entity.ObjectPack;
 
 namespace JaltaBex.Shared.Bl.Extensions
 {
@@ -75,22 +76,22 @@ namespace JaltaBex.Shared.Bl.Extensions
         {
             var obj = staticStorage.Get<BaseObject>( amountObject.ObjectId );
 
-            if ( obj.Type == StaticTypes.CaResource )
+            if ( obj.Type == StaticTypes.Resource )
                     return new ObjectPack
                                {
                                     Resources = new[] {amountObject.Clone()}
                                };
-            if (obj.Type == StaticTypes.CaBooster)
+            if (obj.Type == StaticTypes.Booster)
                     return new ObjectPack
                                {
                                     Boosters = new[] {new AmountObject{ Amount = amountObject.Amount, ObjectId = amountObject.ObjectId}}
                                };
-            if (obj.Type == StaticTypes.CaPack)
+            if (obj.Type == StaticTypes.Pack)
                     return new ObjectPack
                                {
                                     Packs = new[] {new AmountObject { Amount = amountObject.Amount, ObjectId = amountObject.ObjectId }}
                                };
-            if (obj.Type == StaticTypes.CaCollectibleCard)
+            if (obj.Type == StaticTypes.Card)
                 return new ObjectPack
                 {
                     Cards = new[] { new AmountObject { Amount = amountObject.Amount, ObjectId = amountObject.ObjectId } }
@@ -107,42 +108,42 @@ namespace JaltaBex.Shared.Bl.Extensions
 
         public static AmountObject Gold(this float value)
         {
-            return new AmountObject { Amount = value, ObjectId = StaticObjects.CaCoins.ToString() };
+            return new AmountObject { Amount = value, ObjectId = StaticObjects.Gold.ToString() };
         }
 
         public static AmountObject Seeds(this float value)
         {
-            return new AmountObject { Amount = value, ObjectId = StaticObjects.CaSeeds.ToString() };
+            return new AmountObject { Amount = value, ObjectId = StaticObjects.Seeds.ToString() };
         }
 
         public static AmountObject Cp(this float value)
        {
-            return new AmountObject { Amount = value, ObjectId = StaticObjects.CaComPoints.ToString() };
+            return new AmountObject { Amount = value, ObjectId = StaticObjects.Cp.ToString() };
         }
 
         public static AmountObject Gold(this int value)
         {
-            return new AmountObject { Amount = value, ObjectId = StaticObjects.CaCoins.ToString() };
+            return new AmountObject { Amount = value, ObjectId = StaticObjects.Gold.ToString() };
         }
 
         public static AmountObject Stars(this int value)
         {
-            return new AmountObject { Amount = value, ObjectId = StaticObjects.CaStars.ToString() };
+            return new AmountObject { Amount = value, ObjectId = StaticObjects.Stars.ToString() };
         }
 
 	    public static AmountObject Stars(this float value)
 	    {
-	        return new AmountObject {Amount = value, ObjectId = StaticObjects.CaStars.ToString()};
+	        return new AmountObject {Amount = value, ObjectId = StaticObjects.Stars.ToString()};
 	    }
 
         public static AmountObject Seeds(this int value)
         {
-            return new AmountObject { Amount = value, ObjectId = StaticObjects.CaSeeds.ToString() };
+            return new AmountObject { Amount = value, ObjectId = StaticObjects.Seeds.ToString() };
         }
 
         public static AmountObject Cp(this int value)
         {
-            return new AmountObject { Amount = value, ObjectId = StaticObjects.CaComPoints.ToString() };
+            return new AmountObject { Amount = value, ObjectId = StaticObjects.Cp.ToString() };
         }
     }
 }

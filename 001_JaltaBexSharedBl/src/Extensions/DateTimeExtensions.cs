@@ -63,26 +63,25 @@ namespace JaltaBex.Shared.Bl.Extensions
 		}
 
 		/// <summary>
-		/// DateTime year, month and day must be at least 1, so building from 0, 0 always throws
-		/// ArgumentOutOfRangeException.
+		/// The span is laid on DateTime.MinValue, so its parts format as a time of day.
 		/// </summary>
 		public static string ToString(this TimeSpan value, string format)
         {
-            var dateTime = new DateTime(0, 0, value.Days, value.Hours, value.Minutes, value.Seconds, value.Milliseconds);
+            var dateTime = new DateTime(value.Ticks);
 
             return dateTime.ToString(format);
         }
 
         public static string ToString(this TimeSpan value, IFormatProvider formatProvider)
         {
-            var dateTime = new DateTime(0, 0, value.Days, value.Hours, value.Minutes, value.Seconds, value.Milliseconds);
+            var dateTime = new DateTime(value.Ticks);
 
             return dateTime.ToString(formatProvider);
         }
 
         public static string ToString(this TimeSpan value, string format, IFormatProvider formatProvider)
         {
-            var dateTime = new DateTime(0, 0, value.Days, value.Hours, value.Minutes, value.Seconds, value.Milliseconds);
+            var dateTime = new DateTime(value.Ticks);
 
             return dateTime.ToString(format, formatProvider);
         }

@@ -29,7 +29,7 @@ namespace JaltaBex.Shared.Bl.Versions
             if(length >= 1) int.TryParse( Parts[0], out buf );
             Major = buf;
             // TryParse sets buf to 0 on failure, so a bad part never keeps the previous value.
-            if (length >= 2) int.TryParse(Parts[1], out buf);
+            if (length >= 2) int.TryParse(Parts[1], out buf); else buf = 0;
             Minor = buf;
         }
 
@@ -95,7 +95,7 @@ namespace JaltaBex.Shared.Bl.Versions
             var buf = 0;
             if (length >= 3) int.TryParse(Parts[2], out buf);
             Build = buf;
-            if (length >= 4) int.TryParse(Parts[3], out buf);
+            if (length >= 4) int.TryParse(Parts[3], out buf); else buf = 0;
             Revision = buf;
         }
 

@@ -32,10 +32,9 @@ namespace JaltaBex.Shared.StaticData.Types
 		Match3Life,
 
 		/// <summary>
-		/// Cgp and Dynamite share the value 9, so a value of 9 converts back to a single name and
-		/// cannot tell them apart.
+		/// Cgp has a value of its own, apart from the match-3 bonuses 9 to 13.
 		/// </summary>
-		Cgp = 9,
+		Cgp = 14,
 
 		Dynamite = 9,
 		DynamiteBundle = 10,
@@ -69,5 +68,11 @@ namespace JaltaBex.Shared.StaticData.Types
 
 		AlleyEnd = 516,
 		HillEnd = 517,
+		// Inventory tabs; the names are part of the locale keys "inventory_<name>_tab.title".
+		ITEMS_TAB_CLASS_BRANCHES = 518,
+		ITEMS_TAB_CLASS_SEEDS = 519,
+		ITEMS_TAB_CLASS_SCISSORS = 520,
+		ITEMS_TAB_CLASS_GARBAGE = 521,
+		ITEMS_TAB_CLASS_OTHER = 522,
 	}
 }

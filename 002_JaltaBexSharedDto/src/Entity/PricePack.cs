@@ -1,0 +1,10 @@
+using System;
+
+namespace JaltaBex.Shared.Dto.Entity
+{
+    [Serializable]
+    public class PricePack
+    {
+        public AmountObject[] Resources;
+    }
+}
