@@ -6,6 +6,7 @@ using JaltaBex.Shared.Bl;
 using JaltaBex.Shared.StaticData;
 using JaltaBex.Shared.StaticData.Types;
 using UnityEngine;
+using Alley = JaltaBex.Shared.Bl.Alley;
 
 public delegate void ProgressChangeEvent(int progress);
 
@@ -35,7 +36,7 @@ public class AlleyController : MonoBehaviour
         // A completed alley whose reward was never taken replays the piñata on entry, so the
         // reward survives leaving the screen mid-celebration.
         if (!_alleyManager.IsRewardTaked && _alleyManager.IsCompleted) {
-            WindowsStorage.ShowWindow<WindowAlleyCompleteAnimController>(saveForBack: false).Init(StaticSubtypes.DAILY_REWARD_PINATA,
+            WindowsStorage.ShowWindow<WindowAlleyCompleteAnimController>(isSystem: false).Init(StaticSubtypes.AlleyEnd,
                 delegate {
                     Pinata.Initialize(OnPinataCracked);
                 });
@@ -84,8 +85,8 @@ public class AlleyController : MonoBehaviour
         // The upgrade window opens only after the scroll tween ends, on whichever hill sits at
         // that step.
         scroller.GoToState(progress, 0.7f, 0f, i1 => {
-            JaltaBex.Client.Hill hill = GetHillByProgress(progress).HillController;
-            WindowsStorage.ShowWindow<WindowUpgradeSlotController>(saveForBack: false).Init(hill, callback);
+            Hill hill = GetHillByProgress(progress).HillController;
+            WindowsStorage.ShowWindow<WindowUpgradeSlotController>(isSystem: false).Init(hill, callback);
         });
     }
 
@@ -161,8 +162,8 @@ public class AlleyController : MonoBehaviour
     private void HillCompleteHandler(object sender, EventArgs e)
     {
         if (_alleyManager.IsCompleted) {
-            WindowsStorage.ShowWindow<WindowAlleyCompleteAnimController>(saveForBack: false).
-                Init(StaticSubtypes.DAILY_REWARD_PINATA,
+            WindowsStorage.ShowWindow<WindowAlleyCompleteAnimController>(isSystem: false).
+                Init(StaticSubtypes.AlleyEnd,
                 delegate {
                     Pinata.Initialize(OnPinataCracked);
                 });
@@ -172,8 +173,8 @@ public class AlleyController : MonoBehaviour
                 return;
             }
 
-            WindowsStorage.ShowWindow<WindowAlleyCompleteAnimController>(saveForBack: false).
-                Init(StaticSubtypes.DAILY_REWARD_LOCK, delegate {
+            WindowsStorage.ShowWindow<WindowAlleyCompleteAnimController>(isSystem: false).
+                Init(StaticSubtypes.HillEnd, delegate {
                     // Scrolls one step down, toward the next hill in list order, after a 3 second
                     // delay.
                     scroller.GoToState((int)scroller.progressY - 1, 0.7f, 3f);
@@ -183,9 +184,9 @@ public class AlleyController : MonoBehaviour
 
     private void OnPinataCracked()
     {
-        WindowsStorage.ShowWindow<WindowAlleyRewardController>(saveForBack: false).Init(
+        WindowsStorage.ShowWindow<WindowAlleyRewardController>(isSystem: false).Init(
             _alleyManager, delegate {
-                WindowsStorage.ShowWindow<WindowAlleyCompleteController>(saveForBack: false).
+                WindowsStorage.ShowWindow<WindowAlleyCompleteController>(isSystem: false).
                     Init(_alleyManager.Hills.Count * 0.7f);
                 scroller.GoToState(_alleyManager.Hills.Count, 0.7f, 1f);
             });

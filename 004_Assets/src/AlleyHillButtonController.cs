@@ -66,7 +66,7 @@ public class AlleyHillButtonController : MonoBehaviour
         // Hidden while the upgrade window is open; WindowCallBack shows it again only if the hill
         // is available.
         button.SetActive(false);
-        var win = WindowsStorage.ShowWindow<WindowUpgradeSlotController>(saveForBack: false);
+        var win = WindowsStorage.ShowWindow<WindowUpgradeSlotController>(isSystem: false);
         win.Init(_hill, WindowCallBack);
     }
 

@@ -23,7 +23,7 @@ public class AlleyHillController : MonoBehaviour
     }
 
     private JaltaBex.Shared.Bl.Hill _hillManager;
-    private JaltaBex.Client.Hill _hillController;
+    private Hill _hillController;
     
     public JaltaBex.Shared.Bl.Hill Hill
     {
@@ -32,7 +32,7 @@ public class AlleyHillController : MonoBehaviour
         }
     }
     
-    public JaltaBex.Client.Hill HillController
+    public Hill HillController
     {
         get {
             return _hillController;
@@ -73,7 +73,7 @@ public class AlleyHillController : MonoBehaviour
         AssetsLoader.LoadAsset("Hills/" + _hillManager.Id, _hillManager.Id, (hill) => {            
             GameObject hillObj = Instantiate(hill, contentContainer, false);
 
-            _hillController = hillObj.GetComponent<JaltaBex.Client.Hill>();
+            _hillController = hillObj.GetComponent<Hill>();
             _hillController.Initialize(_hillManager, this);
         }, requireBundle);
     }

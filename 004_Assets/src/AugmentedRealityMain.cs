@@ -8,7 +8,7 @@ using JaltaBex.Client;
 using JaltaBex.Shared.Dto.Entity;
 using JaltaBex.Shared.Dto.Response;
 using Ralnetia;
-using NetManager;
+using static NetManager;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -6,6 +6,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using AmountObject = JaltaBex.Shared.Dto.Entity.AmountObject;
 
 /// <summary>
 /// Match-3 bonus slot with three states: locked by level, unlocked with a zero amount (offers a

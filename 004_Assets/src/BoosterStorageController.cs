@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;
 using DG.Tweening.Core;
-using DG.Tweening.Core.Enums;
 using JaltaBex.Client;
 using JaltaBex.Shared.Bl;
 using JaltaBex.Shared.Bl.Extensions;
@@ -35,7 +34,7 @@ public class BoosterStorageController : MonoBehaviour
     private void AddBooster(ActionBooster manager)
     {
         // Any other booster id is ignored, so it gets no list entry and no view.
-        if (manager.BoosterId == StaticObjects.goose.ToString())
+        if (manager.BoosterId == StaticObjects.Goose_1.ToString())
         {
             _activeBoosters.Add(manager);
             Debug.Log("AddBooster | id = " + manager.Id + " manager.BoosterId" + manager.BoosterId);

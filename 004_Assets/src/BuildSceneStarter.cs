@@ -1,6 +1,5 @@
 using UnityEngine.SceneManagement;
 using UnityEngine;
-using GA;
 using TMPro;
 using UnityEngine.UI;
 using DG.Tweening;

@@ -51,7 +51,7 @@ public class CharacterSlotUi : MonoBehaviour
 
         foreach (var emotion in GameManager.Instance.staticStorage.StaticData.Emotions)
         {
-            if (emotion.IsSubtypeOf(StaticSubtypes.InteractiveEmotion))
+            if (emotion.IsSubtypeOf(StaticSubtypes.Interactive))
             {
                 // An emotion with an empty Actors list applies to every option; otherwise it
                 // applies only if the slot's current option is listed.
@@ -62,7 +62,7 @@ public class CharacterSlotUi : MonoBehaviour
 
                 _availableInteractiveEmotions.Add(emotion);
             }
-            else if (emotion.IsSubtypeOf(StaticSubtypes.FeedEmotion))
+            else if (emotion.IsSubtypeOf(StaticSubtypes.Food))
             {
                 if (emotion.Actors.Length > 0 && !emotion.Actors.Contains(_blSlot.CurrentOption))
                 {
@@ -182,7 +182,7 @@ public class CharacterSlotUi : MonoBehaviour
         var emotionIndex = UnityEngine.Random.Range(0, _availableFeedEmotions.Count);
         var emotion = _availableFeedEmotions[emotionIndex];
 
-        if (emotion.IsSubtypeOf(StaticSubtypes.FeedEmotionIcon))
+        if (emotion.IsSubtypeOf(StaticSubtypes.Icon))
         {
             var emotionSprite = Resources.Load<Sprite>($"Hills/Icons/{emotion.Id}");
             // If the sprite is missing, nothing is shown; icons were already cleared above.
@@ -195,7 +195,7 @@ public class CharacterSlotUi : MonoBehaviour
             _emotionIcon.sprite = emotionSprite;
             _clearIconsCoroutine = StartCoroutine(ClearIcons(_emotionLifetime));
         }
-        else if (emotion.IsSubtypeOf(StaticSubtypes.FeedEmotionText))
+        else if (emotion.IsSubtypeOf(StaticSubtypes.Text))
         {
             _emotionTextContainer.SetActive(true);
             _emotionText.text = string.Format(LocaleManager.InstanceGetString(emotion.Id),

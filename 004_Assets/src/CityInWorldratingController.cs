@@ -27,7 +27,7 @@ public class CityInWorldRatingController : MonoBehaviour {
         RatingItems = _raitingStorage.ratings;
         UpdateList();
         _raitingStorage.OnRatingAdded += ratingAddedHandler;
-        _raitingStorage.AddPlaces(place: 1, count: 100);
+        _raitingStorage.AddPlaces(1, 100);
     }
 
     /// <summary>

@@ -1,8 +1,6 @@
 using DG.Tweening;
 using JaltaBex.Client;
 using JaltaBex.Shared.Bl;
-using MiniJSON;
-using Stores;
 using UnityEngine;
 
 public class CitySceneController : SceneController
@@ -82,7 +80,7 @@ public class CitySceneController : SceneController
         // The level is stored before the window opens, so a closed app still counts as having
         // prompted at this level.
         PlayerPrefs.SetInt(RateUsLevelKey, match3Level);
-        var win = JaltaBex.Client.WindowsStorage.ShowWindow<WindowRateUsController>(saveForBack: false);
+        var win = WindowsStorage.ShowWindow<WindowRateUsController>(isSystem: false);
         win.Init(RateUsKey);
     }
 

@@ -23,7 +23,7 @@ public class CoinController : MonoBehaviour
         _walletManager = GameManager.Instance.playerBl.Wallet;
         // Every jump lands on this spot, even when a previous jump was cut short.
         _startPosition = IconImage.transform.localPosition;
-        SpriteLoader.SetSprite(StaticObjects.COIN.ToString(), IconImage, "common/icons/objectsicons");
+        SpriteLoader.SetSprite(StaticObjects.Gold.ToString(), IconImage, "common/icons/objectsicons");
         int coinCount = (int) _walletManager.Gold;
         // The first value goes through SetTextForce. Later changes go through setText.
         TextTweenController.SetTextForce(coinCount);

@@ -152,7 +152,7 @@ public class CommandManager
             _bulkCommandForceErrorHandler(response);
             _bulkCommandForceErrorHandler = null;
         }
-        else if (response.StatusCode != 200)
+        else if (response.StatusCode != NetStatusCode.Ok)
         {
             GlobalsController.Instance.sceneChangerController.DesynchServerUnavailable();
         }

@@ -480,7 +480,7 @@ public class DisplayCell
 
     public void moveToSun()
     {
-        DisplayItem iconCopy = null;
+        DisplayObject iconCopy = null;
         // gameLevel is set only when a child item exists, and that happens before the tween
         // starts. The completion action therefore never runs with it still null.
         Level gameLevel = null;

@@ -6,6 +6,8 @@ using JaltaBex.Client;
 using JaltaBex.Shared.Bl;
 using JaltaBex.Shared.Bl.Extensions;
 using JaltaBex.Shared.Dto.Entity;
+using Garden = JaltaBex.Shared.Bl.Garden;
+using GardenSlot = JaltaBex.Shared.Bl.GardenSlot;
 
 /// <summary>
 /// Connects the business-logic garden to its slot views, handles slot taps and sends analytics
@@ -132,7 +134,7 @@ public class GardenController : MonoBehaviour
                 // plays over a still view.
                 StartCoroutine(PauseScroll());
                     break;
-            case GardenSlotPhases.ReadyToGather:
+            case GardenSlotPhases.Planted:
                 // The reward window is filled from BlSlot.Reward before TakeReward is called, so
                 // it shows that slot's reward as it was then.
                 _blGardener.Grow(_blGarden, gardenSlot.Number);
@@ -143,8 +145,8 @@ public class GardenController : MonoBehaviour
                     _blGardener.TakeReward(_blGarden.Id, gardenSlot.Number);
                     gardenSlot.Watering();
                     break;
-            case GardenSlotPhases.Growing:
-                // A growing slot reacts to a tap only when it needs water; watering shows a reward
+            case GardenSlotPhases.Growed:
+                // A grown slot reacts to a tap only when it needs water; watering shows a reward
                 // and takes it as well.
                 if (gardenSlot.BlSlot.NeedWatering)
                 {

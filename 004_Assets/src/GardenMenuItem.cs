@@ -5,6 +5,7 @@ using JaltaBex.Shared.Dto.Entity;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using Garden = JaltaBex.Shared.Bl.Garden;
 
 /// <summary>
 /// Menu entry that reports its garden to the callback on click.

@@ -4,6 +4,7 @@ using JaltaBex.Shared.Bl;
 using JaltaBex.Shared.Dto.Entity;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using GardenSlot = JaltaBex.Shared.Bl.GardenSlot;
 
 [RequireComponent(typeof(RectTransform))]
 public class GardenSlotController : MonoBehaviour, IPointerClickHandler
@@ -114,17 +115,17 @@ public class GardenSlotController : MonoBehaviour, IPointerClickHandler
                 }
                     
                 break;
-            case GardenSlotPhases.Plantlet:
+            case GardenSlotPhases.Planted:
                 _flowerGo = InstantiatePrefab("Garden/Plotlet");
                 SetNeedWatering(true);
                 break;
-            case GardenSlotPhases.Flower:
+            case GardenSlotPhases.Growed:
                 // The prefab path comes from PlotId, so each plot id needs a matching prefab under
                 // Resources/Garden.
                 _flowerGo = InstantiatePrefab("Garden/" + _blSlot.PlotId);
                 break;
             default:
-                // Any phase other than Empty, Plantlet or Flower throws.
+                // Any phase other than Empty, Planted or Growed throws.
                 throw new ArgumentOutOfRangeException();
         }
     }

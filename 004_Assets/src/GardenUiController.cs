@@ -8,6 +8,8 @@ using JaltaBex.Shared.Dto.Entity;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using Action = System.Action;
+using Garden = JaltaBex.Shared.Bl.Garden;
 
 public class GardenUiController : MonoBehaviour
 {
@@ -73,10 +75,10 @@ public class GardenUiController : MonoBehaviour
     private void RecalculateProgress()
     {
         var purchased = 0f;
-        // Progress is the share of slots in Flower phase. For example, 3 of 12 gives a fill of
+        // Progress is the share of slots in Growed phase. For example, 3 of 12 gives a fill of
         // 0.25, tweened over one second. The count check also avoids dividing by zero when there
         // are no slots.
-        var found = _blGarden.Slots.FindAll(slot => { return slot.Phase == GardenSlotPhases.Flower; });
+        var found = _blGarden.Slots.FindAll(slot => { return slot.Phase == GardenSlotPhases.Growed; });
         if (found.Count > 0)
         {
             purchased = (float) found.Count / _blGarden.Slots.Count;

@@ -3,7 +3,7 @@ using JaltaBex.Client;
 using JaltaBex.Shared.Bl.Extensions;
 using JaltaBex.Shared.Dto.Entity;
 using JaltaBex.Shared.Dto.Response;
-using NetManager;
+using static NetManager;
 using UnityEngine;
 using Object = UnityEngine.Object;
 

@@ -1,4 +1,3 @@
-using JaltaBex.Client.ScreenStates;
 using UnityEngine;
 
 public class ImageRenderer : UnityEngine.UI.Image 

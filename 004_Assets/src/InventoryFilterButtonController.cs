@@ -1,5 +1,4 @@
 using JaltaBex.Client;
-using JaltaBex.Shared.Dto.Converters;
 using JaltaBex.Shared.StaticData;
 using JaltaBex.Shared.StaticData.Types;
 using UnityEngine;

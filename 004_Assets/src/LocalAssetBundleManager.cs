@@ -7,6 +7,7 @@ using JaltaBex.Shared.Dto.Entity;
 using JaltaBex.Shared.Bl.Tools;
 using JaltaBex.Shared.Bl;
 using System.IO.Compression;
+using Action = System.Action;
 
 /// <summary>
 /// Keeps the downloaded asset bundle and zip lists as JSON files, plus the bundle and zip files

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using AssetBundles;
-using JaltaBex.Config;
 using UnityEngine;
 
 public class LocalController : MonoBehaviour

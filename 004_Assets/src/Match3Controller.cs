@@ -9,16 +9,17 @@ using JaltaBex.Shared.Bl;
 using JaltaBex.Shared.Bl.Extensions;
 using JaltaBex.Shared.Dto;
 using JaltaBex.Shared.Dto.Entity;
-using JaltaBex.Shared.Dto.ViewModel;
 using JaltaBex.Shared.StaticData;
 using JaltaBex.Shared.StaticData.Types;
 using Math3Bridge;
 using Math3Bridge.DataManagers;
-using Math3Bridge.Utilities.Helper;
+using static Math3Bridge.Utilities.Helper;
 using UnityEngine;
 using AmountObject = JaltaBex.Shared.Dto.Entity.AmountObject;
 using PricePack = JaltaBex.Shared.Dto.Entity.PricePack;
 using ObjectPack = JaltaBex.Shared.Dto.Entity.ObjectPack;
+using Player = JaltaBex.Shared.Bl.Player;
+using LocaleManager = JaltaBex.Client.LocaleManager;
 
 /// <summary>
 /// Bridges the player's match-three state to the external game: supplies item counts, item use, the
@@ -265,9 +266,11 @@ public class Match3Controller : MonoBehaviour, IItemsBridge, ILocaleBridge
         var goldAmountObject = AmountObjectExtensions.Gold(coins);
         window.Init(this, goldAmountObject);
 
+        // Win moves Level on, so the level just won is read first.
+        int level = Match3.Level;
         Match3.Win(_player.Steward, goldAmountObject);
 
-        GlobalsController.Instance.AnalyticService.SendEvent("M3LevelComplete", Match3.Level.ToString());
+        GlobalsController.Instance.AnalyticService.SendEvent("M3LevelComplete", level.ToString());
     }
 
     private void OnStepOverHandler(LevelData data)
@@ -337,7 +340,7 @@ public class Match3Controller : MonoBehaviour, IItemsBridge, ILocaleBridge
         return false;
     }
 
-    public void addItem(GameItemData item, Math3Handler onComplete, Math3Handler onCancel)
+    public void addItem(GameItemData item, Match3Handler onComplete, Match3Handler onCancel)
     {
         var windowShopItemInfo = WindowsStorage.ShowWindow<WindowShopItemInfoController>(false);
         var shop = GameManager.Instance.playerBl.Shop;

@@ -4,7 +4,7 @@ using System.IO;
 using Assets.Match3.Scripts;
 using Math3Bridge;
 using Math3Bridge.DataManagers;
-using Math3Bridge.Utilities.Helper;
+using static Math3Bridge.Utilities.Helper;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;

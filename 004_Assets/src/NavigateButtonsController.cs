@@ -8,6 +8,8 @@ using JaltaBex.Shared.StaticData;
 using JaltaBex.Shared.StaticData.Types;
 using UnityEngine;
 using UnityEngine.UI;
+using Gardener = JaltaBex.Shared.Bl.Gardener;
+using Player = JaltaBex.Shared.Bl.Player;
 
 /// <summary>
 /// Main-screen navigation buttons, with hint icons for feeding, watering and seeds.
@@ -66,7 +68,7 @@ public class NavigateButtonsController : MonoBehaviour
         if (garden != null)
         {
             // The garden shows if a slot is growing or done, or if the player has seeds.
-            isGardenActive = garden.Slots.Any(x => x.Phase == GardenSlotPhases.Done || x.Phase == GardenSlotPhases.Growth);
+            isGardenActive = garden.Slots.Any(x => x.Phase == GardenSlotPhases.Growed || x.Phase == GardenSlotPhases.Planted);
         }
 
         if (player.Wallet.Seeds > 0)

@@ -6,6 +6,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using Action = System.Action;
 
 /// <summary>
 /// Drives one sync run: fetch the platform asset list, rebuild from archive parts when needed, then
@@ -123,8 +124,8 @@ public class NetBundleManager
 
         bool hasSavedPref = PlayerPrefs.HasKey("LastDownloadedZipArchiveMd5");
         // No stored Md5 means parts were never fully unpacked, so everything local is wiped and
-        // all parts are downloaded.
-        if (!hasSavedPref)
+        // all parts are downloaded; with no parts the per-file sync below runs.
+        if (!hasSavedPref && _assetListResponse.Parts.Length > 0)
         {
             ClearAllAssets();
             CheckAndLoadFiles(new List<Asset>(), _assetListResponse.Parts.ToList());
@@ -285,7 +286,7 @@ public class NetBundleManager
                 GlobalsController.Instance.AnalyticService.SendEvent("FirstTimeEvents:DownloadsComplete");
             }
             // Stored only after every part unpacked; _loadedFiles[0] is assumed to be the first
-            // part, and an empty part list would throw here.
+            // part.
             PlayerPrefs.SetString("LastDownloadedZipArchiveMd5", _loadedFiles[0].Md5);
 
             // The new asset list is saved as already present, so the follow-up SynchAssets call

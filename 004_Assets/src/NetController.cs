@@ -23,7 +23,9 @@ public class NetController : MonoBehaviour
     
     public float AutoCheckInternetTime = 10;
 
-    private string _urlDefault = "https://entrypoint-host.example/api/entrypoint?ver=1.600";
+    // A setting: the start points it at this machine.
+    public static string UrlDefaultSetting = "https://entrypoint-host.example/api/entrypoint";
+    private string _urlDefault = UrlDefaultSetting;
     public string urlDefault => _urlDefault;
     
     private string _urlAPI = "no_url";

@@ -275,7 +275,7 @@ public class NetManager {
         var netResponse = new GetLocaleUrlNetResponse();
         netResponse.FromData(response);
         if ( CheckNetResponse(netResponse)
-             && netResponse.OperationState != LocaleDataGetOperationState.UserLocaleIsLast ) {
+             && (netResponse.OperationState == LocaleDataGetOperationState.Success || netResponse.OperationState == LocaleDataGetOperationState.UserLocaleIsLast) ) {
             // The URL is saved for GetLocaleData. That method downloads from whatever URL was
             // stored by the last successful GetLocaleUrl.
             _localeDataUrl = netResponse.ResponseData.LocaleFileUrl;

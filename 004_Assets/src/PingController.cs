@@ -3,7 +3,8 @@ using UnityEngine;
 
 public class PingListenerData
 {
-    private const string _pingUrl = "8.8.8.8";
+    // A setting: the start points it at this machine.
+    public static string PingHost = "8.8.8.8";
 
     /// <summary>
     /// A ping that has not answered within 9.9 s is reported as unreachable, with an infinite time.
@@ -18,7 +19,7 @@ public class PingListenerData
     public PingListenerData(PingListener completeHandler)
     {
         _completeHandler = completeHandler;
-        _ping = new Ping(_pingUrl);
+        _ping = new Ping(PingHost);
     }
 
     public bool isComplete

@@ -4,7 +4,7 @@ using JaltaBex.Client;
 using JaltaBex.Shared.Bl;
 using JaltaBex.Shared.Dto.Entity;
 using UnityEngine;
-using UnityEngine.Serialization;
+using Action = System.Action;
 
 /// <summary>
 /// Spend button for a price pack: runs the completion callback when the player can afford it,

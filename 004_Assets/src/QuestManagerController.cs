@@ -75,7 +75,7 @@ public class QuestManagerController : MonoBehaviour
         var allEmotions = GameManager.Instance.staticStorage.StaticData.Emotions; // объявление массива эмоций
         foreach (var emotion in allEmotions) // цикл проверки полей
         {
-            if (emotion.IsSubtypeOf(StaticSubtypes.EmotionOfClose)) // если эмоция относится к нужному подтипу
+            if (emotion.IsSubtypeOf(StaticSubtypes.Quest)) // если эмоция относится к нужному подтипу
             {
                 _emotions.Add(emotion); // закидывание
             }

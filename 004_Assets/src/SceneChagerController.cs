@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using JaltaBex.Client;
 using JaltaBex.Shared.Bl;
-using Facebook.Unity;
 
 /// <summary>
 /// Moves the player between scenes behind the gate: each transition closes the gate, passes through
@@ -185,6 +184,8 @@ public class SceneChagerController : MonoBehaviour
         windowConnectionController.SignIn(() => { isEnd = true; });
         yield return new WaitWhile(() => !isEnd);
         windowConnectionController.Close(true);
+        // The store needs the static data's inapps, which arrive with the sign-in.
+        GlobalsController.Instance.IapTree.Init();
     }
 
     public void MainMenuToAlley()

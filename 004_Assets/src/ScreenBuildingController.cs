@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Transform = UnityEngine.Transform;
 using MaskableGraphic = UnityEngine.UI.MaskableGraphic;
-using Shared;
 using JaltaBex.Shared.StaticData.Types;
 using UnityEngine.Events;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using JaltaBex.Client;
 using JaltaBex.Shared.StaticData.Types;
 using UnityEngine;
-using UnityEngine.U2D;
 
 /// <summary>
 /// Maps each city state to its building screen and keeps at most one tracked as current. Starts on

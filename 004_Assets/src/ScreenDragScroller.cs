@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System;
 using DG.Tweening;
 using JaltaBex.Shared.Bl;
-using JaltaBex.View.City;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

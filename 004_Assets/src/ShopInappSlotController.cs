@@ -8,7 +8,6 @@ using JaltaBex.Shared.StaticData;
 using JaltaBex.Shared.Bl.Extensions;
 using TMPro;
 using Math3Bridge.Utilities;
-using Math3Bridge.Data;
 
 /// <summary>
 /// One purchasable store product in the shop list. A click opens its detail window.

@@ -5,12 +5,9 @@ using JaltaBex.Shared.StaticData;
 using JaltaBex.Client;
 using TMPro;
 using JaltaBex.Shared.Dto;
-using Math3;
 using JaltaBex.Shared.Bl.Extensions;
 using JaltaBex.Shared.Bl;
 using Math3Bridge.Utilities;
-using Math3Bridge.Data;
-using Math3Bridge.Commands;
 
 /// <summary>
 /// One pack bought with in-game cost. Locked packs show an unlock panel and ignore clicks.
@@ -41,7 +38,7 @@ public class ShopSlotController : MonoBehaviour, IPointerClickHandler
         _shop = shop;
         _shopPack = shopPack;
 
-        _price.Init(_shopPack.Purchase.Cost.ToDto());
+        _price.Init(_shopPack.Purchase.Cost.ToDto(), null);
         _name.text = LocaleManager.InstanceGetString(_shopPack.Id + ".title");
 
         SpriteLoader.SetSprite(shopPack.Id, _image, "common/icons/objectsicons");

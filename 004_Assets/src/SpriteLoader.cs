@@ -65,9 +65,9 @@ public class SpriteLoader
 		var localImage = image;
 
 		_bundleManager.LoadAssetToMemory<Sprite>(
-			bundleName: bundleName.ToLower(),
+			assetBundleName: bundleName.ToLower(),
 			assetName: objectId.ToLower(),
-			sucessHandler: sprite =>
+			successHandler: sprite =>
 			{
 				if (!localImage.IsDestroyed())
 				{

@@ -24,7 +24,7 @@ public class StarController : MonoBehaviour
         _walletManager = GameManager.Instance.playerBl.Wallet;
         // Every jump lands on this spot, even when a previous jump was cut short.
         _startPosition = IconImage.transform.localPosition;
-        SpriteLoader.SetSprite(StaticObjects.STAR.ToString(), IconImage, "common/icons/objectsicons");
+        SpriteLoader.SetSprite(StaticObjects.Stars.ToString(), IconImage, "common/icons/objectsicons");
         int starCount = (int) _walletManager.Stars;
         TextTweenController.SetTextForce(starCount);
         _previousValue = starCount;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Assertions;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,10 +9,10 @@ using JaltaBex.Shared.Dto.Entity;
 using JaltaBex.Shared.Dto.Request;
 using JaltaBex.Shared.Dto.Response;
 using JaltaBex.Shared.Dto.Response.Ep;
-using JaltaBex.Shared.Dto.Av;
 using JaltaBex.Client;
 using JaltaBex.Shared.StaticData;
 using JaltaBex.Shared.Dto.Commands;
+using Action = System.Action;
 
 public class SynchServerManager : QueueManager
 {
@@ -66,7 +65,7 @@ public class SynchServerManager : QueueManager
         get { return _isLoading; }
     }
 
-	public void SignIn (Action success, Action<string> error)
+	public void SignIn (Action success, Action<string> error = null)
 	{
 		_singInSuccessHandler = success;
 		_singInErrorHandler = error;

@@ -7,6 +7,7 @@ using JaltaBex.Shared.Dto.Entity;
 using JaltaBex.Shared.Dto.Response;
 using JaltaBex.Shared.Dto.Response.Ep;
 using UnityEngine;
+using Action = System.Action;
 
 /// <summary>
 /// Runs the guest-to-social account link, unlink and sign-out flows as coroutines, and raises

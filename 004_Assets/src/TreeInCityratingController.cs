@@ -25,7 +25,7 @@ public class TreeInCityRatingController : MonoBehaviour
     {
         _raitingStorage = GameManager.Instance.ratingManager.treeInCityRatingStorage;
         _raitingStorage.OnRatingAdded += ratingAddedHandler;
-        _raitingStorage.AddPlaces(place: 1, count: 500);
+        _raitingStorage.AddPlaces(1, 500);
     }
 
     /// <summary>

@@ -25,7 +25,7 @@ public class TreeInWorldRatingController : MonoBehaviour
     {
         _raitingStorage = GameManager.Instance.ratingManager.treeInWorldRatingStorage;
         _raitingStorage.OnRatingAdded += ratingAddedHandler;
-        _raitingStorage.AddPlaces(place: 1, count: 100);
+        _raitingStorage.AddPlaces(1, 100);
     }
 
     /// <summary>

@@ -2,10 +2,8 @@ using System;
 using DG.Tweening;
 using JaltaBex.Client;
 using JaltaBex.Shared.Bl;
-using JaltaBex.Shared.Dto.Users;
 using JaltaBex.Shared.StaticData;
 using TMPro;
-using Tree;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,5 @@
 using JaltaBex.Client;
 using JaltaBex.Shared.Bl;
-using WindowAnim;
 
 /// <summary>
 /// The first build, which follows the first slot choice: ready when that step is passed, done when

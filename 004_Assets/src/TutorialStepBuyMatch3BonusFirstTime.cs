@@ -1,6 +1,5 @@
 using JaltaBex.Client;
 using JaltaBex.Shared.StaticData;
-using WindowAnim;
 
 /// <summary>
 /// Buying the first bonus; follows the bonus choice, and passing the buy button completes it.

@@ -1,6 +1,5 @@
 using JaltaBex.Client;
 using JaltaBex.Shared.StaticData;
-using WindowAnim;
 
 /// <summary>
 /// The first bonus choice, ready after feeding and completed once the buy step finishes.

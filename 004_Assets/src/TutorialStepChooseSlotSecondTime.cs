@@ -4,7 +4,6 @@ using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using WindowAnim;
 
 /// <summary>
 /// Tracks the first slot of the first hill; finished once that slot is past stage 2.
@@ -12,7 +11,7 @@ using WindowAnim;
 public class TutorialStepChooseSlotSecondTime : TutorialStep
 {
     // Variables.
-    private Slot _blSlot;
+    private JaltaBex.Shared.Bl.Slot _blSlot;
 
     // Init.
     public TutorialStepChooseSlotSecondTime(bool isComplete) : base("TutorialStepChooseSlotSecondTime", isComplete, TutorialButtonTypes.ChooseHillSlot)

@@ -9,7 +9,7 @@ using JaltaBex.Client;
 /// </summary>
 public class TutorialStepDestroyPinata : TutorialStep
 {
-    private Hill _blHill;
+    private JaltaBex.Shared.Bl.Hill _blHill;
 
     public TutorialStepDestroyPinata(bool isComplete) : base("TutorialStepDestroyPinata", isComplete, TutorialButtonTypes.DestroyPinata)
     {

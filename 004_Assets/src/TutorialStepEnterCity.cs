@@ -1,5 +1,4 @@
 using JaltaBex.Client;
-using WindowAnim;
 
 public class TutorialStepEnterCity : TutorialStep
 {

@@ -9,7 +9,7 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public class TutorialStepFeedCharacter : TutorialStep
 {
-    private Slot _blSlot;
+    private JaltaBex.Shared.Bl.Slot _blSlot;
 
     public TutorialStepFeedCharacter(bool isComplete) : base("TutorialStepFeedCharacter", isComplete, TutorialButtonTypes.Empty)
     {

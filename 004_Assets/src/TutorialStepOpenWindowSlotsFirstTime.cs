@@ -11,7 +11,7 @@ public class TutorialStepOpenWindowSlotsFirstTime : TutorialStep
 {
     #region PROPERTIES
 
-    private Slot _blSlot;
+    private JaltaBex.Shared.Bl.Slot _blSlot;
 
     #endregion
 

@@ -10,7 +10,7 @@ public class TutorialStepOpenWindowSlotsThirdTime : TutorialStep
 {
     #region PROPERTIES
 
-    private Slot _blSlot;
+    private JaltaBex.Shared.Bl.Slot _blSlot;
 
     #endregion
 

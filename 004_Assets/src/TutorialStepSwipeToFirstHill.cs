@@ -11,7 +11,7 @@ public class TutorialStepSwipeToFirstHill : TutorialStep
 {
     #region PROPERTIES
 
-    private Hill _blHill;
+    private JaltaBex.Shared.Bl.Hill _blHill;
 
     #endregion
     

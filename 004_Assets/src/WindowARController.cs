@@ -7,7 +7,6 @@ using Newtonsoft.Json;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using EventMessage = JaltaBex.Shared.Dto.Entity.EventMessage;
 
 /// <summary>
 /// Window that either jumps straight into the AR scene when the server already holds a reward, or

@@ -2,7 +2,6 @@ using System.Collections;
 using JaltaBex.Client;
 using JaltaBex.Shared.Bl;
 using JaltaBex.Shared.Dto.Entity;
-using JaltaBex.Shared.Dto.Events;
 using JaltaBex.Shared.StaticData;
 using TMPro;
 using UnityEngine;

@@ -1,13 +1,14 @@
 using System;
 using JaltaBex.Client;
 using JaltaBex.Shared.Bl;
-using JaltaBex.Shared.Dto.Converters;
 using JaltaBex.Shared.Dto.Entity;
 using JaltaBex.Shared.StaticData;
 using JaltaBex.Shared.StaticData.Types;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using Action = System.Action;
+using Alley = JaltaBex.Shared.Bl.Alley;
 
 public class WindowAlleyRewardController : AnimWindowController
 {

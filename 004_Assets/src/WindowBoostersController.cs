@@ -5,6 +5,7 @@ using JaltaBex.Shared.Dto.Entity;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using Player = JaltaBex.Shared.Bl.Player;
 
 
 /// <summary>

@@ -5,6 +5,7 @@ using JaltaBex.Shared.Dto.Entity;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using Action = System.Action;
 
 /// <summary>
 /// Shows an AR catch with its icon, description and amount, then runs the caller's action when the

@@ -4,9 +4,9 @@ using System.Collections.Generic;
 using System.Linq;
 using JaltaBex.Client;
 using JaltaBex.Shared.Dto.Entity;
-using JaltaBex.Shared.Dto.Response.City;
 using TMPro;
 using UnityEngine;
+using Action = System.Action;
 
 /// <summary>
 /// Country and city picker. Countries load first, and cities load once a country is chosen. Both

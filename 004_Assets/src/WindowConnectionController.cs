@@ -7,6 +7,7 @@ using Newtonsoft.Json;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using Action = System.Action;
 
 /// <summary>
 /// Loading overlay that lives across scene loads and reflects sync state progress.
@@ -24,7 +25,7 @@ public class WindowConnectionController : MonoBehaviour
 
     private Canvas _canvas;
 
-    private Func _retryAction;
+    private Action _retryAction;
 
     private Dictionary<SynchState, string> _stateTextByState = new Dictionary<SynchState, string>()
     {

@@ -7,6 +7,7 @@ using JaltaBex.Shared.StaticData;
 using TMPro;
 using UnityEngine;
 using Random = UnityEngine.Random;
+using ObjectPack = JaltaBex.Shared.Dto.Entity.ObjectPack;
 
 
 /// <summary>

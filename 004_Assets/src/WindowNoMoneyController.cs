@@ -22,12 +22,12 @@ public class WindowNoMoneyController : AnimWindowController
 		SpriteLoader.SetSprite(resource.ObjectId, ResourceImage, "common/icons/objectsicons");
 
 		// Only stars and gold have descriptions; any other resource leaves DescText as authored.
-		if (resource.ObjectId == StaticObjects.MONEY_STARS.ToString())
+		if (resource.ObjectId == StaticObjects.Stars.ToString())
 		{
 			DescText.text = LocaleManager.InstanceGetString("no_stars.desc");
 		}
 
-		if (resource.ObjectId == StaticObjects.MONEY_GOLD.ToString())
+		if (resource.ObjectId == StaticObjects.Gold.ToString())
 		{
 			DescText.text = LocaleManager.InstanceGetString("no_gold.desc");
 		}
@@ -40,7 +40,7 @@ public class WindowNoMoneyController : AnimWindowController
 	{
 		Close(false);
 		
-		if (_resource.ObjectId == StaticObjects.MONEY_STARS.ToString())
+		if (_resource.ObjectId == StaticObjects.Stars.ToString())
 		{
 			GlobalsController.Instance.Match3Controller.OpenStartMatch3Window(false);
 			return;

@@ -1,5 +1,4 @@
-using Math3Bridge.Utilities.Helper;
-using Math3Bridge.Commands;
+using static Math3Bridge.Utilities.Helper;
 
 /// <summary>
 /// Shown after a failed puzzle level and offers a retry.

@@ -5,7 +5,6 @@ using UnityEngine.SceneManagement;
 using UnityEditor;
 
 #endif
-using Math3Bridge.Services.Net;
 using UnityEngine.UI;
 using JaltaBex.Client;
 

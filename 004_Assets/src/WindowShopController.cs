@@ -1,11 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using ModestTree.Util;
-using Math3Bridge.Utilities.Extensions;
 
-using PetRetention;
-using Math3Bridge.Data;
-using Math3Bridge.Commands;
 using JaltaBex.Shared.Bl;
 using JaltaBex.Shared.StaticData;
 using JaltaBex.Client;

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using JaltaBex.Shared.StaticData;
 using JaltaBex.Client;
-using Utilities.HelperMath;
 using TMPro;
 using JaltaBex.Shared.Dto.Entity;
 using UnityEngine.Purchasing;

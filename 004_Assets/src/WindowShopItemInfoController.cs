@@ -6,11 +6,10 @@ using JaltaBex.Shared.Dto.Entity;
 using JaltaBex.Shared.Bl.Extensions;
 using TMPro;
 using System;
-using Math3Bridge.Utilities.Helper;
+using static Math3Bridge.Utilities.Helper;
 using JaltaBex.Shared.Bl;
 using Math3Bridge.Utilities;
-using Math3Bridge.Data;
-using Math3Bridge.Commands;
+using Action = System.Action;
 
 /// <summary>
 /// Detail window for a pack bought with in-game cost. It runs the purchase through the price

@@ -1,14 +1,13 @@
 using System.Collections.Generic;
 using Math3Bridge.DataManagers;
 using TMPro;
-using Match3;
 using JaltaBex.Client;
 using JaltaBex.Shared.Bl;
 using JaltaBex.Shared.Dto.Entity;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using JaltaBex.Shared.StaticData;
-using TransformExtensions = Match3.TransformExtensions;
+using AmountObject = JaltaBex.Shared.Dto.Entity.AmountObject;
 
 /// <summary>
 /// Окно предварительного показа за цели уровня

@@ -1,6 +1,5 @@
 using System.Collections;
 using Math3Bridge.DataManagers;
-using Match3;
 using UnityEngine;
 
 /// <summary>

@@ -22,7 +22,7 @@ public class WindowUpgradeSlotController : AnimWindowController
 
     private List<SlotStageItem> _slotStageItems;
 
-    private Slot _slot;
+    private JaltaBex.Shared.Bl.Slot _slot;
     private SlotStage _slotStage;
 
     private Hill _hill;
@@ -49,7 +49,7 @@ public class WindowUpgradeSlotController : AnimWindowController
         DialoguesPanelController.Init(_slotStage.TaskDialogs);
     }
 
-    private Slot GetSlot()
+    private JaltaBex.Shared.Bl.Slot GetSlot()
     {
         ParkManager manager = GameManager.Instance.playerBl.ParkManager; 
         JaltaBex.Shared.Bl.Hill bl = manager.GetHillById(_hill.StaticId);
@@ -111,7 +111,7 @@ public class WindowUpgradeSlotController : AnimWindowController
         float cost = _slotStage.Price.Resources.First().Amount;
         
         AnalyticService.SendEvent("SlotComplete", _slot.CurrentOption);
-        GlobalsCityController.Instance.StarsController.PlayCollectAnimation(_hill.GetSlotTransformByNumber(_slot.Number), null, animateAfter: true, (int)cost, false);
+        GlobalsCityController.Instance.StarsController.PlayCollectAnimation(_hill.GetSlotTransformByNumber(_slot.Number), null, withRotation: true, (int)cost, false);
 
         Close(false);
     }

@@ -6,6 +6,8 @@ using JaltaBex.Shared.Bl.Extensions;
 using JaltaBex.Shared.Dto.Entity;
 using UnityEngine;
 using JaltaBex.Shared.StaticData;
+using AmountObject = JaltaBex.Shared.Dto.Entity.AmountObject;
+using ObjectPack = JaltaBex.Shared.Dto.Entity.ObjectPack;
 
 /// <summary>
 /// Окно сообщения что уровень пройден

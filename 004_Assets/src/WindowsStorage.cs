@@ -136,8 +136,7 @@ public class WindowsStorage
     }
 
     /// <summary>
-    /// Any previous connection window is closed first. The new one is not stored in
-    /// _windowConnection, so the next call finds nothing to close.
+    /// Any previous connection window is closed first; the new one is kept in _windowConnection.
     /// </summary>
     public static WindowConnectionController OpenWindowConnection()
     {
@@ -150,6 +149,7 @@ public class WindowsStorage
         var obj = Resources.Load("Windows/WindowConnection") as GameObject;
         var go = UnityEngine.Object.Instantiate(obj);
         var connection = go.GetComponent<WindowConnectionController>();
+        _windowConnection = connection;
         return connection;
     }
 
@@ -172,7 +172,7 @@ public class WindowsStorage
         return window;
     }
 
-    public static WindowErrorInternetUnavailableController OpenWindowErrorInternetUnavailable(System.Action retryAction)
+    public static WindowErrorInternetUnavailableController OpenWindowErrorInternetUnavailable(System.Action retryAction = null)
     {
         var window = ShowWindow<WindowErrorInternetUnavailableController>();
         window.Init(retryAction);

@@ -3,6 +3,7 @@ using JaltaBex.Shared.Bl;
 using JaltaBex.Shared.StaticData;
 using UnityEngine;
 using UnityEngine.UI;
+using Alley = JaltaBex.Shared.Bl.Alley;
 
 /// <summary>
 /// Fills the progress line from the completion of the current alley.

@@ -13,7 +13,6 @@ using Player = JaltaBex.Shared.Bl.Player;
 using DtoPlayer = JaltaBex.Shared.Dto.Entity.Player;
 using AmountObject = JaltaBex.Shared.Dto.Entity.AmountObject;
 using ObjectPack = JaltaBex.Shared.Dto.Entity.ObjectPack;
-using Hill = JaltaBex.Shared.Bl.Hill;
 
 namespace JaltaBex.Tests.Shared
 {
@@ -53,7 +52,7 @@ namespace JaltaBex.Tests.Shared
 
         private CommandNames LastCommand => _commands.Last().Name;
 
-        private Hill Hill(int index) => _player.ParkManager.Current.Alleys[0].Hills[index];
+        private JaltaBex.Shared.Bl.Hill Hill(int index) => _player.ParkManager.Current.Alleys[0].Hills[index];
 
         [Fact]
         public void Nickname_first_is_free_later_charged_unpaid_refused_city_once_country_changes()

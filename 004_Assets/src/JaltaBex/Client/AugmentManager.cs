@@ -1,6 +1,8 @@
 using System;
 using JaltaBex.Shared.Dto.Entity;
 using JaltaBex.Shared.StaticData;
+using ObjectPack = JaltaBex.Shared.Dto.Entity.ObjectPack;
+using AgumentReality = JaltaBex.Shared.StaticData.AgumentReality;
 
 namespace JaltaBex.Client
 {

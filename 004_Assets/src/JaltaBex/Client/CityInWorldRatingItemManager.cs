@@ -1,5 +1,4 @@
 using JaltaBex.Shared.Dto.Entity;
-using BRIRIREN.RatingStorage;
 using UnityEngine;
 
 namespace JaltaBex.Client

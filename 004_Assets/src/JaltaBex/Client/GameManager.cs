@@ -3,6 +3,7 @@ using System;
 using JaltaBex.Shared.Dto.Entity;
 using JaltaBex.Shared.StaticData;
 using JaltaBex.Shared.Bl;
+using Player = JaltaBex.Shared.Bl.Player;
 
 namespace JaltaBex.Client
 {

@@ -23,8 +23,8 @@ namespace JaltaBex.Client
 
 		void init()
 		{
-			_smallIcons.Add (Types.StaticObjects.Resources.ToString(), coinIconSmall); 
-            _smallIcons.Add(Types.StaticObjects.Currency.ToString(), cpIconSmall); 
+			_smallIcons.Add (Shared.StaticData.Types.StaticObjects.Gold.ToString(), coinIconSmall); 
+            _smallIcons.Add(Shared.StaticData.Types.StaticObjects.Cp.ToString(), cpIconSmall); 
 		}
 
 		void clear()

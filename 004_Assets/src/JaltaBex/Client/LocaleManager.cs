@@ -72,7 +72,7 @@ namespace JaltaBex.Client
 		{
 			ClearStaticData ();
 
-			_language = data.Language;
+			_language = (SystemLanguage)data.Language;
 			_staticLocales = data.Strings.ToDictionary(k => k.Key.ToLower(), v => v.Value);
 		}
 

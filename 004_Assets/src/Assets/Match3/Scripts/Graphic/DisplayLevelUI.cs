@@ -1,23 +1,20 @@
 using DG.Tweening;
 using UnityEngine;
-using DG.Tweening.Core.Easing;
 using TMPro;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using System.Collections.Generic;
 using Assets.Match3.Scripts.Utilities;
 using Assets.Match3.Scripts.Constants;
-using Timers;
+using static Timers;
 using Assets.Match3.Scripts.Managers;
 using Math3Bridge;
-using Math3Bridge.Utilities.Helper;
+using static Math3Bridge.Utilities.Helper;
 using Math3Bridge.DataManagers;
 using Math3Bridge.Utilities;
 using Assets.Match3.Scripts.Utilities.Tutorial;
 using Assets.Match3.Scripts.StaticData;
 using System;
-using JaltaBex.Shared.StaticData.Declarations.Animations;
-using Assets.Match3.Scripts.Special;
 
 namespace Assets.Match3.Scripts.Graphic {
 
@@ -431,7 +428,7 @@ namespace Assets.Match3.Scripts.Graphic {
                 if (!_animationInProgress) {
                     Transition.targetReceive(coinPivot);
                     _animationInProgress = true;
-                    Timers.Timers.addTimer(new SimpleTimer(0.5f, animationCompleteHandler), this);
+                    Timers.addTimer(new SimpleTimer(0.5f, animationCompleteHandler), this);
                 }
             };
             UnityEvent animateDisappear = new UnityEvent();

@@ -1,4 +1,3 @@
-using DG.Tweening.Core.Easing;
 using DG.Tweening.Plugins.Core;
 using System;
 using TMPro;
@@ -7,7 +6,8 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 using Assets.Match3.Scripts.Managers;
 using Assets.Match3.Scripts.Utilities;
-using Timers;
+using Assets.Match3.Scripts.Constants;
+using static Timers;
 
 namespace Assets.Match3.Scripts.Graphic {
     /// <summary>
@@ -112,7 +112,7 @@ namespace Assets.Match3.Scripts.Graphic {
                 if (!_animationInProgress) {
                     Transition.targetReceive(((DisplayItem)_renderer).prefab);
                     _animationInProgress = true;
-                    Timers.Timers.addTimer(new SimpleTimer(0.5f, animationCompleteHandler), this);
+                    Timers.addTimer(new SimpleTimer(0.5f, animationCompleteHandler), this);
                 }
 
                 _inMove = false;

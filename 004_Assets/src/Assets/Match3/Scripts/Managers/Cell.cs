@@ -705,7 +705,7 @@ namespace Assets.Match3.Scripts.Managers
             return result;
         }
 
-        public void explode(int type, bool force = false, bool queue = false, Cell source = null)
+        public void explode(int type = 1, bool force = false, bool queue = false, Cell source = null)
         {
             if (none)
             {

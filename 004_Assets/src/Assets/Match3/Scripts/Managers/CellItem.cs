@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using Assets.Match3.Scripts.Constants;
-using Assets.Match3.Scripts.DataManagers.Unity;
 using Assets.Match3.Scripts.StaticData;
 using Assets.Match3.Scripts.Utilities;
 

@@ -4,7 +4,6 @@ using Assets.Match3.Scripts.Constants;
 using Assets.Match3.Scripts.Utilities;
  
 using Math3Bridge.Utilities;
-using Math3Bridge.Constants;
 
 namespace Assets.Match3.Scripts.Managers
 {

@@ -1,4 +1,3 @@
-using Assets.Match3.Scripts.DataManagers.Unity;
 using Assets.Match3.Scripts.StaticData;
 using Assets.Match3.Scripts.Utilities;
 using Math3Bridge.DataManagers;

@@ -6,7 +6,6 @@ using UnityEngine;
 using UnityEngine.Events;
 
 using JaltaBex.Shared.Bl;
-using JaltaBex.Shared.Bl.DataManager;
 using JaltaBex.Shared.Dto;
 
 using Math3Bridge;

@@ -4,7 +4,6 @@ using Newtonsoft.Json;
 using DG.Tweening;
 using DG.Tweening.Core;
 using Newtonsoft.Json.Serialization;
-using Math3Bridge.Enums;
 
 namespace Assets.Match3.Scripts.Utilities {
 	/// <summary>

@@ -73,7 +73,7 @@ namespace Assets.Match3.Scripts.Utilities {
 			yield return www;
 			AssetBundle asset = www.assetBundle;
 			_assets[name] = asset;
-			comleteHandler(name, asset);
+			comleteHandler.Invoke(name, asset);
 		}
 	}
 }

@@ -5,7 +5,6 @@ using UnityEngine;
 using System;
 
 using Math3Bridge.Utilities;
-using Stores;
 
 using DG.Tweening;
 
@@ -80,7 +79,7 @@ namespace Assets.Match3.Scripts.Utilities
 			Transition.transit(true, display, null, all, null, null, null, null, null, 0.01, 0.01, null, null, true, false, null);
 		}
 
-		public static void setSecondState(DisplayObject displayObject, bool state, bool queue)
+		public static void setSecondState(DisplayObject displayObject, bool state, bool queue = false)
 		{
 			Transition.transit(true, displayObject, null, null, null, null, null, null, null, 0, 0, null, new AParameter<bool>("SecondDefault", state), queue, false);
 		}
@@ -214,7 +213,7 @@ namespace Assets.Match3.Scripts.Utilities
 			Transition.transit(true, displayObject, startHandler, completeHandler, null, null, null, null, null, EXPLODE_TIME, EXPLODE_DELAY, null, new AParameter<bool>("Crack", true), false, false, effect);
 		}
 
-		public static void targetReceive(DisplayObject displayObject, EffectType effect, UnityEvent completeHandler = null, UnityEvent startHandler = null)
+		public static void targetReceive(DisplayObject displayObject, EffectType effect = null, UnityEvent completeHandler = null, UnityEvent startHandler = null)
 		{
 			Transition.transit(false, displayObject, startHandler, completeHandler, null, null, null, null, null, EXPLODE_TIME, EXPLODE_DELAY, null, new AParameter("TargetReceive"), false, false, effect);
 		}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Raised by AugmentedRealityMain when a reward creature is caught.
+/// </summary>
+public delegate void AugmentedRealityCatchEvent();
