@@ -1,12 +1,11 @@
 using Assets.Match3.Scripts.Graphic;
-using Assets.Match3.Scripts.Utilities;
 using Math3Bridge.DataManagers;
 
 namespace Assets.Match3.Scripts.Managers
 {
     /// <summary>
     /// A level goal: amount pieces to collect (or, for residue goals, to leave at most); its
-    /// DisplayTarget redraws on every change of complete.
+    /// DisplayTarget shows the goal's icon and redraws on every change of complete.
     /// </summary>
     public class TargetItem : GameItem
     {
@@ -15,9 +14,8 @@ namespace Assets.Match3.Scripts.Managers
 
         private int _complete;
         private DisplayTarget _renderer;
-        private DisplayObject _icon;
 
-        public TargetItem(Level level, TargetItemData data) : base(level, null, data, false)
+        public TargetItem(Level level, TargetItemData data) : base(level, null, data)
         {
             amount = data.amount;
             residue = data.residue;
@@ -48,21 +46,6 @@ namespace Assets.Match3.Scripts.Managers
             }
         }
 
-        /// <summary>
-        /// The goal's icon, made on first use; DisplayTarget moves it into its container.
-        /// </summary>
-        public new DisplayObject icon
-        {
-            get
-            {
-                if (_icon == null)
-                {
-                    _icon = getTargetIcon(Catalogue.stage);
-                }
-                return _icon;
-            }
-        }
-
         public new TargetItemData data
         {
             get
@@ -74,16 +57,6 @@ namespace Assets.Match3.Scripts.Managers
                     residue = residue
                 };
             }
-        }
-
-        public override void dispose()
-        {
-            if (_icon != null)
-            {
-                _icon.dispose();
-                _icon = null;
-            }
-            base.dispose();
         }
     }
 }

@@ -1,0 +1,75 @@
+// Does Unity's part for the client, which has no Unity here: points the client's settings at this
+// machine, supplies the scene table, creates the boot object with the components its scene holds
+// (setting GlobalsController's fields as the scene would) and lets the preloader load the main menu.
+using System;
+using System.Collections.Generic;
+using JaltaBex.Client;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Start
+{
+    public static class Boot
+    {
+        /// <summary>Each scene's root objects and their components; the boot scene's preloader loads the main menu.</summary>
+        public static readonly Dictionary<string, (string name, Type[] components)[]> Scenes = new Dictionary<string, (string, Type[])[]>
+        {
+            { "BootScene", new[] { ("ScenePreloader", new[] { typeof(ScenePreloaderController) }) } },
+            { "MainMenuScene", new[] { Camera(), ("SceneController", new[] { typeof(SceneMainMenuController) }) } },
+            { "EmptyScene", new[] { Camera() } },
+            { "CityScene", new[] { Camera(), ("SceneController", new[] { typeof(CitySceneController) }) } },
+            { "Match3Scene", new[] { Camera(), ("SceneController", new[] { typeof(SceneController) }),
+                ("Match3Stage", new[] { typeof(Assets.Match3.Scripts.Stage), typeof(Assets.Match3.Scripts.ResourceHelper), typeof(Assets.Match3.Scripts.Managers.EffectsHelper), typeof(Timers) }) } },
+            { "GardenScene", new[] { Camera(), ("SceneController", new[] { typeof(SceneController) }) } },
+            { "ARScene", new[] { Camera(), ("SceneController", new[] { typeof(SceneController) }) } },
+        };
+
+        private static (string, Type[]) Camera() => ("Main Camera", new[] { typeof(Camera) });
+
+        /// <summary>Points the entry point and the ping at the given server on this machine.</summary>
+        public static void Configure(string entryPointUrl)
+        {
+            NetController.UrlDefaultSetting = entryPointUrl;
+            PingListenerData.PingHost = new Uri(entryPointUrl).Host;
+            foreach (var scene in Scenes) SceneManager.SceneTable[scene.Key] = scene.Value;
+        }
+
+        /// <summary>The boot scene: the global object (Awake runs once its fields are set), then its preloader.</summary>
+        public static GlobalsController CreateBootObject()
+        {
+            var boot = new GameObject("Globals");
+            boot.SetActive(false);
+            var globals = boot.AddComponent<GlobalsController>();
+            globals.sceneChangerController = boot.AddComponent<SceneChagerController>();
+            globals.camerasController = boot.AddComponent<CamerasController>();
+            globals.netController = boot.AddComponent<NetController>();
+            boot.AddComponent<PingController>();
+            boot.AddComponent<AsyncContainerController>();
+            globals.localController = boot.AddComponent<LocalController>();
+            globals.tickController = boot.AddComponent<TickController>();
+            globals.Match3Controller = boot.AddComponent<Match3Controller>();
+            globals.gateController = boot.AddComponent<GateController>();
+            globals.IapTree = boot.AddComponent<IAPTree>();
+            boot.AddComponent<Coroutiner>();
+            boot.SetActive(true);
+            new GameObject("GateClips").AddComponent<GateClips>();
+            SceneManager.LoadSceneAsync("BootScene");
+            return globals;
+        }
+
+        /// <summary>What a tap on Play does.</summary>
+        public static void TapPlay() => UnityEngine.Object.FindObjectOfType<SceneMainMenuController>().ToAlleyScene();
+
+        /// <summary>The city scene is loaded and the gate has opened on it (after CitySceneController.Start).</summary>
+        public static bool CityStarted() =>
+            SceneManager.GetActiveScene().name == "CityScene" && UnityEngine.Object.FindObjectOfType<CitySceneController>() != null
+            && UnityEngine.Object.FindObjectOfType<WindowGateController>() == null;
+
+        public static string PlayerState()
+        {
+            var player = GameManager.Instance.playerBl;
+            return "player " + player.Id + " | match-3 level " + player.Match3.Level + " | lives " + player.Match3.Lives
+                   + " | gold " + player.Wallet.Gold + " | stars " + player.Wallet.Stars + " | cp " + player.Wallet.Cp + " | seeds " + player.Wallet.Seeds;
+        }
+    }
+}

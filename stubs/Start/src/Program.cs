@@ -1,0 +1,63 @@
+// The start program (Unity's part, see Boot): runs the client's frame loop against the game
+// server stand-in until stopped. Settings: --server URL (or env JALTABEX_ENTRY_URL) points at a
+// running server's entry point; without it a server stand-in is started here (--port, --levels as
+// for the server). --once exits once the city scene has started.
+using System;
+using System.Linq;
+using JaltaBex.Client;
+using UnityEngine;
+
+namespace Start
+{
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            var entryUrl = global::GameServer.Program.Setting(args, "--server", "JALTABEX_ENTRY_URL");
+            global::GameServer.GameServer server = null;
+            if (entryUrl == null)
+            {
+                var port = global::GameServer.Program.Setting(args, "--port", "JALTABEX_SERVER_PORT");
+                server = new global::GameServer.GameServer(port == null ? 0 : int.Parse(port),
+                    global::GameServer.Program.Setting(args, "--levels", "JALTABEX_LEVELS") ?? global::GameServer.Program.DefaultLevels());
+                server.Start();
+                entryUrl = server.EntryPointUrl;
+            }
+            Console.WriteLine("game server: " + entryUrl);
+            var stopped = false;
+            Console.CancelKeyPress += (s, e) => { e.Cancel = true; stopped = true; };
+            try
+            {
+                Application.logMessageReceived += (message, trace, type) => { if (type == LogType.Exception) Console.Error.WriteLine(trace); };
+                Boot.Configure(entryUrl);
+                Boot.CreateBootObject();
+                var sync = GameManager.Instance.synchServerManager;
+                sync.OnStateChange += (sender, data) => Console.WriteLine("sync: " + data.state + (data.progress < 1 ? " " + (int)(data.progress * 100) + "%" : ""));
+                if (!EngineLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<SceneMainMenuController>() != null, 3000))
+                    return Fail("the main menu did not load");
+                Console.WriteLine("main menu loaded; Play");
+                Boot.TapPlay();
+                if (!EngineLoop.RunUntil(() => Boot.CityStarted() || stopped, 100000) || stopped)
+                    return Fail("the city did not start");
+                Console.WriteLine("city started: " + Boot.PlayerState());
+                if (args.Contains("--once")) return 0;
+                while (!stopped)
+                {
+                    EngineLoop.Frame();
+                    System.Threading.Thread.Sleep((int)(EngineLoop.FrameTime * 1000));
+                }
+                return 0;
+            }
+            finally
+            {
+                server?.Dispose();
+            }
+        }
+
+        private static int Fail(string message)
+        {
+            Console.Error.WriteLine(message);
+            return 1;
+        }
+    }
+}
