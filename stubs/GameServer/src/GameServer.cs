@@ -17,6 +17,7 @@ using System.Threading.Tasks;
 using JaltaBex.Shared.Bl;
 using JaltaBex.Shared.Bl.Versions;
 using JaltaBex.Shared.Dto;
+using JaltaBex.Shared.Dto.Commands;
 using JaltaBex.Shared.Dto.Entity;
 using JaltaBex.Shared.Dto.Request;
 using JaltaBex.Shared.Dto.Response;
@@ -64,6 +65,7 @@ namespace GameServer
         private readonly Dictionary<string, Account> _players = new Dictionary<string, Account>();
         private readonly Dictionary<string, string> _tokens = new Dictionary<string, string>();
         private readonly object _lock = new object();
+        private readonly List<CommandData> _received = new List<CommandData>();
         private readonly Random _random = new Random();
 
         public int Port { get; }
@@ -72,6 +74,12 @@ namespace GameServer
         public string[] PlayerIds
         {
             get { lock (_lock) return _players.Keys.ToArray(); }
+        }
+
+        /// <summary>The commands that reached the server in BulkCommand calls, in order.</summary>
+        public CommandData[] ReceivedCommands
+        {
+            get { lock (_lock) return _received.ToArray(); }
         }
 
         /// <param name="port">0 picks a free port.</param>
@@ -219,6 +227,7 @@ namespace GameServer
                     var bulk = JsonConvert.DeserializeObject<BulkCommandRequest>(json);
                     if (bulk.ClientVersion == null || !VersionManager.IsClientVersionSupported(new SimpleVersion(bulk.ClientVersion)))
                         state = (int)BulkCommandOperationState.ClientVersionNotActual;
+                    else if (bulk.Commands != null) _received.AddRange(bulk.Commands);
                     result = new BulkCommandResponse();
                     break;
                 case "StaticDataGet":
