@@ -868,6 +868,36 @@ namespace JaltaBex.Shared.StaticData
                                 }
                             }
                         }
+                    },
+                    new Match3Level
+                    {
+                        Level = 2,
+                        Reward = new ObjectPack()
+                        {
+                            Resources = new[]
+                            {
+                                new AmountObject()
+                                {
+                                    ObjectId = StaticObjects.Stars.ToString(),
+                                    Amount = 5
+                                }
+                            }
+                        }
+                    },
+                    new Match3Level
+                    {
+                        Level = 3,
+                        Reward = new ObjectPack()
+                        {
+                            Resources = new[]
+                            {
+                                new AmountObject()
+                                {
+                                    ObjectId = StaticObjects.Gold.ToString(),
+                                    Amount = 200
+                                }
+                            }
+                        }
                     }
                 }
             };

@@ -114,8 +114,14 @@ namespace JaltaBex.Tests.Shared
             _player.Match3.Win(_player.Steward, 5.Gold());
             Assert.Equal(105, _player.Wallet.Gold);
             Assert.Equal(2, _player.Match3.Level);
-            Assert.True(_player.Match3.IsAllLevelsComplete);
+            Assert.False(_player.Match3.IsAllLevelsComplete);
             Assert.Equal(CommandNames.Match3GameWin, LastCommand);
+            for (var level = 2; level <= 3; level++)
+            {
+                _player.Match3.StartGame();
+                _player.Match3.Win(_player.Steward, 0.Gold());
+            }
+            Assert.True(_player.Match3.IsAllLevelsComplete);
         }
 
         [Fact]
