@@ -165,6 +165,10 @@ namespace JaltaBex.Shared.StaticData
                         "Animal1"
                     }
                 },
+                // Lines of the alley screen's quest character and of the hill and alley end popups.
+                new Emotion { Type = StaticTypes.Emotion, Id = "emo.quest.txt1", Subtypes = new[] { StaticSubtypes.Quest } },
+                new Emotion { Type = StaticTypes.Emotion, Id = "emo.hillend.txt1", Subtypes = new[] { StaticSubtypes.HillEnd } },
+                new Emotion { Type = StaticTypes.Emotion, Id = "emo.alleyend.txt1", Subtypes = new[] { StaticSubtypes.AlleyEnd } },
             };
         }
 
@@ -305,6 +309,11 @@ namespace JaltaBex.Shared.StaticData
                 {
                     Id = "Inapp_2",
                     Type = StaticTypes.Inapp,
+                    Product = new AmountObject()
+                    {
+                        ObjectId = StaticObjects.Gold.ToString(),
+                        Amount = 10000f
+                    }
                 },
             };
         }
@@ -462,6 +471,7 @@ namespace JaltaBex.Shared.StaticData
                         new Alley
                         {
                             Id = "Park1Alley1",
+                            BackgroundId = "Park1Alley1",
                             Number = 1,
                             Reward = CreateObjectPack(StaticDataExtensions.Gold(100), StaticDataExtensions.Cp(1), StaticDataExtensions.Seeds(1)),
                             Hills = new List<Hill>()
@@ -648,6 +658,40 @@ namespace JaltaBex.Shared.StaticData
                                                 }
                                             }
                                         },
+                                    }
+                                }
+                            }
+                        },
+                        // The second alley opens once the first is completed.
+                        new Alley
+                        {
+                            Id = "Park1Alley2",
+                            BackgroundId = "Park1Alley2",
+                            Number = 2,
+                            Reward = CreateObjectPack(StaticDataExtensions.Gold(100)),
+                            Hills = new List<Hill>()
+                            {
+                                new Hill
+                                {
+                                    Id = "Park1Alley2Hill1",
+                                    Number = 1,
+                                    Slots = new List<Slot>()
+                                    {
+                                        new Slot
+                                        {
+                                            Number = 1,
+                                            Type = SlotType.Character,
+                                            Stages = new List<SlotStage>
+                                            {
+                                                new SlotStage { Options = new List<string>{null} },
+                                                new SlotStage
+                                                {
+                                                    TaskId = "Park1Alley2Hill1Slot1_Task",
+                                                    Price = CreatePricePack(StaticDataExtensions.Stars(1)),
+                                                    Options = new List<string>{"Park1Alley2Hill1Slot1_Char1"}
+                                                }
+                                            }
+                                        }
                                     }
                                 }
                             }

@@ -13,6 +13,7 @@ public class AlleyHillController : MonoBehaviour
 {
     public Transform contentContainer;
     public int Index;
+    public AlleyHillButtonController HillButton;
 
     [SerializeField] private StageEvent _onEnableStage = new StageEvent();
     [SerializeField] private StageEvent _onDisableStage = new StageEvent();
@@ -75,6 +76,7 @@ public class AlleyHillController : MonoBehaviour
 
             _hillController = hillObj.GetComponent<Hill>();
             _hillController.Initialize(_hillManager, this);
+            HillButton.Init(_hillController);
         }, requireBundle);
     }
 }

@@ -37,9 +37,9 @@ public class RatingItemControllerBase : MonoBehaviour
             BackGroundImage.gameObject.SetActive(true);
         }
 
-        // Places 3 and below get the place-specific icon and background. This overrides the
+        // Places 1 to 3 get the place-specific icon and background. This overrides the
         // own-row background when both apply.
-        if (_manager.placeCount <= 3)
+        if (_manager.hasPlace && _manager.placeCount <= 3)
         {
             activateWinnerImages();
         } 

@@ -16,6 +16,7 @@ public class TipsController : MonoBehaviour
     private bool _isShow = true;
 
     void Start () {
+        Init();
     }
 
     private void Init()

@@ -16,8 +16,8 @@ using static Math3Bridge.Utilities.Helper;
 namespace JaltaBex.Tests.Match3
 {
     /// <summary>
-    /// The board's rules on the shipped levels (004_Assets/Resources/Match3/Levels) plus two test boards,
-    /// loaded from bundles the way the client loads them.
+    /// The board's rules on shipped level 1 (004_Assets/Resources/Match3/Levels) and two test boards in the places
+    /// of levels 2 and 3 (the level count is read once per process), loaded from bundles the way the client loads them.
     /// </summary>
     [Collection("Engine")]
     public class Match3BoardTests
@@ -50,8 +50,6 @@ namespace JaltaBex.Tests.Match3
         public static Match3Game Setup()
         {
             EngineLoop.Reset();
-            Timers.listTimers.Clear();
-            GraphicCache.clear();
             WriteBundles();
             new GameObject("Timers").AddComponent<Timers>();
             var bridge = new GameObject("Bridge").AddComponent<Bridge>();
@@ -84,10 +82,9 @@ namespace JaltaBex.Tests.Match3
             var dir = Path.Combine(Application.persistentDataPath, "AssetBundles", AssetBundles.Utility.GetPlatformName());
             var levels = Directory.GetFiles(Path.Combine(Resources.Root, "Match3", "Levels"))
                 .ToDictionary(f => Path.GetFileNameWithoutExtension(f), File.ReadAllText);
-            levels["Match3Levels"] = "{\"amount\":5}";
-            // 4: one row of two colours, often dealt with no move; 5: a swap that lines up four.
-            levels["4"] = Level(4, 1, new[] { "R R B B" }, "RB", true);
-            levels["5"] = Level(5, 10, new[] { "R R B R", "G B R G" }, "RGBY", false);
+            // 2: one row of two colours, often dealt with no move; 3: a swap that lines up four, one that clears the bottom row.
+            levels["2"] = Level(2, 1, new[] { "R R B B" }, "RB", true);
+            levels["3"] = Level(3, 10, new[] { "R R B R", "G B R G", "Y Y G Y" }, "RGBY", false);
             var bundles = new Dictionary<string, string[]>
             {
                 { "match3/popups", new string[0] }, { "match3/items", new[] { "GameObject", "Icon", "TargetIcon" } },
@@ -147,7 +144,7 @@ namespace JaltaBex.Tests.Match3
         [Fact]
         public void Four_in_a_row_makes_a_bomb_where_the_swap_ends()
         {
-            _game.startLevel(4);
+            _game.startLevel(2);
             var level = _game.level;
             Swap(level, 2, 1, 2, 2);
             Assert.True(EngineLoop.RunUntil(() => level.getCell(2, 1).explosive, 300));
@@ -158,12 +155,12 @@ namespace JaltaBex.Tests.Match3
         [Fact]
         public void Gravity_drops_pieces_into_cleared_cells_and_refills_from_the_spawners()
         {
-            _game.startLevel(1);
+            _game.startLevel(2);
             var level = _game.level;
-            Swap(level, 2, 4, 2, 5);
-            // Row 5 clears; the piece above (0,4) falls into (0,5) and every cell is full again.
-            Assert.True(EngineLoop.RunUntil(() => Id(level, 0, 5) == P && level.cells.All(c => c.posY == 0 || c.childItem != null), 600));
-            Assert.Equal(1, level.stepsLeft);
+            Swap(level, 2, 3, 3, 3);
+            // Row 3 lines up three yellow and clears; the piece above (0,2) falls into (0,3) and every cell is full again.
+            Assert.True(EngineLoop.RunUntil(() => Id(level, 0, 3) == G && level.cells.All(c => c.posY == 0 || c.childItem != null), 600));
+            Assert.Equal(9, level.stepsLeft);
             Settle();
         }
 
@@ -172,7 +169,7 @@ namespace JaltaBex.Tests.Match3
         {
             for (int i = 0; i < 30 && _mixes == 0; i++)
             {
-                _game.startLevel(3);
+                _game.startLevel(1);
                 EngineLoop.RunUntil(() => false, 5);
                 var row = Enumerable.Range(0, 4).Select(x => Id(_game.level, x, 1)).ToArray();
                 Assert.True(HasMove(row), string.Join(",", row));

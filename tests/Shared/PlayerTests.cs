@@ -284,7 +284,7 @@ namespace JaltaBex.Tests.Shared
             Assert.Same(Hill(1), manager.GetHillById("Park1Alley1Hill2"));
             Assert.Null(manager.GetHillById("none"));
             Assert.False(Hill(1).IsAvailable);
-            Assert.Equal(new[] {3, 4}, _data.Parks.Single().Alleys.Single().Hills.Select(x => x.Slots.Count));
+            Assert.Equal(new[] {3, 4}, _data.Parks.Single().Alleys[0].Hills.Select(x => x.Slots.Count));
             Assert.Equal("Bamboo", _data.Parks[0].Alleys[0].Hills[1].Slots[0].Option);
         }
 

@@ -21,7 +21,8 @@ namespace JaltaBex.Shared.Dto.Response
         Success = 0,
         Ok = Success,
         ClientVersionNotActual = 1,
-        ERROR_NOT_SUPPORT_VERSION = 2,
+        // The client's name for the same refusal (CommandManager).
+        ERROR_NOT_SUPPORT_VERSION = ClientVersionNotActual,
         ERROR_SKIP = 3
     }
 

@@ -25,7 +25,8 @@ namespace GameServer
         public readonly string Root;
         private readonly DateTime _uploadTime = DateTime.UtcNow;
 
-        public AssetStore(string levelsDirectory)
+        /// <param name="arCharacters">The static data's AR character ids: each gets its creature bundle "ar/&lt;id&gt;" and photo icon.</param>
+        public AssetStore(string levelsDirectory, string[] arCharacters)
         {
             Root = Path.Combine(Path.GetTempPath(), "jaltabex-server-" + Guid.NewGuid().ToString("N"));
             foreach (var platform in PlatformNames.Values)
@@ -39,7 +40,12 @@ namespace GameServer
                     { "match3/items", new[] { "GameObject", "Icon", "TargetIcon" }.ToDictionary(n => n, n => new byte[0]) },
                     { "match3/backgrounds", new Dictionary<string, byte[]> { { "Background", new byte[0] } } },
                     { "city/tree_stages/common", new Dictionary<string, byte[]>() },
+                    { "common/icons/arphotoicons", arCharacters.ToDictionary(c => c, c => new byte[0]) },
                 };
+                // An AR creature prefab: its ArRewardController's Type is the character id.
+                foreach (var character in arCharacters)
+                    bundles["ar/" + character.ToLowerInvariant()] = new Dictionary<string, byte[]>
+                        { { character, System.Text.Encoding.UTF8.GetBytes("{\"ArRewardController\":{\"Type\":\"" + character + "\"}}") } };
                 // The platform bundle holds the manifest that names every other bundle.
                 bundles[platform] = new Dictionary<string, byte[]>
                 {

@@ -92,7 +92,7 @@ namespace GameServer
             if (data.Version == null)
                 data.Version = Md5(JsonConvert.SerializeObject(data, typeof(StaticData), settings)).Substring(0, 8);
             _staticJson = JsonConvert.SerializeObject(data, typeof(StaticData), settings);
-            _assets = new AssetStore(levelsDirectory);
+            _assets = new AssetStore(levelsDirectory, data.AgumentReality.DropTable.Select(d => d.ObjectId).Append(data.AgumentReality.FirstTimeCharacther).Distinct().ToArray());
             _listener.Prefixes.Add(BaseUrl);
         }
 
@@ -204,6 +204,9 @@ namespace GameServer
                     locale.Strings[label] = label.Substring(0, 1) + label.Substring(1).ToLowerInvariant().Replace('_', ' ');
             locale.Strings["Loading"] = "Loading";
             locale.Strings["COMPLETE"] = "Complete";
+            // The region window's country names and the AR catch window's reward texts.
+            foreach (var country in CitiesByCountry.Keys) locale.Strings["country_name_" + country] = country;
+            foreach (var resource in Enum.GetNames(typeof(JaltaBex.Shared.StaticData.Types.StaticObjects))) locale.Strings[resource + "_AR.desc"] = resource;
             return locale;
         }
 
@@ -330,7 +333,7 @@ namespace GameServer
         private Account NewPlayer(string id)
         {
             var start = _staticStorage.StaticData;
-            var data = new PlayerData { Id = id, StateTime = DateTime.UtcNow };
+            var data = new PlayerData { Id = id, StateTime = DateTime.UtcNow, AgumentReality = new AgumentReality() };
             data.Match3.Level = start.Match3.InitialLevel;
             data.Match3.Lives = start.Match3.InitialLivesCount;
             data.Match3.ActualTime = data.StateTime;
@@ -354,13 +357,13 @@ namespace GameServer
 
         private WorldRatingResponse WorldRating(RatingRequestBase request, Account me)
         {
-            var all = _players.Values.GroupBy(p => p.Data.City ?? "").Select(g => new { City = g.Key, Points = g.Sum(Points) })
+            var all = _players.Values.Where(p => p.Data.City != null).GroupBy(p => p.Data.City).Select(g => new { City = g.Key, Points = g.Sum(Points) })
                 .OrderByDescending(c => c.Points).ThenBy(c => c.City)
                 .Select((c, i) => new WorldRating { Place = i + 1, Points = c.Points, City = c.City }).ToArray();
             return new WorldRatingResponse
             {
                 WorldRatings = all.Where(r => r.Place >= request.StartPlace && r.Place <= request.EndPlace).ToArray(),
-                MyRating = all.First(r => r.City == (me.Data.City ?? ""))
+                MyRating = all.FirstOrDefault(r => r.City == me.Data.City)
             };
         }
 

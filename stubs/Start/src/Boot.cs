@@ -17,11 +17,12 @@ namespace Start
             { "BootScene", new[] { ("ScenePreloader", new[] { typeof(ScenePreloaderController) }) } },
             { "MainMenuScene", new[] { Camera(), ("SceneController", new[] { typeof(SceneMainMenuController) }) } },
             { "EmptyScene", new[] { Camera() } },
-            { "CityScene", new[] { Camera(), ("SceneController", new[] { typeof(CitySceneController) }) } },
+            { "CityScene", new[] { Camera(), ("SceneController", new[] { typeof(CitySceneController) }), ("Tips", new[] { typeof(TipsController) }), ("RatingIcons", new[] { typeof(RatingIconCatalogue) }), ("City", new[] { typeof(CityLayout) }) } },
             { "Match3Scene", new[] { Camera(), ("SceneController", new[] { typeof(SceneController) }),
                 ("Match3Stage", new[] { typeof(Assets.Match3.Scripts.Stage), typeof(Assets.Match3.Scripts.ResourceHelper), typeof(Assets.Match3.Scripts.Managers.EffectsHelper), typeof(Timers) }) } },
-            { "GardenScene", new[] { Camera(), ("SceneController", new[] { typeof(SceneController) }) } },
-            { "ARScene", new[] { Camera(), ("SceneController", new[] { typeof(SceneController) }) } },
+            { "GardenScene", new[] { Camera(), ("SceneController", new[] { typeof(SceneController) }), ("Garden", new[] { typeof(GardenLayout) }) } },
+            // The AR scene's camera carries its controller (OnPostRender), gyro steering and blur.
+            { "ARScene", new[] { ("Main Camera", new[] { typeof(Camera), typeof(AugmentedRealityMain), typeof(AugmentedRealityCamera), typeof(DepthOfFieldController) }), ("SceneController", new[] { typeof(SceneController) }) } },
         };
 
         private static (string, Type[]) Camera() => ("Main Camera", new[] { typeof(Camera) });
@@ -51,6 +52,7 @@ namespace Start
             globals.gateController = boot.AddComponent<GateController>();
             globals.IapTree = boot.AddComponent<IAPTree>();
             boot.AddComponent<Coroutiner>();
+            boot.AddComponent<NotificationController>();
             boot.SetActive(true);
             new GameObject("GateClips").AddComponent<GateClips>();
             SceneManager.LoadSceneAsync("BootScene");

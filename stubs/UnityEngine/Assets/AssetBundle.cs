@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine's AssetBundle (outside code, not rebuilt): a bundle file is a ZIP archive
-// whose entries are the asset names; text assets come from the entry's bytes, others are blank.
+// whose entries are the asset names; text assets come from the entry's bytes, others are blank
+// (a prefab's entry may give its components' field values).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -81,8 +82,27 @@ namespace UnityEngine
             if (text) o = new TextAsset(entries[entry], shortName);
             else if (typeof(TextAsset).IsAssignableFrom(type)) o = null;
             else o = Blank.Asset(type == typeof(Object) ? typeof(GameObject) : type, shortName);
+            if (o is GameObject prefab) SetPrefabFields(prefab, entries[entry]);
             if (o != null) assets[key] = o;
             return o;
+        }
+
+        // A prefab entry may hold its components' serialized values as JSON: {"Component": {"field": value}}.
+        static void SetPrefabFields(GameObject prefab, byte[] data)
+        {
+            if (data.Length == 0 || data[0] != (byte)'{') return;
+            using var doc = System.Text.Json.JsonDocument.Parse(data);
+            foreach (var c in doc.RootElement.EnumerateObject())
+            {
+                var type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(c.Name)).First(t => t != null);
+                var component = prefab.FindOrMake(type);
+                foreach (var v in c.Value.EnumerateObject())
+                {
+                    var field = type.GetField(v.Name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+                    field.SetValue(component, field.FieldType.IsEnum ? Enum.Parse(field.FieldType, v.Value.GetString())
+                        : System.Text.Json.JsonSerializer.Deserialize(v.Value.GetRawText(), field.FieldType));
+                }
+            }
         }
 
         public Object[] LoadAllAssets() => entries.Keys.Select(k => LoadAsset(k, typeof(Object))).Where(a => a != null).ToArray();

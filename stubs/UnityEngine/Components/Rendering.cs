@@ -100,7 +100,8 @@ namespace UnityEngine
 
     public sealed class LineRenderer : Renderer
     {
-        readonly List<Vector3> positions = new List<Vector3>();
+        // A new line has two points, as a rope drawn between two anchors needs.
+        readonly List<Vector3> positions = new List<Vector3> { Vector3.zero, Vector3.zero };
         public float startWidth { get; set; } = 1f;
         public float endWidth { get; set; } = 1f;
         public float widthMultiplier { get; set; } = 1f;

@@ -63,6 +63,8 @@ namespace UnityEngine
         // Drops every object, scene, coroutine, timer, Time and PlayerPrefs in memory (for tests).
         public static void Reset()
         {
+            // As at quit: live behaviours get OnDisable/OnDestroy, so static events let go of them.
+            foreach (var b in behaviours.ToArray()) Finish(b);
             foreach (var go in objects)
             {
                 go.destroyed = true;

@@ -83,6 +83,7 @@ namespace UnityEngine
         {
             held.Clear(); down.Clear(); up.Clear(); queued.Clear();
             gyroValue = new Gyroscope();
+            SystemInfo.supportsGyroscope = false;
             mousePosition = default;
             touchCount = 0;
         }

@@ -1,0 +1,116 @@
+using System.Collections.Generic;
+using System.Linq;
+using JaltaBex.Client;
+using JaltaBex.Shared.Bl.Extensions;
+using JaltaBex.Shared.Dto.Commands;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace JaltaBex.Tests.City
+{
+    /// <summary>The running city with the tutorial passed, and the alley screen's entries as a player uses them.</summary>
+    public abstract class AlleyTestBase : CityTestBase
+    {
+        protected readonly List<string> Exceptions = new List<string>();
+
+        protected AlleyTestBase()
+        {
+            Application.logMessageReceived += OnLog;
+            TutorialController.Skip();
+            EngineLoop.Frame();
+        }
+
+        private void OnLog(string message, string stack, LogType type)
+        {
+            if (type == LogType.Exception) Exceptions.Add(message + "\n" + stack);
+        }
+
+        public override void Dispose()
+        {
+            Application.logMessageReceived -= OnLog;
+            base.Dispose();
+        }
+
+        protected static AlleyController Alley => Object.FindObjectOfType<AlleyController>();
+
+        protected static JaltaBex.Shared.Bl.Alley BlAlley(int index) => Player.ParkManager.Current.Alleys[index];
+
+        protected static JaltaBex.Shared.Bl.Hill Hill(int index) => BlAlley(0).Hills[index];
+
+        /// <summary>A match-3 win with a star bonus (level 1 also gives 100 gold).</summary>
+        protected static void WinStars(int stars)
+        {
+            Player.Match3.StartGame();
+            Player.Match3.Win(Player.Steward, stars.Stars());
+        }
+
+        protected static void CompleteInBl(JaltaBex.Shared.Bl.Alley alley)
+        {
+            while (!alley.IsCompleted) alley.CurrentHill.CurrentSlot.ChangeStage(0, Player.Steward);
+        }
+
+        /// <summary>
+        /// The client sends its queued commands in a BulkCommand (by itself at ten, else forced) until the
+        /// server has the named ones.
+        /// </summary>
+        protected void SendCommands(params CommandNames[] names)
+        {
+            GameManager.Instance.commandManager.BulkCommandForce(null);
+            Assert.True(EngineLoop.RunUntil(() => names.All(n => Server.ReceivedCommands.Any(c => c.Name == n)), 300));
+        }
+
+        /// <summary>The arguments of the last command of that name the server received.</summary>
+        protected T Received<T>(CommandNames name) where T : CommandArgs =>
+            Newtonsoft.Json.JsonConvert.DeserializeObject<T>(Server.ReceivedCommands.Last(c => c.Name == name).Data);
+
+        /// <summary>The game clock moves on, as a new server time sets it.</summary>
+        protected static void PassTime(int seconds)
+        {
+            var timer = GameManager.Instance.gameTimer;
+            GameManager.Instance.InitTimer(timer.currentDateTime.AddSeconds(seconds), timer.timeSpeed);
+        }
+
+        /// <summary>An option of the open upgrade window is picked (its toggle turns on) and the price button tapped.</summary>
+        protected static WindowUpgradeSlotController PickAndPay(int option)
+        {
+            var window = Object.FindObjectOfType<WindowUpgradeSlotController>();
+            var item = window.ContentSlots.GetComponentsInChildren<SlotStageItem>()[option];
+            item.ToggleButton.isOn = true;
+            item.ValueChange(true);
+            window.PriceButton.SpendClick();
+            return window;
+        }
+
+        /// <summary>The hill button at a scroll place opens the upgrade window; an option is bought.</summary>
+        protected static void Build(int place, int option)
+        {
+            Alley.hills[place].HillButton.CharacterButtonClickHandler();
+            PickAndPay(option);
+            EngineLoop.Frame();
+        }
+
+        protected static Slot SlotView(int place, int number) =>
+            Alley.hills[place].HillController.GetComponentsInChildren<Slot>().Single(s => s.Number == number);
+
+        protected static void Drag(DraggerController dragger, float dy)
+        {
+            dragger.OnBeginDrag(new PointerEventData(null) { clickTime = Time.realtimeSinceStartup });
+            EngineLoop.Frame();
+            dragger.OnDrag(new PointerEventData(null) { delta = new Vector2(0, dy) });
+            EngineLoop.Frame();
+            dragger.OnEndDrag(new PointerEventData(null) { delta = new Vector2(0, dy / 5) });
+        }
+
+        /// <summary>The navigation's parks window, then a tap on an alley item of the park.</summary>
+        protected static void GoToAlley(int index)
+        {
+            GlobalsCityController.Instance.NavigateButtonsController.GoToTreeClick();
+            Object.FindObjectOfType<WindowParksController>().ParksContainer.GetComponentsInChildren<AlleyPanelItemController>()[index].OnPointerClick(null);
+        }
+
+        protected static bool ShowsAlley(string firstHillId) =>
+            global::Start.Boot.CityStarted() && Alley != null && Alley.hills[0].Hill?.Id == firstHillId;
+    }
+}

@@ -1,0 +1,136 @@
+using System;
+using System.IO;
+using System.Linq;
+using JaltaBex.Client;
+using JaltaBex.Shared.Bl.Versions;
+using Notifications;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+using static JaltaBex.Tests.Screens.ScreensJobTests;
+
+namespace JaltaBex.Tests.Screens
+{
+    /// <summary>The rules and error paths the screens rest on, in the running city.</summary>
+    public class ScreensRuleTests : CityTestBase
+    {
+        private readonly bool _fresh = FreshProcess();
+
+        private static bool EnterCityAt(int level)
+        {
+            SetMatch3Level(level);
+            var city = Object.FindObjectOfType<CitySceneController>();
+            GlobalsController.Instance.sceneChangerController.AlleyToAlley();
+            Assert.True(EngineLoop.RunUntil(() => Object.FindObjectOfType<CitySceneController>() != city && global::Start.Boot.CityStarted(), 1000));
+            return WindowsStorage.IsShowing<WindowRateUsController>();
+        }
+
+        [Fact]
+        public void RateUsLaterAsksEveryTenLevelsOncePerLevelAndNeverStops()
+        {
+            Assert.True(EnterCityAt(30));
+            Object.FindObjectOfType<WindowRateUsController>().ClickReminingLater();
+            Assert.False(EnterCityAt(30));
+            Assert.False(EnterCityAt(35));
+            Assert.True(EnterCityAt(40));
+
+            Object.FindObjectOfType<WindowRateUsController>().ClickNo();
+            Assert.Equal((int)RateUsStates.Never, PlayerPrefs.GetInt("RateUsStatus"));
+            Assert.False(EnterCityAt(50));
+        }
+
+        [Fact]
+        public void SkippingTheTutorialSavesEveryStepAndTheIntroStaysAway()
+        {
+            Object.FindObjectOfType<WindowIntro>().SkipTutorial();
+            Assert.True(TutorialController.IsComplete);
+            var saved = File.ReadAllText(Path.Combine(Application.persistentDataPath, "tutorialData.json"));
+            Assert.Contains(TutorialStepNames.GoToAlley, saved);
+
+            EnterCityAt(1);
+            Assert.Null(Object.FindObjectOfType<WindowIntro>());
+            Assert.False(TutorialController.IsShowing);
+        }
+
+        [Fact]
+        public void NothingToWaitForSchedulesNoReminder()
+        {
+            EngineLoop.SendToAll("OnApplicationPause", true);
+            Assert.Empty(NotificationManager.Scheduled);
+        }
+
+        [Fact]
+        public void AnOutdatedClientIsAskedToUpdateAndOkOpensTheStore()
+        {
+            var version = VersionManager.ClientVersion;
+            VersionManager.ClientVersion = new SimpleVersion("1.400");
+            try
+            {
+                Player.Match3.StartGame();
+                GameManager.Instance.commandManager.BulkCommandForce(null);
+                Assert.True(EngineLoop.RunUntil(WindowsStorage.IsShowing<WindowErrorUpdateAppController>, 3000));
+            }
+            finally { VersionManager.ClientVersion = version; }
+
+            Object.FindObjectOfType<WindowErrorUpdateAppController>().OnClickOk();
+            Assert.StartsWith("market://details?id=", Application.OpenedUrls.Last());
+        }
+
+        [Fact]
+        public void ADesyncAsksToReloadAndOkQuits()
+        {
+            GlobalsController.Instance.sceneChangerController.DesynchReloadApp();
+            Assert.True(EngineLoop.RunUntil(WindowsStorage.IsShowing<WindowErrorReloadAppController>, 1000));
+            Object.FindObjectOfType<WindowErrorReloadAppController>().OnClickOk();
+            Assert.True(Application.QuitRequested);
+        }
+
+        [Fact]
+        public void ATipWaitsWhileThePlayerIsOffTheMainScreen()
+        {
+            var tips = Object.FindObjectOfType<TipsController>();
+            tips.OutMainScreen();
+            EngineLoop.RunUntil(() => false, 181 * 30);
+            Assert.False(WindowsStorage.IsShowing<WindowTipController>());
+
+            tips.ToMainScreen();
+            Assert.True(EngineLoop.RunUntil(WindowsStorage.IsShowing<WindowTipController>, 60));
+        }
+    }
+
+    [Collection("Engine")]
+    public class SignInErrorTests : IDisposable
+    {
+        private readonly GameServer.GameServer _server = new GameServer.GameServer(0, GameServer.Program.DefaultLevels());
+        private readonly string _dataPath = Path.Combine(Path.GetTempPath(), "jaltabex-signin-" + Guid.NewGuid().ToString("N"));
+        private readonly bool _fresh = FreshProcess();
+
+        public void Dispose()
+        {
+            _server.Dispose();
+            EngineLoop.Reset();
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", null);
+            try { Directory.Delete(_dataPath, true); } catch (IOException) { }
+        }
+
+        [Fact]
+        public void NoInternetAtSignInWaitsForRetryThenGoesOn()
+        {
+            EngineLoop.Reset();
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", _dataPath);
+            _server.Start();
+            global::Start.Boot.Configure(_server.EntryPointUrl);
+            global::Start.Boot.CreateBootObject();
+            Assert.True(EngineLoop.RunUntil(() => Object.FindObjectOfType<SceneMainMenuController>() != null, 300));
+            Application.internetReachability = NetworkReachability.NotReachable;
+            global::Start.Boot.TapPlay();
+            Assert.True(EngineLoop.RunUntil(WindowsStorage.IsShowing<WindowErrorInternetUnavailableController>, 300));
+            EngineLoop.RunUntil(() => false, 30);
+            Assert.Empty(_server.PlayerIds);
+
+            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            Object.FindObjectOfType<WindowErrorInternetUnavailableController>().OnRetryClick();
+            Assert.True(EngineLoop.RunUntil(global::Start.Boot.CityStarted, 3000));
+        }
+    }
+}
