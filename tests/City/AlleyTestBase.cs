@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using JaltaBex.Client;
 using JaltaBex.Shared.Bl.Extensions;
@@ -13,24 +12,10 @@ namespace JaltaBex.Tests.City
     /// <summary>The running city with the tutorial passed, and the alley screen's entries as a player uses them.</summary>
     public abstract class AlleyTestBase : CityTestBase
     {
-        protected readonly List<string> Exceptions = new List<string>();
-
         protected AlleyTestBase()
         {
-            Application.logMessageReceived += OnLog;
             TutorialController.Skip();
             EngineLoop.Frame();
-        }
-
-        private void OnLog(string message, string stack, LogType type)
-        {
-            if (type == LogType.Exception) Exceptions.Add(message + "\n" + stack);
-        }
-
-        public override void Dispose()
-        {
-            Application.logMessageReceived -= OnLog;
-            base.Dispose();
         }
 
         protected static AlleyController Alley => Object.FindObjectOfType<AlleyController>();
@@ -49,16 +34,6 @@ namespace JaltaBex.Tests.City
         protected static void CompleteInBl(JaltaBex.Shared.Bl.Alley alley)
         {
             while (!alley.IsCompleted) alley.CurrentHill.CurrentSlot.ChangeStage(0, Player.Steward);
-        }
-
-        /// <summary>
-        /// The client sends its queued commands in a BulkCommand (by itself at ten, else forced) until the
-        /// server has the named ones.
-        /// </summary>
-        protected void SendCommands(params CommandNames[] names)
-        {
-            GameManager.Instance.commandManager.BulkCommandForce(null);
-            Assert.True(EngineLoop.RunUntil(() => names.All(n => Server.ReceivedCommands.Any(c => c.Name == n)), 300));
         }
 
         /// <summary>The arguments of the last command of that name the server received.</summary>

@@ -24,7 +24,7 @@ namespace JaltaBex.Tests.City
             Assert.Equal(2, Player.Wallet.Stars);
             Assert.Equal("Park1Alley1Hill1Slot1_Char1", Hill(0).Slots[0].CurrentOption);
             Assert.Equal("Park1Alley1Hill1Slot1_Char1", SlotView(1, 1).CurrentOption);
-            SendCommands(CommandNames.ChangeSlotStage);
+            SendCommands();
             var args = Received<ChangeSlotStageArgs>(CommandNames.ChangeSlotStage);
             Assert.Equal(("Park1Alley1Hill1", 1, 0), (args.HillId, args.Number, args.OptionIndex));
             Assert.Empty(Exceptions);
@@ -45,7 +45,7 @@ namespace JaltaBex.Tests.City
             Assert.False(slot.IsHungry);
             Assert.True(EngineLoop.RunUntil(() => !slot.HasReward, 100));
             Assert.Equal(gold + 10, Player.Wallet.Gold);
-            SendCommands(CommandNames.FeedUpCharacter, CommandNames.PickReward);
+            SendCommands();
             Assert.Equal(1, Received<HillSlotArgs>(CommandNames.FeedUpCharacter).Number);
             Assert.Equal("Park1Alley1Hill1", Received<HillSlotArgs>(CommandNames.PickReward).HillId);
             Assert.Empty(Exceptions);
@@ -69,7 +69,7 @@ namespace JaltaBex.Tests.City
 
             Assert.True(BlAlley(0).IsRewardTaked);
             Assert.Equal((gold + 100, cp + 1), (Player.Wallet.Gold, Player.Wallet.Cp));
-            SendCommands(CommandNames.AlleyTakeReward);
+            SendCommands();
             Assert.Equal("Park1Alley1", Received<AlleyTakeRewardArgs>(CommandNames.AlleyTakeReward).AlleyId);
             Assert.Equal(7, Server.ReceivedCommands.Count(c => c.Name == CommandNames.ChangeSlotStage));
             Assert.Empty(Exceptions);

@@ -34,8 +34,7 @@ namespace JaltaBex.Tests.City
             var noMoney = Object.FindObjectOfType<WindowNoMoneyController>();
             Assert.Equal(LocaleManager.InstanceGetString("no_stars.desc"), noMoney.DescText.text);
             Assert.Equal(0, Hill(0).Slots[0].CurrentStageIndex);
-            SendCommands();
-            Assert.DoesNotContain(Server.ReceivedCommands, c => c.Name == CommandNames.ChangeSlotStage);
+            Assert.DoesNotContain(CommandNames.ChangeSlotStage, SendCommands());
             Object.FindObjectOfType<WindowUpgradeSlotController>().Close(false);
             noMoney.Close(false);
             EngineLoop.Frame();
@@ -57,8 +56,9 @@ namespace JaltaBex.Tests.City
 
             Assert.False(Hill(0).Slots[0].HasReward);
             Assert.Equal(gold, Player.Wallet.Gold);
-            SendCommands(CommandNames.ChangeSlotStage);
-            Assert.DoesNotContain(Server.ReceivedCommands, c => c.Name == CommandNames.FeedUpCharacter);
+            var sent = SendCommands();
+            Assert.Contains(CommandNames.ChangeSlotStage, sent);
+            Assert.DoesNotContain(CommandNames.FeedUpCharacter, sent);
         }
 
         [Fact]

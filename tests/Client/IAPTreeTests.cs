@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using JaltaBex.Client;
 using JaltaBex.Shared.StaticData;
@@ -8,21 +7,8 @@ using Xunit;
 
 namespace JaltaBex.Tests.Client
 {
-    [Collection("Engine")]
-    public class IAPTreeTests : IDisposable
+    public class IAPTreeTests : EngineTestBase
     {
-        public IAPTreeTests()
-        {
-            EngineLoop.Reset();
-            IAPTree.MStoreController = null;
-        }
-
-        public void Dispose()
-        {
-            EngineLoop.Reset();
-            IAPTree.MStoreController = null;
-        }
-
         [Fact]
         public void APurchaseTheStoreDidNotPayIsReportedAsFailed()
         {

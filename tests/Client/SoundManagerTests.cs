@@ -1,28 +1,10 @@
-using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
 namespace JaltaBex.Tests.Client
 {
-    [Collection("Engine")]
-    public class SoundManagerTests : IDisposable
+    public class SoundManagerTests : EngineTestBase
     {
-        private readonly string _dataPath = Path.Combine(Path.GetTempPath(), "jaltabex-sound-" + Guid.NewGuid().ToString("N"));
-
-        public SoundManagerTests()
-        {
-            EngineLoop.Reset();
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", _dataPath);
-        }
-
-        public void Dispose()
-        {
-            EngineLoop.Reset();
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", null);
-            try { Directory.Delete(_dataPath, true); } catch (IOException) { }
-        }
-
         [Fact]
         public void MuteFlagsOutliveARestartAndMusicStartsMuted()
         {

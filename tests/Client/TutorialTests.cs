@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using JaltaBex.Client;
 using JaltaBex.Shared.Dto.Entity;
 using JaltaBex.Shared.StaticData;
@@ -9,23 +8,11 @@ using DtoPlayer = JaltaBex.Shared.Dto.Entity.Player;
 
 namespace JaltaBex.Tests.Client
 {
-    [Collection("Engine")]
-    public class TutorialTests : IDisposable
+    public class TutorialTests : EngineTestBase
     {
-        private readonly string _dataPath = Path.Combine(Path.GetTempPath(), "jaltabex-client-" + Guid.NewGuid().ToString("N"));
-
         public TutorialTests()
         {
-            EngineLoop.Reset();
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", _dataPath);
             new GameObject("Globals").AddComponent<GlobalsController>();
-        }
-
-        public void Dispose()
-        {
-            EngineLoop.Reset();
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", null);
-            try { Directory.Delete(_dataPath, true); } catch (IOException) { }
         }
 
         // What a sign-in hands the client: the static data and the player's profile.

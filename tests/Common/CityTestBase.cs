@@ -1,6 +1,7 @@
-using System;
-using System.IO;
+using System.Collections.Generic;
+using System.Linq;
 using JaltaBex.Client;
+using JaltaBex.Shared.Dto.Commands;
 using Start;
 using UnityEngine;
 using Xunit;
@@ -11,33 +12,58 @@ namespace JaltaBex.Tests
     /// Runs the program as the start does (stand-in engine, game server stand-in) up to the started city;
     /// a job's test goes on from there through the client's own code.
     /// </summary>
-    [Collection("Engine")]
-    public abstract class CityTestBase : IDisposable
+    public abstract class CityTestBase : ServerTestBase
     {
-        protected readonly GameServer.GameServer Server = new GameServer.GameServer(0, GameServer.Program.DefaultLevels());
-        private readonly string _dataPath = Path.Combine(Path.GetTempPath(), "jaltabex-city-" + Guid.NewGuid().ToString("N"));
+        /// <summary>The exceptions logged once the city has started.</summary>
+        protected readonly List<string> Exceptions = new List<string>();
 
         protected CityTestBase()
         {
-            EngineLoop.Reset();
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", _dataPath);
             Server.Start();
-            Boot.Configure(Server.EntryPointUrl);
-            Boot.CreateBootObject();
-            Assert.True(EngineLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<SceneMainMenuController>() != null, 300));
+            BootToMainMenu();
             Boot.TapPlay();
-            Assert.True(EngineLoop.RunUntil(Boot.CityStarted, 3000));
+            // Commands go to the server only once the client has checked the connection (it pings on sign-in).
+            Assert.True(EngineLoop.RunUntil(() => Boot.CityStarted() && NetManager.instance.IsInternetAvailable, 3000));
             EngineLoop.Frame();
+            Application.logMessageReceived += OnLog;
+        }
+
+        private void OnLog(string message, string stack, LogType type)
+        {
+            if (type == LogType.Exception) Exceptions.Add(message + "\n" + stack);
         }
 
         protected static JaltaBex.Shared.Bl.Player Player => GameManager.Instance.playerBl;
 
-        public virtual void Dispose()
+        /// <summary>
+        /// Sends the queued commands as the client does and returns the names the server has received. A force made
+        /// while a batch is in flight (one goes by itself at ten commands) is ignored, so it is made again until one goes.
+        /// </summary>
+        protected CommandNames[] SendCommands()
         {
-            Server.Dispose();
-            EngineLoop.Reset();
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", null);
-            try { Directory.Delete(_dataPath, true); } catch (IOException) { }
+            var sent = false;
+            Assert.True(EngineLoop.RunUntil(() => { if (!sent) GameManager.Instance.commandManager.BulkCommandForce(r => sent = true); return sent; }, 600));
+            return Server.ReceivedCommands.Select(c => c.Name).ToArray();
+        }
+
+        /// <summary>
+        /// Runs to half a second past a tick of the game clock (timers are drawn at ticks), so a timer started now
+        /// shows the same seconds in every run, whichever frame the test starts on.
+        /// </summary>
+        protected static void ToMidTick()
+        {
+            var ticked = false;
+            GameTimer.TimerListener tick = t => ticked = true;
+            GameManager.Instance.gameTimer.OnPreTick += tick;
+            Assert.True(EngineLoop.RunUntil(() => ticked, 60));
+            GameManager.Instance.gameTimer.OnPreTick -= tick;
+            EngineLoop.RunUntil(() => false, 15);
+        }
+
+        public override void Dispose()
+        {
+            Application.logMessageReceived -= OnLog;
+            base.Dispose();
         }
     }
 }

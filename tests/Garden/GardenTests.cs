@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using JaltaBex.Client;
 using JaltaBex.Shared.Dto.Commands;
@@ -13,13 +12,6 @@ namespace JaltaBex.Tests.Garden
 {
     public class GardenTests : CityTestBase
     {
-        private readonly List<string> _errors = new List<string>();
-
-        public GardenTests()
-        {
-            Application.logMessageReceived += (text, trace, type) => { if (type == LogType.Exception) _errors.Add(text + trace); };
-        }
-
         private static bool GateOpenOn(string scene) =>
             SceneManager.GetActiveScene().name == scene && Object.FindObjectOfType<WindowGateController>() == null;
 
@@ -30,15 +22,6 @@ namespace JaltaBex.Tests.Garden
             Player.Wallet.Add(new AmountObject { ObjectId = StaticObjects.Seeds.ToString(), Amount = seeds });
             Object.FindObjectOfType<NavigateButtonsController>().GardenClick();
             Assert.True(EngineLoop.RunUntil(() => GateOpenOn("GardenScene"), 600));
-        }
-
-        /// <summary>Sends the queued commands as the client does and returns the names the server got.</summary>
-        internal static CommandNames[] SendCommands(GameServer.GameServer server)
-        {
-            var sent = false;
-            // A force made while a batch is in flight is ignored, so it is made again until one goes.
-            Assert.True(EngineLoop.RunUntil(() => { if (!sent) GameManager.Instance.commandManager.BulkCommandForce(r => sent = true); return sent; }, 600));
-            return server.ReceivedCommands.Select(c => c.Name).ToArray();
         }
 
         [Fact]
@@ -73,8 +56,8 @@ namespace JaltaBex.Tests.Garden
             Object.FindObjectOfType<GardenUiController>().ExitToAlley();
             Assert.True(EngineLoop.RunUntil(() => GateOpenOn("CityScene"), 600));
             Assert.Equal(new[] { CommandNames.GardenPlant, CommandNames.GardenGrow, CommandNames.GardenAward, CommandNames.GardenWatering, CommandNames.GardenAward },
-                SendCommands(Server).Where(n => n.ToString().StartsWith("Garden")));
-            Assert.Empty(_errors);
+                SendCommands().Where(n => n.ToString().StartsWith("Garden")));
+            Assert.Empty(Exceptions);
         }
     
         private static bool IconOn(int slot, string icon) =>
@@ -105,8 +88,8 @@ namespace JaltaBex.Tests.Garden
             Assert.True(IconOn(2, "canPlantIcon"));
             Assert.False(IconOn(3, "canPlantIcon"));
             Assert.False(IconOn(1, "canPlantIcon"));
-            Assert.Equal(2, SendCommands(Server).Count(n => n == CommandNames.GardenPlant));
-            Assert.Empty(_errors);
+            Assert.Equal(2, SendCommands().Count(n => n == CommandNames.GardenPlant));
+            Assert.Empty(Exceptions);
         }
     }
 }

@@ -21,7 +21,6 @@ namespace JaltaBex.Tests.Match3
         public Match3JobTests()
         {
             Assert.True(EngineLoop.RunUntil(() => Match3GameSingleton.onReady != null, 3000));
-            LoadBundles(GlobalsController.Instance.Match3Controller);
         }
 
         [Fact]
@@ -40,32 +39,32 @@ namespace JaltaBex.Tests.Match3
             Assert.True(EngineLoop.RunUntil(() => match3.Level == 2, 3000));
             Next<WindowWinMatch3Controller>(w => w.NextClick());
 
-            // Level 2: two moves, a green goal; moves that leave the greens alone lose it.
+            // Level 2: two moves, a green goal; moves that leave the greens alone lose it. The pieces they bring are
+            // random, so the generator is seeded for the same pieces in every run.
             level = Open(controller);
-            Play(level, 0, G);
+            UnityEngine.Random.InitState(2);
+            Play(level, G);
             // The first accepted move starts the game in the Bl.
             Assert.True(EngineLoop.RunUntil(() => match3.InGame, 100));
-            Play(level, 0, G);
+            Play(level, G);
             var gold = Player.Wallet.Gold;
             // The first move pack of a game costs 1 gold.
             Next<WindowLoseMatch3Controller>(w => w.BuyMoves());
             Assert.Equal(match3.MovesPack.MoveCount, level.stepsLeft);
             Assert.Equal(gold - 1, Player.Wallet.Gold);
             while (level.stepsLeft > 0)
-                Play(level, 0, G);
+                Play(level, G);
             // Closing, not buying again, costs a life.
             Next<WindowLoseMatch3Controller>(w => ((BaseWindowController)w).Close());
             Assert.Equal(lives - 1, match3.Lives);
             Assert.False(match3.InGame);
 
-            // Tried again, level 2 is won by the one green move; level 3 (random) by yellow lines.
+            // Tried again, level 2 is won by the one green move; level 3 by one yellow line.
             Next<WindowRestartMatch3Controller>(w => w.TryAgainClick());
             Next<WindowStartMatch3Controller>(w => w.StartClick());
             Swap(((Match3Game)controller.Game).level, 3, 4, 4, 4);
             Next<WindowWinMatch3Controller>(w => w.NextClick());
-            level = Open(controller);
-            while (!level.success && level.stepsLeft > 0)
-                Play(level, Y);
+            Swap(Open(controller), 2, 1, 2, 2);
             Next<WindowWinMatch3Controller>(w => w.NextClick());
             Assert.True(EngineLoop.RunUntil(Boot.CityStarted, 3000));
             controller.OpenStartMatch3Window(false);
@@ -97,16 +96,16 @@ namespace JaltaBex.Tests.Match3
         }
 
         /// <summary>
-        /// Swaps two pieces into a line as soon as the board takes a swap, of <paramref name="want"/> if it can,
-        /// moving no <paramref name="avoid"/>; nothing once the level is over.
+        /// Swaps two pieces into a line as soon as the board takes a swap, moving no <paramref name="avoid"/>;
+        /// nothing once the level is over.
         /// </summary>
-        static void Play(Level level, int want, int avoid = -1)
+        static void Play(Level level, int avoid)
         {
             bool done = false;
-            Assert.True(EngineLoop.RunUntil(() => done = done || level.success || level.stepsLeft == 0 || TrySwap(level, want, avoid), 3000));
+            Assert.True(EngineLoop.RunUntil(() => done = done || level.success || level.stepsLeft == 0 || TrySwap(level, avoid), 3000));
         }
 
-        static bool TrySwap(Level level, int want, int avoid)
+        static bool TrySwap(Level level, int avoid)
         {
             var moves = from a in level.cells from b in level.cells
                 where b.posX + b.posY == a.posX + a.posY + 1 && (b.posX == a.posX || b.posY == a.posY)
@@ -115,7 +114,6 @@ namespace JaltaBex.Tests.Match3
                 let swapped = (Func<int, int, int>)((x, y) => level.getCell(x, y) == a ? ib : level.getCell(x, y) == b ? ia : level.getCell(x, y)?.childItem?.id ?? 0)
                 let ma = Line(swapped, a.posX, a.posY) let mb = Line(swapped, b.posX, b.posY)
                 where ma || mb
-                orderby (ma && ib == want) || (mb && ia == want) descending
                 select (a, b);
             var move = moves.FirstOrDefault();
             return move.a != null && level.swap(move.a, move.b);

@@ -5,7 +5,6 @@ using System.IO.Compression;
 using System.Linq;
 using Assets.Match3.Scripts;
 using Assets.Match3.Scripts.Managers;
-using Assets.Match3.Scripts.Utilities;
 using Math3Bridge;
 using Math3Bridge.DataManagers;
 using UnityEngine;
@@ -17,13 +16,12 @@ namespace JaltaBex.Tests.Match3
 {
     /// <summary>
     /// The board's rules on shipped level 1 (004_Assets/Resources/Match3/Levels) and two test boards in the places
-    /// of levels 2 and 3 (the level count is read once per process), loaded from bundles the way the client loads them.
+    /// of levels 2 and 3 (the shipped level list counts three), loaded from bundles the way the client loads them.
     /// </summary>
     [Collection("Engine")]
     public class Match3BoardTests
     {
         public const int R = 101, G = 102, B = 103, Y = 104, P = 105;
-        static readonly string[] Bundles = { "match3/levels", "match3/popups", "match3/items", "match3/backgrounds" };
 
         public class Bridge : MonoBehaviour, IItemsBridge, ILocaleBridge
         {
@@ -54,7 +52,6 @@ namespace JaltaBex.Tests.Match3
             new GameObject("Timers").AddComponent<Timers>();
             var bridge = new GameObject("Bridge").AddComponent<Bridge>();
             Match3GameSingleton.init(() => { }, bridge, bridge, bridge);
-            LoadBundles(bridge);
             IMatch3Game ready = null;
             Match3GameSingleton.onReady = g => ready = g;
             UnityEngine.Object.Instantiate(Resources.Load<ResourceHelper>("Match3/ResourceHelper"));
@@ -62,19 +59,6 @@ namespace JaltaBex.Tests.Match3
             UnityEngine.Object.Instantiate(Resources.Load<Stage>("Match3/Stage"));
             Assert.True(EngineLoop.RunUntil(() => ready != null, 100));
             return (Match3Game)ready;
-        }
-
-        /// <summary>
-        /// Loads the bundles again through the client's loader: its cache is static and outlives the engine reset.
-        /// </summary>
-        public static void LoadBundles(MonoBehaviour host)
-        {
-            int loaded = 0;
-            var loadEvent = new AssetLoadEvent();
-            loadEvent.AddListener((n, a) => loaded++);
-            foreach (var name in Bundles)
-                host.StartCoroutine(ResourceUtill.loadAsset(name, loadEvent));
-            Assert.True(EngineLoop.RunUntil(() => loaded == Bundles.Length, 100));
         }
 
         static void WriteBundles()
@@ -114,11 +98,6 @@ namespace JaltaBex.Tests.Match3
                    $"\"targets\":[{{\"id\":{P},\"amount\":99}}],\"drop\":[{string.Join(",", drop.Select(c => $"{{\"id\":{ids[c]}}}"))}],\"cells\":[{string.Join(",", cells)}]}}";
         }
 
-        /// <summary>
-        /// Lets running animations end: the animation queue is static and outlives the engine reset.
-        /// </summary>
-        public static void Settle() => EngineLoop.RunUntil(() => false, 600);
-
         public static int Id(Level level, int x, int y) => level.getCell(x, y).childItem == null ? 0 : level.getCell(x, y).childItem.id;
 
         /// <summary>
@@ -149,7 +128,6 @@ namespace JaltaBex.Tests.Match3
             Swap(level, 2, 1, 2, 2);
             Assert.True(EngineLoop.RunUntil(() => level.getCell(2, 1).explosive, 300));
             Assert.Equal(9, level.stepsLeft);
-            Settle();
         }
 
         [Fact]
@@ -161,7 +139,6 @@ namespace JaltaBex.Tests.Match3
             // Row 3 lines up three yellow and clears; the piece above (0,2) falls into (0,3) and every cell is full again.
             Assert.True(EngineLoop.RunUntil(() => Id(level, 0, 3) == G && level.cells.All(c => c.posY == 0 || c.childItem != null), 600));
             Assert.Equal(9, level.stepsLeft);
-            Settle();
         }
 
         [Fact]
@@ -175,7 +152,6 @@ namespace JaltaBex.Tests.Match3
                 Assert.True(HasMove(row), string.Join(",", row));
             }
             Assert.True(_mixes > 0);
-            Settle();
         }
 
         static bool HasMove(int[] r) => Enumerable.Range(0, r.Length - 1).Any(i =>

@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -14,17 +13,6 @@ namespace JaltaBex.Tests.Screens
     /// <summary>One test a job, each from the entry the running city joins it by.</summary>
     public class ScreensJobTests : CityTestBase
     {
-        // Runs before the base boots: a new process starts with the client's statics unset.
-        private readonly bool _fresh = FreshProcess();
-
-        internal static bool FreshProcess()
-        {
-            Timers.listTimers.Clear();
-            Assets.Match3.Scripts.Utilities.GraphicCache.clear();
-            typeof(Match3Controller).GetField("_isInit", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-            return true;
-        }
-
         internal static void SetMatch3Level(int level) =>
             ((JaltaBex.Shared.Dto.Entity.Match3)typeof(JaltaBex.Shared.Bl.Match3).GetField("_data", BindingFlags.NonPublic | BindingFlags.Instance)
                 .GetValue(Player.Match3)).Level = level;
@@ -168,7 +156,6 @@ namespace JaltaBex.Tests.Screens
         {
             // The tool runs on its own, in a new process, over the bundles this client downloaded.
             EngineLoop.Reset();
-            FreshProcess();
             ScreenCapture.Captured.Clear();
             var levels = new System.Collections.Generic.List<int>();
             SceneManager.BuildScenes.AddRange(new[] { "BootScene", "MainMenuScene", "EmptyScene", "Match3Scene" });

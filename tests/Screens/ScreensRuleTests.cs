@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Linq;
 using JaltaBex.Client;
@@ -14,8 +13,6 @@ namespace JaltaBex.Tests.Screens
     /// <summary>The rules and error paths the screens rest on, in the running city.</summary>
     public class ScreensRuleTests : CityTestBase
     {
-        private readonly bool _fresh = FreshProcess();
-
         private static bool EnterCityAt(int level)
         {
             SetMatch3Level(level);
@@ -98,35 +95,18 @@ namespace JaltaBex.Tests.Screens
         }
     }
 
-    [Collection("Engine")]
-    public class SignInErrorTests : IDisposable
+    public class SignInErrorTests : ServerTestBase
     {
-        private readonly GameServer.GameServer _server = new GameServer.GameServer(0, GameServer.Program.DefaultLevels());
-        private readonly string _dataPath = Path.Combine(Path.GetTempPath(), "jaltabex-signin-" + Guid.NewGuid().ToString("N"));
-        private readonly bool _fresh = FreshProcess();
-
-        public void Dispose()
-        {
-            _server.Dispose();
-            EngineLoop.Reset();
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", null);
-            try { Directory.Delete(_dataPath, true); } catch (IOException) { }
-        }
-
         [Fact]
         public void NoInternetAtSignInWaitsForRetryThenGoesOn()
         {
-            EngineLoop.Reset();
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", _dataPath);
-            _server.Start();
-            global::Start.Boot.Configure(_server.EntryPointUrl);
-            global::Start.Boot.CreateBootObject();
-            Assert.True(EngineLoop.RunUntil(() => Object.FindObjectOfType<SceneMainMenuController>() != null, 300));
+            Server.Start();
+            BootToMainMenu();
             Application.internetReachability = NetworkReachability.NotReachable;
             global::Start.Boot.TapPlay();
             Assert.True(EngineLoop.RunUntil(WindowsStorage.IsShowing<WindowErrorInternetUnavailableController>, 300));
             EngineLoop.RunUntil(() => false, 30);
-            Assert.Empty(_server.PlayerIds);
+            Assert.Empty(Server.PlayerIds);
 
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             Object.FindObjectOfType<WindowErrorInternetUnavailableController>().OnRetryClick();

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using JaltaBex.Client;
 using JaltaBex.Shared.Dto.Commands;
 using JaltaBex.Shared.Dto.Entity;
@@ -9,25 +8,13 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
-using static JaltaBex.Tests.Garden.GardenTests;
 using Object = UnityEngine.Object;
 
 namespace JaltaBex.Tests.Shop
 {
     public class ShopTests : CityTestBase
     {
-        // Runs before the base boots the client: the match-3 bridge (which gives the controller the player's
-        // Match3) is set up once per process, and the store once; a fresh client needs both again.
-        private readonly bool _fresh = Reset();
         private readonly List<string> _log = new List<string>();
-
-        private static bool Reset()
-        {
-            Assets.Match3.Scripts.Utilities.GraphicCache.clear();
-            typeof(Match3Controller).GetField("_isInit", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-            IAPTree.MStoreController = null;
-            return true;
-        }
 
         public ShopTests()
         {
@@ -48,6 +35,7 @@ namespace JaltaBex.Tests.Shop
         [Fact]
         public void Boosters_window_lists_grow_boosters_with_timers_and_an_expired_boosters_reward_is_claimed()
         {
+            ToMidTick();
             Player.Shop.Buy("shop.boosters.Absolute1");
             Player.Steward.TakeObjectPack(new ObjectPack { Boosters = new[] { new AmountObject { ObjectId = "Relative1", Amount = 1 } } });
 
@@ -71,7 +59,7 @@ namespace JaltaBex.Tests.Shop
             Assert.Empty(Player.BoosterKeeper.Rewards);
             EngineLoop.Frame();
             Assert.True(reward == null);
-            Assert.Contains(CommandNames.ClaimBooster, SendCommands(Server));
+            Assert.Contains(CommandNames.ClaimBooster, SendCommands());
         }
 
         [Fact]
@@ -95,7 +83,7 @@ namespace JaltaBex.Tests.Shop
             Assert.True(bought);
             Assert.Equal(gold, Player.Wallet.Gold);
             Assert.Equal(3, Player.Match3.BonusPacks.First(p => p.ObjectId == "pack_shovel").Amount);
-            Assert.Equal(2, SendCommands(Server).Count(n => n == CommandNames.ShopBuy));
+            Assert.Equal(2, SendCommands().Count(n => n == CommandNames.ShopBuy));
         }
 
         [Fact]
@@ -119,11 +107,12 @@ namespace JaltaBex.Tests.Shop
             Assert.False(texts.Single(t => t.name == "timerText").gameObject.activeSelf);
 
             // The unlimited-lives booster shows instead, with its own timer.
+            ToMidTick();
             Player.Steward.TakeObjectPack(new ObjectPack { Boosters = new[] { new AmountObject { ObjectId = "Match3LifeBooster", Amount = 1 } } });
             EngineLoop.RunUntil(() => false, 31);
             Assert.True(view.transform.Find("unlimLivesImage").gameObject.activeSelf);
             Assert.Equal("00:59", texts.Single(t => t.name == "timerText").text);
-            Assert.Contains(CommandNames.Match3SetFullLives, SendCommands(Server));
+            Assert.Contains(CommandNames.Match3SetFullLives, SendCommands());
         }
 
         [Fact]
@@ -170,7 +159,7 @@ namespace JaltaBex.Tests.Shop
             Assert.True(WindowsStorage.IsShowing<WindowNoMoneyController>());
             Assert.Equal(0, Player.Match3.Lives);
             Assert.Equal(gold, Player.Wallet.Gold);
-            var sent = SendCommands(Server);
+            var sent = SendCommands();
             Assert.DoesNotContain(CommandNames.ShopBuy, sent);
             Assert.DoesNotContain(CommandNames.Match3SetFullLives, sent);
         }

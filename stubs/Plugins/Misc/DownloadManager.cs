@@ -46,6 +46,8 @@ namespace ribit.Utils
             _started = DateTime.UtcNow;
             string path = Path.Combine(destination, fileName);
             string part = path + ".download";
+            // Network work in flight keeps frames to real time, as the engine's own requests do.
+            int io = UnityEngine.EngineLoop.BeginIo();
             Task.Run(async () =>
             {
                 try
@@ -95,6 +97,10 @@ namespace ribit.Utils
                 catch (Exception)
                 {
                     _error = true;
+                }
+                finally
+                {
+                    UnityEngine.EngineLoop.EndIo(io);
                 }
             });
         }

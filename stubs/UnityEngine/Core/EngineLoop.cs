@@ -23,6 +23,13 @@ namespace UnityEngine
         static List<(Object obj, float at)> destroyLater = new List<(Object, float)>();
         static readonly Stopwatch frameWatch = new Stopwatch();
         internal static int ioInFlight;
+        // Work begun before a Reset does not count after it (a ping or download may still end on its own thread).
+        static int ioGeneration;
+        static readonly object ioLock = new object();
+
+        internal static int BeginIo() { lock (ioLock) { ioInFlight++; return ioGeneration; } }
+
+        internal static void EndIo(int generation) { lock (ioLock) if (generation == ioGeneration) ioInFlight--; }
 
         // One frame: Start for new behaviours, Update, Invoke timers, coroutines, LateUpdate,
         // end-of-frame coroutines, scene loads, then what was destroyed goes.
@@ -79,7 +86,7 @@ namespace UnityEngine
             destroyQueue = new List<Object>();
             destroyLater = new List<(Object, float)>();
             FrameTime = 1f / 30f;
-            ioInFlight = 0;
+            lock (ioLock) { ioInFlight = 0; ioGeneration++; }
             Time.ResetState();
             PlayerPrefs.ResetState();
             Application.ResetState();

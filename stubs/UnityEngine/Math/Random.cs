@@ -3,7 +3,10 @@ namespace UnityEngine
 {
     public static class Random
     {
-        static readonly System.Random rng = new System.Random();
+        static System.Random rng = new System.Random();
+
+        // Seeds the generator, so what follows repeats (a test that deals random pieces).
+        public static void InitState(int seed) { lock (rng) rng = new System.Random(seed); }
 
         static float Value() { lock (rng) return (float)rng.NextDouble(); }
 

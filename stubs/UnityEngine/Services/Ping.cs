@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine's Ping (outside code, not rebuilt): really pings the host it is given.
-using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -12,7 +11,7 @@ namespace UnityEngine
 
         public Ping(string address)
         {
-            Interlocked.Increment(ref EngineLoop.ioInFlight);
+            int io = EngineLoop.BeginIo();
             Task.Run(async () =>
             {
                 try
@@ -24,7 +23,7 @@ namespace UnityEngine
                 finally
                 {
                     done = true;
-                    Interlocked.Decrement(ref EngineLoop.ioInFlight);
+                    EngineLoop.EndIo(io);
                 }
             });
         }
