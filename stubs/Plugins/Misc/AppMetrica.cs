@@ -1,5 +1,5 @@
 // Stand-in for the AppMetrica analytics plug-in (AppMetrica, IYandexAppMetrica). Outside code, not rebuilt.
-// Sends nothing over the network: keeps the events it is sent (stand-in-only ReportedEvents) and logs them.
+// Sends nothing over the network: logs the events it is sent.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -20,16 +20,6 @@ public class AppMetrica : IYandexAppMetrica
         get { return s_Instance ?? (s_Instance = new AppMetrica()); }
     }
 
-    /// <summary>Stand-in only: every event reported, in order (name, parameters or null).</summary>
-    public static readonly List<KeyValuePair<string, Dictionary<string, object>>> ReportedEvents = new List<KeyValuePair<string, Dictionary<string, object>>>();
-    /// <summary>Stand-in only: the last settings the client made.</summary>
-    public static bool LocationTracking, StatisticsSending;
-
-    static AppMetrica()
-    {
-        EngineLoop.Resetting += () => { lock (ReportedEvents) ReportedEvents.Clear(); LocationTracking = StatisticsSending = false; };
-    }
-
     public void ReportEvent(string message)
     {
         ReportEvent(message, null);
@@ -37,17 +27,14 @@ public class AppMetrica : IYandexAppMetrica
 
     public void ReportEvent(string message, Dictionary<string, object> parameters)
     {
-        lock (ReportedEvents) ReportedEvents.Add(new KeyValuePair<string, Dictionary<string, object>>(message, parameters));
         Debug.Log("AppMetrica event: " + message + (parameters == null ? "" : " " + string.Join(", ", parameters)));
     }
 
     public void SetLocationTracking(bool enabled)
     {
-        LocationTracking = enabled;
     }
 
     public void SetStatisticsSending(bool enabled)
     {
-        StatisticsSending = enabled;
     }
 }

@@ -113,12 +113,12 @@ namespace UnityEngine.Purchasing
         /// <summary>Stand-in only: a test sets this to let the next purchase pay; it resets after that purchase.</summary>
         public static bool PayNextPurchase;
         /// <summary>Stand-in only: the price and currency every product is listed with.</summary>
-        public static decimal Price = 0.99m;
-        public static string Currency = "USD";
+        public const decimal Price = 0.99m;
+        public const string Currency = "USD";
 
         static StandInStore()
         {
-            EngineLoop.Resetting += () => { PayNextPurchase = false; Price = 0.99m; Currency = "USD"; };
+            EngineLoop.Resetting += () => { PayNextPurchase = false; };
         }
 
         internal class Extensions : IExtensionProvider

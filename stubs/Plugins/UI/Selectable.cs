@@ -18,21 +18,8 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Button : Selectable, IPointerClickHandler
+    public class Button : Selectable
     {
-        [Serializable]
-        public class ButtonClickedEvent : UnityEvent
-        {
-        }
-
-        [SerializeField] private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
-
-        public ButtonClickedEvent onClick { get { return m_OnClick; } }
-
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (interactable && isActiveAndEnabled) m_OnClick.Invoke();
-        }
     }
 
     public class Toggle : Selectable, IPointerClickHandler

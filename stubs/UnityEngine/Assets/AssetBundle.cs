@@ -105,7 +105,6 @@ namespace UnityEngine
             }
         }
 
-        public Object[] LoadAllAssets() => entries.Keys.Select(k => LoadAsset(k, typeof(Object))).Where(a => a != null).ToArray();
 
         static bool IsData(string entry)
         {

@@ -48,7 +48,7 @@ namespace UnityEngine
             foreach (var b in behaviours.ToArray())
                 if (b.isOn && b.started && !b.destroyed) Messages.Send(b, "LateUpdate");
             foreach (var b in behaviours.ToArray())
-                if (b.isOn && !b.destroyed && b.attached.Find(typeof(Camera)) != null) Messages.Send(b, "OnPostRender");
+                if (b.isOn && !b.destroyed && Messages.Has(b, "OnPostRender") && b.attached.Find(typeof(Camera)) != null) Messages.Send(b, "OnPostRender");
             StepCoroutines(true);
             SceneManagement.SceneManager.ProcessPending();
             ProcessDestroys();

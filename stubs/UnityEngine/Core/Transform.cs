@@ -163,10 +163,10 @@ namespace UnityEngine
 
         internal static Quaternion LookRotation(Vector3 f, Vector3 up)
         {
-            var r = Cross(up, f);
+            var r = Vector3.Cross(up, f);
             float rl = (float)Math.Sqrt(r.x * r.x + r.y * r.y + r.z * r.z);
             if (rl < 1e-6f) r = new Vector3(1, 0, 0); else r = r / rl;
-            var u = Cross(f, r);
+            var u = Vector3.Cross(f, r);
             // Rotation matrix with columns r, u, f to quaternion.
             double m00 = r.x, m01 = u.x, m02 = f.x, m10 = r.y, m11 = u.y, m12 = f.y, m20 = r.z, m21 = u.z, m22 = f.z;
             double tr = m00 + m11 + m22, w, x, y, z;
@@ -176,8 +176,6 @@ namespace UnityEngine
             else { double s = Math.Sqrt(1.0 + m22 - m00 - m11) * 2; w = (m10 - m01) / s; x = (m02 + m20) / s; y = (m12 + m21) / s; z = 0.25 * s; }
             return new Quaternion((float)x, (float)y, (float)z, (float)w);
         }
-
-        static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
     }
 
     public sealed class RectTransform : Transform

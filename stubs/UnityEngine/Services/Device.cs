@@ -62,8 +62,6 @@ namespace UnityEngine
             queued.Add((key, false));
         }
 
-        public static void PressMouseButton(int button) => PressKey((KeyCode)(Mouse0 + button));
-
         // Called by EngineLoop at the start of a frame: one queued change of each key takes effect.
         internal static void NextFrame()
         {

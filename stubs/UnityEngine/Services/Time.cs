@@ -8,7 +8,6 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         // Counted in frames, like the other clocks, so runs are repeatable.
         public static float realtimeSinceStartup => unscaledTime;
         public static int frameCount { get; private set; }
@@ -17,7 +16,6 @@ namespace UnityEngine
         internal static void Advance(float frame)
         {
             frameCount++;
-            unscaledDeltaTime = frame;
             unscaledTime += frame;
             deltaTime = frame * timeScaleValue;
             time += deltaTime;
@@ -25,7 +23,7 @@ namespace UnityEngine
 
         internal static void ResetState()
         {
-            time = deltaTime = unscaledTime = unscaledDeltaTime = 0f;
+            time = deltaTime = unscaledTime = 0f;
             frameCount = 0;
             timeScaleValue = 1f;
         }
