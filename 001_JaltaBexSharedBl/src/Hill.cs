@@ -16,7 +16,6 @@ namespace JaltaBex.Shared.Bl
         public event EventHandler OnAvailable;
         public event EventHandler OnComplete;
 
-        private readonly StaticData.Hill _staticData;
         private readonly Dto.Entity.Hill _data;
         private readonly Hill _previusHill;
         private readonly Alley _alley;
@@ -28,7 +27,6 @@ namespace JaltaBex.Shared.Bl
         public Hill(StaticData.Hill staticData, Dto.Entity.Hill data, Hill previus, Alley alley,
             IStaticStorage staticStorage, ICommandRegistrator commandRegistrator, ITimeReader timeReader)
         {
-            _staticData = staticData;
             _data = data;
             _previusHill = previus;
             _alley = alley;
@@ -36,7 +34,7 @@ namespace JaltaBex.Shared.Bl
             _timeReader = timeReader;
 
             var slots = new List<Slot>();
-            foreach (var staticSlot in _staticData.Slots)
+            foreach (var staticSlot in staticData.Slots)
             {
                 // Slots missing from the saved data are created and added to it.
                 var dataSlot = _data.Slots.FirstOrDefault(x => x.Number == staticSlot.Number);

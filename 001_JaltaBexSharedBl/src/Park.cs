@@ -9,20 +9,18 @@ namespace JaltaBex.Shared.Bl
     /// </summary>
     public class Park
     {
-        private readonly StaticData.Park _staticData;
         private readonly Dto.Entity.Park _data;
         private readonly Park _previusPark;
 
         public Park(StaticData.Park staticData, Dto.Entity.Park data, Park previus,
             StaticData.IStaticStorage staticStorage, ICommandRegistrator commandRegistrator, ITimeReader timeReader)
         {
-            _staticData = staticData;
             _data = data;
             _previusPark = previus;
 
             Alley previusAlley = null;
             var alleys = new List<Alley>();
-            foreach (var staticAlley in _staticData.Alleys)
+            foreach (var staticAlley in staticData.Alleys)
             {
                 // Alleys missing from the saved data are created and added to it.
                 var dataAlley = _data.Alleys.FirstOrDefault(x => x.Id == staticAlley.Id);
