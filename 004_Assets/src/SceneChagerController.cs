@@ -184,8 +184,6 @@ public class SceneChagerController : MonoBehaviour
         windowConnectionController.SignIn(() => { isEnd = true; });
         yield return new WaitWhile(() => !isEnd);
         windowConnectionController.Close(true);
-        // The store needs the static data's inapps, which arrive with the sign-in.
-        GlobalsController.Instance.IapTree.Init();
     }
 
     public void MainMenuToAlley()
