@@ -36,6 +36,14 @@ namespace JaltaBex.Tests.City
             while (!alley.IsCompleted) alley.CurrentHill.CurrentSlot.ChangeStage(0, Player.Steward);
         }
 
+        /// <summary>The alley's end popup is tapped, the piñata broken and its reward taken.</summary>
+        protected static void BreakPinata()
+        {
+            Object.FindObjectOfType<WindowAlleyCompleteAnimController>().OnClick();
+            for (var i = 0; i < 9; i++) Alley.Pinata.OnPointerClick(null);
+            Object.FindObjectOfType<WindowAlleyRewardController>().OnClickButton();
+        }
+
         /// <summary>The arguments of the last command of that name the server received.</summary>
         protected T Received<T>(CommandNames name) where T : CommandArgs =>
             Newtonsoft.Json.JsonConvert.DeserializeObject<T>(Server.ReceivedCommands.Last(c => c.Name == name).Data);

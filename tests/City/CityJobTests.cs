@@ -62,9 +62,7 @@ namespace JaltaBex.Tests.City
             for (var i = 0; i < 4; i++) Build(0, 0);
             var (gold, cp) = (Player.Wallet.Gold, Player.Wallet.Cp);
 
-            Object.FindObjectOfType<WindowAlleyCompleteAnimController>().OnClick();
-            for (var i = 0; i < 9; i++) Alley.Pinata.OnPointerClick(null);
-            Object.FindObjectOfType<WindowAlleyRewardController>().OnClickButton();
+            BreakPinata();
             Assert.True(EngineLoop.RunUntil(WindowsStorage.IsShowing<WindowAlleyCompleteController>, 100));
 
             Assert.True(BlAlley(0).IsRewardTaked);

@@ -69,9 +69,7 @@ namespace JaltaBex.Tests.City
             GlobalsController.Instance.sceneChangerController.AlleyToAlley();
             Assert.True(EngineLoop.RunUntil(WindowsStorage.IsShowing<WindowAlleyCompleteAnimController>, 1000));
 
-            Object.FindObjectOfType<WindowAlleyCompleteAnimController>().OnClick();
-            for (var i = 0; i < 9; i++) Alley.Pinata.OnPointerClick(null);
-            Object.FindObjectOfType<WindowAlleyRewardController>().OnClickButton();
+            BreakPinata();
             Assert.True(EngineLoop.RunUntil(() => BlAlley(0).IsRewardTaked, 100));
 
             GlobalsController.Instance.sceneChangerController.AlleyToAlley();

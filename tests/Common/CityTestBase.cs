@@ -35,6 +35,9 @@ namespace JaltaBex.Tests
 
         protected static JaltaBex.Shared.Bl.Player Player => GameManager.Instance.playerBl;
 
+        protected static void Give(JaltaBex.Shared.StaticData.Types.StaticObjects resource, float amount) =>
+            Player.Wallet.Add(new JaltaBex.Shared.Dto.Entity.AmountObject { ObjectId = resource.ToString(), Amount = amount });
+
         /// <summary>
         /// Sends the queued commands as the client does and returns the names the server has received. A force made
         /// while a batch is in flight (one goes by itself at ten commands) is ignored, so it is made again until one goes.

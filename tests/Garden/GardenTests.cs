@@ -19,7 +19,7 @@ namespace JaltaBex.Tests.Garden
 
         private void EnterGarden(int seeds)
         {
-            Player.Wallet.Add(new AmountObject { ObjectId = StaticObjects.Seeds.ToString(), Amount = seeds });
+            Give(StaticObjects.Seeds, seeds);
             Object.FindObjectOfType<NavigateButtonsController>().GardenClick();
             Assert.True(EngineLoop.RunUntil(() => GateOpenOn("GardenScene"), 600));
         }
@@ -76,7 +76,7 @@ namespace JaltaBex.Tests.Garden
             Tap(1);
             Assert.Equal(GardenSlotPhases.Empty, garden[1].Phase);
             Tap(0);
-            Player.Wallet.Add(new AmountObject { ObjectId = StaticObjects.Seeds.ToString(), Amount = 1 });
+            Give(StaticObjects.Seeds, 1);
             Tap(1);
             Assert.Equal(new[] { GardenSlotPhases.Growed, GardenSlotPhases.Planted, GardenSlotPhases.Empty, GardenSlotPhases.Empty },
                 garden.Slots.Take(4).Select(s => s.Phase));

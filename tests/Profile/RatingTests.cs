@@ -36,8 +36,6 @@ namespace JaltaBex.Tests.ProfileJobs
             SignInGuest("00000a", "GB-London");
             SignInGuest("00000b", "RU-Moscow");
             SignInGuest("00000c", "RU-Moscow");
-            var exceptions = new System.Collections.Generic.List<string>();
-            Application.logMessageReceived += (m, s, t) => { if (t == LogType.Exception) exceptions.Add(m); };
             new GameObject().AddComponent<RaitingController>().OpenRaitingWindow();
             var window = Object.FindObjectOfType<WindowRatingController>();
             window.TreeInWorldRatingSelected(true);
@@ -56,7 +54,7 @@ namespace JaltaBex.Tests.ProfileJobs
             var first = window.TreeInWorldRatingControllerPanel.Container.transform.GetChild(0).GetComponent<TreeInWorldRatingItemController>();
             Assert.Equal("1", first.CountText.text);
             Assert.Same(RatingIconCatalogue.GetBackIconByPlace(1), first.BackGroundImage.sprite);
-            Assert.Empty(exceptions);
+            Assert.Empty(Exceptions);
         }
 
         [Fact]

@@ -75,7 +75,7 @@ namespace JaltaBex.Tests.Screens
         public void PauseSchedulesTheRemindersAndResumeDropsThem()
         {
             // A try of AR, a lost life, a built character and a planted seed each leave a wait.
-            var header = Object.FindObjectOfType<HeaderPanelController>() ?? new GameObject("HeaderPanel").AddComponent<HeaderPanelController>();
+            var header = Object.FindObjectOfType<HeaderPanelController>();
             header.ArClick();
             Assert.True(EngineLoop.RunUntil(() => GameManager.Instance.AugmentManager.AugumentFreeTryTime.HasValue, 1000));
             for (int i = 0; i < 2; i++)
@@ -124,7 +124,7 @@ namespace JaltaBex.Tests.Screens
         [Fact]
         public void PartnerWindowOpensTheAnimalInfo()
         {
-            var header = Object.FindObjectOfType<HeaderPanelController>() ?? new GameObject("HeaderPanel").AddComponent<HeaderPanelController>();
+            var header = Object.FindObjectOfType<HeaderPanelController>();
             header.WffClick();
             Object.FindObjectOfType<WindowDortevanController>().AnimalClick(2);
 

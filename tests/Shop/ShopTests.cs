@@ -30,8 +30,6 @@ namespace JaltaBex.Tests.Shop
             while (Player.Match3.Lives > 0) { Player.Match3.StartGame(); Player.Match3.WasteLive(); }
         }
 
-        private static void Gold(float amount) => Player.Wallet.Add(new AmountObject { ObjectId = StaticObjects.Gold.ToString(), Amount = amount });
-
         [Fact]
         public void Boosters_window_lists_grow_boosters_with_timers_and_an_expired_boosters_reward_is_claimed()
         {
@@ -66,7 +64,7 @@ namespace JaltaBex.Tests.Shop
         public void A_bonus_pack_and_the_shovel_are_bought_with_gold()
         {
             var gold = Player.Wallet.Gold;
-            Gold(1300 + 1900);
+            Give(StaticObjects.Gold, 1300 + 1900);
             // An empty bonus slot offers its shop pack.
             var bonus = Show<BonusPackAmountController>("Match3/BonusPack");
             bonus.Init(Player.Match3.BonusPacks.First(p => p.ObjectId == "pack_spider"));
@@ -92,7 +90,7 @@ namespace JaltaBex.Tests.Shop
             var match3 = Player.Match3;
             LoseAllLives();
             var gold = Player.Wallet.Gold;
-            Gold(1900);
+            Give(StaticObjects.Gold, 1900);
             var view = Show<Match3LivesController>("City/Lives");
             EngineLoop.Frame();
             var texts = In<TextMeshProUGUI>(view);

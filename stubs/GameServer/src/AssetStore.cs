@@ -109,12 +109,13 @@ namespace GameServer
         private Asset Describe(string path, string url)
         {
             var bytes = File.ReadAllBytes(path);
+            return new Asset { Url = url, Size = bytes.Length, UploadTime = _uploadTime, Md5 = Md5(bytes) };
+        }
+
+        internal static string Md5(byte[] bytes)
+        {
             using (var md5 = MD5.Create())
-                return new Asset
-                {
-                    Url = url, Size = bytes.Length, UploadTime = _uploadTime,
-                    Md5 = BitConverter.ToString(md5.ComputeHash(bytes)).Replace("-", "").ToLowerInvariant()
-                };
+                return BitConverter.ToString(md5.ComputeHash(bytes)).Replace("-", "").ToLowerInvariant();
         }
 
         /// <summary>Maps a GET path under files/ or parts/ to the file; null when there is none.</summary>

@@ -10,7 +10,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
@@ -90,7 +89,7 @@ namespace GameServer
             var data = _staticStorage.StaticData;
             var settings = new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.Auto };
             if (data.Version == null)
-                data.Version = Md5(JsonConvert.SerializeObject(data, typeof(StaticData), settings)).Substring(0, 8);
+                data.Version = AssetStore.Md5(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(data, typeof(StaticData), settings))).Substring(0, 8);
             _staticJson = JsonConvert.SerializeObject(data, typeof(StaticData), settings);
             _assets = new AssetStore(levelsDirectory, data.AgumentReality.DropTable.Select(d => d.ObjectId).Append(data.AgumentReality.FirstTimeCharacther).Distinct().ToArray());
             _listener.Prefixes.Add(BaseUrl);
@@ -103,12 +102,6 @@ namespace GameServer
             var port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
             return port;
-        }
-
-        private static string Md5(string text)
-        {
-            using (var md5 = MD5.Create())
-                return BitConverter.ToString(md5.ComputeHash(Encoding.UTF8.GetBytes(text))).Replace("-", "").ToLowerInvariant();
         }
 
         public void Start()

@@ -26,10 +26,16 @@ namespace GameServer
             return null;
         }
 
-        public static void Main(string[] args)
+        /// <summary>A server stand-in from the --port and --levels settings.</summary>
+        public static GameServer Create(string[] args)
         {
             var port = Setting(args, "--port", "JALTABEX_SERVER_PORT");
-            using (var server = new GameServer(port == null ? 0 : int.Parse(port), Setting(args, "--levels", "JALTABEX_LEVELS") ?? DefaultLevels()))
+            return new GameServer(port == null ? 0 : int.Parse(port), Setting(args, "--levels", "JALTABEX_LEVELS") ?? DefaultLevels());
+        }
+
+        public static void Main(string[] args)
+        {
+            using (var server = Create(args))
             {
                 server.Start();
                 Console.WriteLine("game server stand-in: " + server.EntryPointUrl);

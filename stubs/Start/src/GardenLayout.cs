@@ -2,7 +2,6 @@
 // each garden layout (Resources "Garden/<garden id>") lists one slot view for each of its slots, and
 // the garden screen's controller and its UI point at each other as the scene sets them. Other
 // references are blank placeholders.
-using System.Reflection;
 using JaltaBex.Client;
 using UnityEngine;
 
@@ -23,19 +22,9 @@ namespace Start
             screen.SetActive(false);
             var ui = screen.AddComponent<GardenUiController>();
             var controller = screen.AddComponent<GardenController>();
-            Set(ui, "_gardenController", controller);
-            Set(controller, "_uiController", ui);
+            CityLayout.Set(ui, "_gardenController", controller);
+            CityLayout.Set(controller, "_uiController", ui);
             screen.SetActive(true);
-        }
-
-        /// <summary>Sets a serialized field; the blank placeholder object it replaces is dropped.</summary>
-        private static void Set(Component owner, string field, Component value)
-        {
-            var f = owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic);
-            var old = (Component)f.GetValue(owner);
-            old.gameObject.SetActive(false);
-            Destroy(old.gameObject);
-            f.SetValue(owner, value);
         }
     }
 }

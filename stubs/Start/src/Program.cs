@@ -17,9 +17,7 @@ namespace Start
             global::GameServer.GameServer server = null;
             if (entryUrl == null)
             {
-                var port = global::GameServer.Program.Setting(args, "--port", "JALTABEX_SERVER_PORT");
-                server = new global::GameServer.GameServer(port == null ? 0 : int.Parse(port),
-                    global::GameServer.Program.Setting(args, "--levels", "JALTABEX_LEVELS") ?? global::GameServer.Program.DefaultLevels());
+                server = global::GameServer.Program.Create(args);
                 server.Start();
                 entryUrl = server.EntryPointUrl;
             }
