@@ -427,6 +427,16 @@ namespace JaltaBex.Shared.StaticData
                 },
                 new Booster
                 {
+                    Id = StaticObjects.Goose_1.ToString(),
+                    Type = StaticTypes.Booster,
+                    Value = 10,
+                    ValueType = BoosterValueType.Relative,
+                    Subtypes = new[] {StaticSubtypes.Grow},
+                    Duration = (int) TimeSpan.FromMinutes(2).TotalSeconds,
+                    Reward = CreateObjectPack(new AmountObject { ObjectId = StaticObjects.Gold.ToString(), Amount = 50 }),
+                },
+                new Booster
+                {
                     Id = "Match3LifeBooster",
                     Type = StaticTypes.Booster,
                     Subtypes = new[] {StaticSubtypes.Match3Life},

@@ -21,14 +21,24 @@ public class BoosterStorageController : MonoBehaviour
     private List<ActionBooster> _activeBoosters = new List<ActionBooster>();
 
     private List<BoosterController> _activeBoosterControllers = new List<BoosterController>();
+
+    private Player _player;
     
     void Awake()
     {
-        
+        _player = GameManager.Instance.playerBl;
     }
 
+    /// <summary>
+    /// Views for boosters that started, rewards for those that ended.
+    /// </summary>
     private void UpdateBoosters()
     {
+        var boosters = _player.BoosterKeeper.Select<ActionBooster>();
+        foreach (var manager in _activeBoosters.Where(x => !boosters.Contains(x)).ToList())
+            RemoveBooster(manager);
+        foreach (var manager in boosters.Where(x => !_activeBoosters.Contains(x)))
+            AddBooster(manager);
     }
     
     private void AddBooster(ActionBooster manager)
@@ -64,10 +74,13 @@ public class BoosterStorageController : MonoBehaviour
 
     void OnEnable()
     {
+        _player.BoosterKeeper.OnBoostersValueChange += OnBoosterValueChangeHandler;
+        UpdateBoosters();
     }
 
     void OnDisable()
     {
+        _player.BoosterKeeper.OnBoostersValueChange -= OnBoosterValueChangeHandler;
     }
     private void OnBoosterValueChangeHandler(BoosterKeeper sender, BoosterValue value)
     {

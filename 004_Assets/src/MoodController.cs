@@ -44,8 +44,17 @@ public class MoodController : MonoBehaviour, IPointerClickHandler
         _player.BoosterKeeper.OnBoostersValueChange -= OnBoosterValueChangeHandler;
     }
 
+    /// <summary>
+    /// Shows the player's total boost; the text takes the boost colour and size while one runs.
+    /// </summary>
     private void OnBoosterValueChangeHandler(BoosterKeeper arg1, BoosterValue value)
     {
+        var growValue = _player.BoosterKeeper.GrowValue;
+        var isBoost = growValue.Absolute > 0 || growValue.Relative > 0;
+        koefTextField.text = "+" + growValue.ToStringMin();
+        koefTextField.color = isBoost ? BoostTextColor : _startTextColor;
+        koefTextField.fontSize = isBoost ? BoostTextSize : _startTextSize;
+        RocketIconAnimator.enabled = isBoost;
     }
 
     public void OnPointerClick(PointerEventData eventData)

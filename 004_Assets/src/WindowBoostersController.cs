@@ -23,12 +23,13 @@ public class WindowBoostersController : AnimWindowController
     {
         _player = GameManager.Instance.playerBl;
         InitBoosters();
-        // Arguments are null; the handler body is empty.
+        // Arguments are null; the handler reads the player's total itself.
         OnBoosterValueChangeHandler(null, null);
     }
 
     private void OnBoosterValueChangeHandler(BoosterKeeper arg1, BoosterValue value)
     {
+        ValueText.text = "+" + _player.BoosterKeeper.GrowValue.ToStringMin();
     }
 
     private void InitBoosters()

@@ -63,7 +63,7 @@ namespace JaltaBex.Tests.ProfileJobs
             ChooseCity(1, 1); // GB: None, Leeds, London
             Assert.Equal("GB-Leeds", Player.City);
             // The rating's own city row now has a place and is marked.
-            new GameObject().AddComponent<RaitingController>().OpenRaitingWindow();
+            Object.FindObjectOfType<RaitingController>().OpenRaitingWindow();
             var ownCity = Object.FindObjectOfType<WindowRatingController>().CityInWorldRatingControllerPanel.MyRatingItem;
             Assert.True(EngineLoop.RunUntil(() => ownCity.gameObject.activeSelf && ownCity.CityNameText.text == "GB-Leeds", 300));
             Assert.Same(RatingIconCatalogue.GetWinnerIconByPlace(1), ownCity.WinnerImage.sprite);

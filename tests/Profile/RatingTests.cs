@@ -36,7 +36,7 @@ namespace JaltaBex.Tests.ProfileJobs
             SignInGuest("00000a", "GB-London");
             SignInGuest("00000b", "RU-Moscow");
             SignInGuest("00000c", "RU-Moscow");
-            new GameObject().AddComponent<RaitingController>().OpenRaitingWindow();
+            Object.FindObjectOfType<RaitingController>().OpenRaitingWindow();
             var window = Object.FindObjectOfType<WindowRatingController>();
             window.TreeInWorldRatingSelected(true);
             window.TreeInCityRatingSelected(true);

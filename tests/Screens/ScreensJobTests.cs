@@ -43,7 +43,7 @@ namespace JaltaBex.Tests.Screens
         public void SettingsShowThePlayerAndKeepTheToggles()
         {
             Player.SetNickname("Hazel");
-            new GameObject("Settings").AddComponent<SettingsController>().SettingsClick();
+            Object.FindObjectOfType<SettingsController>().SettingsClick();
             var window = Object.FindObjectOfType<WindowSettingsController>();
             Assert.Equal(Player.Id, window.PlayerId.text);
             Assert.Equal("Hazel", window.PlayerName.text);
@@ -54,7 +54,7 @@ namespace JaltaBex.Tests.Screens
             window.Close(false);
             EngineLoop.Frame();
 
-            new GameObject("Settings").AddComponent<SettingsController>().SettingsClick();
+            Object.FindObjectOfType<SettingsController>().SettingsClick();
             window = Object.FindObjectOfType<WindowSettingsController>();
             Assert.True(window.MutedMusic.isOn);
             Assert.False(window.MutedSound.isOn);
@@ -131,6 +131,8 @@ namespace JaltaBex.Tests.Screens
             var info = Object.FindObjectOfType<WindowDortevanInfoController>();
             Assert.Equal(LocaleManager.InstanceGetString("animal2.desc"), info.DescText.text);
             Assert.NotNull(info.AnimalImage.sprite);
+            Object.FindObjectOfType<MainCanvasController>().OnDonateClick();
+            Assert.Equal(Constants.DortevanNewsUrl, Application.OpenedUrls.Last());
         }
 
         [Fact]

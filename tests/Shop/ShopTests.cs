@@ -33,27 +33,37 @@ namespace JaltaBex.Tests.Shop
         [Fact]
         public void Boosters_window_lists_grow_boosters_with_timers_and_an_expired_boosters_reward_is_claimed()
         {
+            var mood = Object.FindObjectOfType<MoodController>();
+            var startColor = mood.koefTextField.color;
             ToMidTick();
             Player.Shop.Buy("shop.boosters.Absolute1");
-            Player.Steward.TakeObjectPack(new ObjectPack { Boosters = new[] { new AmountObject { ObjectId = "Relative1", Amount = 1 } } });
+            Player.Steward.TakeObjectPack(new ObjectPack { Boosters = new[] { new AmountObject { ObjectId = "Goose_1", Amount = 1 } } });
+            Assert.Equal(mood.BoostTextColor, mood.koefTextField.color);
 
-            Show<MoodController>("City/Mood").OnPointerClick(null);
-            var rows = In<BoosterItemController>(Object.FindObjectOfType<WindowBoostersController>());
+            mood.OnPointerClick(null);
+            var window = Object.FindObjectOfType<WindowBoostersController>();
+            var rows = In<BoosterItemController>(window);
             Assert.Equal(new[] { "01:00", "02:00" }, rows.Select(r => r.TimeText.text));
-            // An absolute value shows per minute.
-            Assert.Equal(new[] { "+6000", "+25%" }, rows.Select(r => r.ValueText.text));
-            // The first runs out and its row goes; the second's reward then waits to be claimed.
+            // An absolute value shows per minute; the total shows the larger part.
+            Assert.Equal(new[] { "+6000", "+10%" }, rows.Select(r => r.ValueText.text));
+            Assert.Equal("+6000", window.ValueText.text);
+            // The first runs out and its row goes; the goose walks the alley until it runs out too.
+            var goose = Object.FindObjectOfType<BoosterController>();
+            goose.viewTransForm.localPosition = new Vector3(40, 20, 0);
             Assert.True(EngineLoop.RunUntil(() => rows[0] == null, 30 * 65));
             Assert.Equal("00:59", rows[1].TimeText.text);
-            Assert.True(EngineLoop.RunUntil(() => Player.BoosterKeeper.Rewards.Any(), 30 * 65));
+            Assert.True(EngineLoop.RunUntil(() => goose == null, 30 * 65));
+            Assert.Equal(startColor, mood.koefTextField.color);
+            // Its reward waits where it stood, and again when the city shows again.
+            Assert.Equal(new Vector3(40, 20, 0), Object.FindObjectOfType<RewardController>().viewTransform.localPosition);
+            GlobalsController.Instance.sceneChangerController.AlleyToAlley();
+            Assert.True(EngineLoop.RunUntil(() => mood == null && global::Start.Boot.CityStarted(), 1000));
 
             var gold = Player.Wallet.Gold;
-            // The reward view as the reward storage would make it (its AddReward is empty in the client).
-            var reward = Show<RewardController>("City/Reward");
-            reward.Init(null, Player.BoosterKeeper.Rewards.Single(), Vector2.zero);
+            var reward = Object.FindObjectOfType<RewardController>();
             reward.ClickHandler();
             Object.FindObjectOfType<WindowBoosterRewardController>().ClaimClick();
-            Assert.Equal(gold + 100, Player.Wallet.Gold);
+            Assert.Equal(gold + 50, Player.Wallet.Gold);
             Assert.Empty(Player.BoosterKeeper.Rewards);
             EngineLoop.Frame();
             Assert.True(reward == null);
@@ -91,11 +101,10 @@ namespace JaltaBex.Tests.Shop
             LoseAllLives();
             var gold = Player.Wallet.Gold;
             Give(StaticObjects.Gold, 1900);
-            var view = Show<Match3LivesController>("City/Lives");
-            EngineLoop.Frame();
+            var view = Object.FindObjectOfType<Match3LivesController>();
             var texts = In<TextMeshProUGUI>(view);
             Assert.Equal("0", texts.Single(t => t.name == "livesCountText").text);
-            Assert.Equal("24:59", texts.Single(t => t.name == "timerText").text);
+            Assert.Equal("25:00", texts.Single(t => t.name == "timerText").text);
 
             Object.FindObjectOfType<HeaderPanelController>().Match3BuyLivesClick();
             In<PriceAmountObjectController>(Object.FindObjectOfType<WindowNoLivesMatch3Controller>()).Single().SpendClick();
