@@ -54,6 +54,8 @@ namespace JaltaBex.Tests.City
         [Fact]
         public void Finishing_the_alley_breaks_the_pinata_and_pays_its_reward()
         {
+            // The pinata shows only once the alley is complete.
+            Assert.False(Alley.Pinata.transform.Find("container").gameObject.activeSelf);
             WinStars(14);
             for (var i = 0; i < 3; i++) Build(1, 0);
             // The first hill's end popup; a tap scrolls on to the next hill.
