@@ -393,6 +393,11 @@ public class SceneChagerController : MonoBehaviour
 
     private void OnApplicationFocus(bool hasFocus)
     {
+        // Leaving the app sends what is queued; before sign-in there is no command manager yet.
+        if (!hasFocus && GameManager.Instance.inited)
+        {
+            GameManager.Instance.commandManager.BulkCommandForce(BulkCommandForceSuccessHandler, BulkCommandForceErrorHandler);
+        }
     }
 
     private void BulkCommandForceErrorHandler(NetManager.BulkCommandNetResponse response)

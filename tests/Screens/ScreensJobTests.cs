@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using JaltaBex.Client;
+using JaltaBex.Shared.Dto.Commands;
 using Notifications;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -72,7 +73,7 @@ namespace JaltaBex.Tests.Screens
         }
 
         [Fact]
-        public void PauseSchedulesTheRemindersAndResumeDropsThem()
+        public void GoingToTheBackgroundSendsTheQueuedCommandsAndSchedulesTheRemindersThatResumeDrops()
         {
             // A try of AR, a lost life, a built character and a planted seed each leave a wait.
             var header = Object.FindObjectOfType<HeaderPanelController>();
@@ -88,10 +89,12 @@ namespace JaltaBex.Tests.Screens
             Player.ParkManager.Current.CurrentAlley.CurrentHill.Slots.First(slot => slot.IsCharachterSlot).ChangeStage(0, Player.Steward);
             Player.Gardener.Plant(Player.Gardener.Gardens[0], 0);
 
-            EngineLoop.SendToAll("OnApplicationPause", true);
+            Application.GoToBackground();
             Assert.Equal(new[] { "push_ar.title", "push_m3.title", "push_feed.title", "push_watering.title" }.Select(LocaleManager.InstanceGetString),
                 NotificationManager.Scheduled.Select(n => n.Title));
             Assert.All(NotificationManager.Scheduled, n => Assert.True(n.DelayInSeconds > 0));
+            // Fewer than ten commands since the try of AR: only the focus loss sends them.
+            Assert.True(EngineLoop.RunUntil(() => Server.ReceivedCommands.LastOrDefault()?.Name == CommandNames.GardenPlant, 600));
 
             EngineLoop.SendToAll("OnApplicationPause", false);
             Assert.Empty(NotificationManager.Scheduled);

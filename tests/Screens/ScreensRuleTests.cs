@@ -52,7 +52,7 @@ namespace JaltaBex.Tests.Screens
         [Fact]
         public void NothingToWaitForSchedulesNoReminder()
         {
-            EngineLoop.SendToAll("OnApplicationPause", true);
+            Application.GoToBackground();
             Assert.Empty(NotificationManager.Scheduled);
         }
 

@@ -1,5 +1,5 @@
 // Stand-in for the local notifications plug-in (Notifications.NotificationManager, NotificationManagerAndroid). Outside code, not rebuilt.
-// Shows nothing: keeps the schedule it is given (stand-in-only Scheduled); clearing removes it.
+// Shows nothing: prints and keeps the schedule it is given (stand-in-only Scheduled); clearing removes it.
 using System.Collections.Generic;
 
 namespace Notifications
@@ -23,6 +23,7 @@ namespace Notifications
 
         public virtual void ScheduleLocalNotification(string title, string message, int delayInSeconds)
         {
+            System.Console.WriteLine("notification scheduled in " + delayInSeconds + " s: " + title + " | " + message);
             Scheduled.Add(new ScheduledNotification { Title = title, Message = message, DelayInSeconds = delayInSeconds });
         }
 

@@ -1,7 +1,8 @@
 // The start program (Unity's part, see Boot): runs the client's frame loop against the game
 // server stand-in until stopped. Settings: --server URL (or env JALTABEX_ENTRY_URL) points at a
 // running server's entry point; without it a server stand-in is started here (--port, --levels as
-// for the server). --once exits once the city scene has started.
+// for the server). --once exits once the city scene has started. Ctrl+C sends the app to the
+// background (the client sends its queued commands) and exits on the answer or after 150 frames.
 using System;
 using System.Linq;
 using JaltaBex.Client;
@@ -44,6 +45,14 @@ namespace Start
                     EngineLoop.Frame();
                     System.Threading.Thread.Sleep((int)(EngineLoop.FrameTime * 1000));
                 }
+                // Stopping is the player leaving the app: the client sends its queued commands and schedules its reminders.
+                var queue = GameManager.Instance.localManager.localCommandManager;
+                var queued = queue.GetCommandBulk()?.Count ?? 0;
+                var received = server?.ReceivedCommands.Length ?? 0;
+                Application.GoToBackground();
+                EngineLoop.RunUntil(() => (queue.GetCommandBulk()?.Count ?? 0) == 0, 150);
+                Console.WriteLine("stopped: " + (queued - (queue.GetCommandBulk()?.Count ?? 0)) + " of " + queued + " queued commands sent"
+                                  + (server != null ? ", the server received " + (server.ReceivedCommands.Length - received) : ""));
                 return 0;
             }
             finally

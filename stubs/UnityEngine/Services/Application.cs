@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine's Application (outside code, not rebuilt): a writable
-// persistentDataPath, platform and reachability settings, log events, OpenURL recorded, Quit.
+// persistentDataPath, platform and reachability settings, log events, OpenURL recorded, Quit, and
+// the messages a phone sends when the app goes to the background.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -50,6 +51,13 @@ namespace UnityEngine
             QuitRequested = true;
             EngineLoop.SendToAll("OnApplicationQuit");
             PlayerPrefs.Save();
+        }
+
+        // Stand-in only: what the player leaving the app does on a phone, focus lost, then paused.
+        public static void GoToBackground()
+        {
+            EngineLoop.SendToAll("OnApplicationFocus", false);
+            EngineLoop.SendToAll("OnApplicationPause", true);
         }
 
         internal static void Raise(string condition, string stackTrace, LogType type)
