@@ -70,6 +70,7 @@ namespace JaltaBex.Tests.City
         protected static void Build(int place, int option)
         {
             Alley.hills[place].HillButton.CharacterButtonClickHandler();
+            Assert.True(WindowsStorage.IsShowing<WindowUpgradeSlotController>());
             PickAndPay(option);
             EngineLoop.Frame();
         }

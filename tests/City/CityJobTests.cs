@@ -16,8 +16,9 @@ namespace JaltaBex.Tests.City
         [Fact]
         public void Building_a_slot_pays_its_stars_shows_the_option_and_reaches_the_server()
         {
+            // The open hill's button shows in the started city; a tap on it opens the upgrade window.
+            Assert.True(EngineLoop.RunUntil(() => Alley.hills[1].HillButton.button.activeInHierarchy, 100));
             WinStars(3);
-            Assert.True(EngineLoop.RunUntil(() => Alley.hills[1].HillButton.button.activeSelf, 100));
 
             Build(1, 0);
 
@@ -84,9 +85,9 @@ namespace JaltaBex.Tests.City
             Assert.True(EngineLoop.RunUntil(() => scroller.progressY == 1, 100));
             EngineLoop.Frame();
             // On the locked second hill no hill button shows.
-            Assert.False(Alley.hills[0].HillButton.button.activeSelf || Alley.hills[1].HillButton.button.activeSelf);
+            Assert.False(Alley.hills[0].HillButton.button.activeInHierarchy || Alley.hills[1].HillButton.button.activeInHierarchy);
             Drag(dragger, 40);
-            Assert.True(EngineLoop.RunUntil(() => scroller.progressY == 2 && Alley.hills[1].HillButton.button.activeSelf, 100));
+            Assert.True(EngineLoop.RunUntil(() => scroller.progressY == 2 && Alley.hills[1].HillButton.button.activeInHierarchy, 100));
 
             // The second alley opens once the first is completed.
             WinStars(14);

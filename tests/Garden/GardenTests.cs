@@ -34,11 +34,13 @@ namespace JaltaBex.Tests.Garden
             Tap(0);
             Assert.Equal(GardenSlotPhases.Planted, garden[0].Phase);
             Assert.Equal(seeds - 1, Player.Wallet.Seeds);
-            // Watering the sprout grows it; its reward is shown and taken.
+            Assert.True(EngineLoop.RunUntil(() => Flower(0) == "Plotlet(Clone)", 100));
+            // Watering the sprout grows it; its reward is shown and taken, and the plant is drawn grown once the can's clip ends.
             Tap(0);
             Assert.Equal(GardenSlotPhases.Growed, garden[0].Phase);
             Assert.True(WindowsStorage.IsShowing<WindowGardenGatherInfo>());
             Assert.False(garden[0].HasReward);
+            Assert.True(EngineLoop.RunUntil(() => Flower(0) == garden[0].PlotId + "(Clone)", 100));
             // Once the watering period has passed the grown plant needs water; watering pays the watering reward.
             Assert.True(EngineLoop.RunUntil(() => garden[0].NeedWatering, 30 * 150));
             var gold = Player.Wallet.Gold;
@@ -60,6 +62,9 @@ namespace JaltaBex.Tests.Garden
             Assert.Empty(Exceptions);
         }
     
+        private static string Flower(int slot) =>
+            Object.FindObjectOfType<GardenSlots>().Slots[slot].transform.Find("flowerContainer").Cast<Transform>().LastOrDefault()?.name;
+
         private static bool IconOn(int slot, string icon) =>
             Object.FindObjectOfType<GardenSlots>().Slots[slot].transform.Find(icon).gameObject.activeSelf;
 

@@ -1,6 +1,6 @@
-// Stands in for the gate window's animation clips (assets, absent here): a clip plays for its
-// length, then calls the end event it carries (CloseComplete or OpenComplete), as Unity's
-// animation events do.
+// Stands in for the gate window's and the garden watering can's animation clips (assets, absent
+// here): a clip plays for its length, then calls the end event it carries (the gate's CloseComplete
+// or OpenComplete, the can's OnAnimationComplete), as Unity's animation events do.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -10,7 +10,7 @@ namespace Start
     {
         public static float ClipLength = 0.5f;
 
-        private readonly Dictionary<WindowGateController, float> _playing = new Dictionary<WindowGateController, float>();
+        private readonly Dictionary<Object, float> _playing = new Dictionary<Object, float>();
 
         private void Awake()
         {
@@ -21,17 +21,26 @@ namespace Start
         {
             foreach (var gate in FindObjectsOfType<WindowGateController>())
             {
-                if (!gate.isClosing && !gate.isOpening)
-                {
-                    _playing.Remove(gate);
-                    continue;
-                }
-                if (!_playing.TryGetValue(gate, out var start)) _playing[gate] = start = Time.time;
-                if (Time.time - start < ClipLength) continue;
-                _playing.Remove(gate);
+                if (!Ended(gate, gate.isClosing || gate.isOpening)) continue;
                 if (gate.isClosing) gate.CloseComplete();
                 else gate.OpenComplete();
             }
+            // The can's clip plays while its animator is enabled (GardenWateringCan.Play).
+            foreach (var can in FindObjectsOfType<GardenWateringCan>())
+                if (Ended(can, can.GetComponent<Animator>().enabled)) can.gameObject.SendMessage("OnAnimationComplete", null);
+        }
+
+        private bool Ended(Object clip, bool playing)
+        {
+            if (!playing)
+            {
+                _playing.Remove(clip);
+                return false;
+            }
+            if (!_playing.TryGetValue(clip, out var start)) _playing[clip] = start = Time.time;
+            if (Time.time - start < ClipLength) return false;
+            _playing.Remove(clip);
+            return true;
         }
     }
 }
