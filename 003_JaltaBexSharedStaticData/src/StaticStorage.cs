@@ -919,6 +919,12 @@ namespace JaltaBex.Shared.StaticData
                                 {
                                     ObjectId = StaticObjects.Gold.ToString(),
                                     Amount = 100
+                                },
+                                // Enough for the first slot, which the tutorial builds next.
+                                new AmountObject()
+                                {
+                                    ObjectId = StaticObjects.Stars.ToString(),
+                                    Amount = 1
                                 }
                             }
                         }

@@ -24,7 +24,7 @@ namespace JaltaBex.Tests.City
 
         protected static JaltaBex.Shared.Bl.Hill Hill(int index) => BlAlley(0).Hills[index];
 
-        /// <summary>A match-3 win with a star bonus (level 1 also gives 100 gold).</summary>
+        /// <summary>A match-3 win with a star bonus (level 1 also gives 100 gold and a star).</summary>
         protected static void WinStars(int stars)
         {
             Player.Match3.StartGame();
@@ -55,21 +55,20 @@ namespace JaltaBex.Tests.City
             GameManager.Instance.InitTimer(timer.currentDateTime.AddSeconds(seconds), timer.timeSpeed);
         }
 
-        /// <summary>An option of the open upgrade window is picked (its toggle turns on) and the price button tapped.</summary>
+        /// <summary>An option of the open upgrade window is tapped (its toggle turns on), then the price button.</summary>
         protected static WindowUpgradeSlotController PickAndPay(int option)
         {
             var window = Object.FindObjectOfType<WindowUpgradeSlotController>();
-            var item = window.ContentSlots.GetComponentsInChildren<SlotStageItem>()[option];
-            item.ToggleButton.isOn = true;
-            item.ValueChange(true);
-            window.PriceButton.SpendClick();
+            Tap(window.ContentSlots.GetComponentsInChildren<SlotStageItem>()[option].ToggleButton.gameObject);
+            Tap(window.PriceButton.gameObject);
             return window;
         }
 
-        /// <summary>The hill button at a scroll place opens the upgrade window; an option is bought.</summary>
+        /// <summary>A tap on the hill button at a scroll place opens the upgrade window; an option is bought.</summary>
         protected static void Build(int place, int option)
         {
-            Alley.hills[place].HillButton.CharacterButtonClickHandler();
+            Assert.True(EngineLoop.RunUntil(() => Alley.hills[place].HillButton.button.activeInHierarchy, 150));
+            Tap(Alley.hills[place].HillButton.button);
             Assert.True(WindowsStorage.IsShowing<WindowUpgradeSlotController>());
             PickAndPay(option);
             EngineLoop.Frame();

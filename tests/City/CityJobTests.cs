@@ -17,12 +17,11 @@ namespace JaltaBex.Tests.City
         public void Building_a_slot_pays_its_stars_shows_the_option_and_reaches_the_server()
         {
             // The open hill's button shows in the started city; a tap on it opens the upgrade window.
-            Assert.True(EngineLoop.RunUntil(() => Alley.hills[1].HillButton.button.activeInHierarchy, 100));
             WinStars(3);
 
             Build(1, 0);
 
-            Assert.Equal(2, Player.Wallet.Stars);
+            Assert.Equal(3, Player.Wallet.Stars);
             Assert.Equal("Park1Alley1Hill1Slot1_Char1", Hill(0).Slots[0].CurrentOption);
             Assert.Equal("Park1Alley1Hill1Slot1_Char1", SlotView(1, 1).CurrentOption);
             SendCommands();

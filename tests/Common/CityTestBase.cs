@@ -35,6 +35,10 @@ namespace JaltaBex.Tests
 
         protected static JaltaBex.Shared.Bl.Player Player => GameManager.Instance.playerBl;
 
+        /// <summary>A player's tap on a control: every click handler on it hears it, as Unity's event system delivers it.</summary>
+        protected static void Tap(GameObject control) =>
+            UnityEngine.EventSystems.ExecuteEvents.Execute(control, new UnityEngine.EventSystems.PointerEventData(null), UnityEngine.EventSystems.ExecuteEvents.pointerClickHandler);
+
         protected static void Give(JaltaBex.Shared.StaticData.Types.StaticObjects resource, float amount) =>
             Player.Wallet.Add(new JaltaBex.Shared.Dto.Entity.AmountObject { ObjectId = resource.ToString(), Amount = amount });
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity UI (UnityEngine.UI) controls: Selectable, Button, Toggle, ToggleGroup. Outside code, not rebuilt; keeps state, fires events on change.
+// Stand-in for Unity UI (UnityEngine.UI) controls: Selectable, Button, Toggle, ToggleGroup. Outside code, not rebuilt; keeps state, fires events on change and on a click.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,8 +18,19 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Button : Selectable
+    public class Button : Selectable, IPointerClickHandler
     {
+        [Serializable]
+        public class ButtonClickedEvent : UnityEvent
+        {
+        }
+
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (interactable && isActiveAndEnabled) onClick.Invoke();
+        }
     }
 
     public class Toggle : Selectable, IPointerClickHandler

@@ -1,11 +1,13 @@
 // Does Unity's part for the client, which has no Unity here: points the client's settings at this
-// machine, supplies the scene table, creates the boot object with the components its scene holds
+// machine, supplies the scene table and what the tutorial's prefabs hold, creates the boot object with the components its scene holds
 // (setting GlobalsController's fields as the scene would) and lets the preloader load the main menu.
 using System;
 using System.Collections.Generic;
 using JaltaBex.Client;
+using UnityEditor.Events;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 namespace Start
 {
@@ -27,12 +29,49 @@ namespace Start
 
         private static (string, Type[]) Camera() => ("Main Camera", new[] { typeof(Camera) });
 
+        /// <summary>
+        /// What the prefabs that the tutorial's steps are shown in hold: their controls, each with its tutorial
+        /// button and wired to its handler as the prefab wires it. Controls the code shows later start hidden.
+        /// </summary>
+        public static readonly Dictionary<string, Action<GameObject>> Prefabs = new Dictionary<string, Action<GameObject>>
+        {
+            { "Windows/WindowStartMatch3", prefab =>
+            {
+                var window = prefab.AddComponent<WindowStartMatch3Controller>();
+                CityLayout.Wire(CityLayout.Child("StartButton", prefab.transform), TutorialButtonTypes.PlayMatch3, window.StartClick);
+                CityLayout.Wire(CityLayout.Get<GameObject>(window, "_bonusPrefab").AddComponent<BonusPackAmountController>().gameObject, TutorialButtonTypes.ChooseMatch3Bonus);
+            } },
+            { "Windows/WindowUpgradeSlotPanel", prefab =>
+            {
+                var window = prefab.AddComponent<WindowUpgradeSlotController>();
+                CityLayout.Wire(window.PriceButton.gameObject, TutorialButtonTypes.BuildHillSlot, window.PriceButton.SpendClick);
+                window.PriceButton.gameObject.SetActive(false);
+                var item = window.SlotPrefab.AddComponent<SlotStageItem>();
+                UnityEventTools.AddPersistentListener(item.ToggleButton.onValueChanged, item.ValueChange);
+                CityLayout.Wire(item.ToggleButton.gameObject, TutorialButtonTypes.ChooseHillSlot);
+            } },
+            { "Windows/WindowShopItemInfo", prefab =>
+            {
+                var price = CityLayout.Get<PriceAmountObjectController>(prefab.AddComponent<WindowShopItemInfoController>(), "_price");
+                CityLayout.Wire(price.gameObject, TutorialButtonTypes.BuyMatch3Bonus, price.SpendClick);
+            } },
+            { "Windows/WindowAlleyReward", prefab =>
+                CityLayout.Wire(CityLayout.Child("Button", prefab.transform), TutorialButtonTypes.TakePinataReward, prefab.AddComponent<WindowAlleyRewardController>().OnClickButton) },
+            // A tap anywhere on the tutorial's window passes a step that has no button.
+            { "Windows/TutorialWindow", prefab =>
+            {
+                var window = prefab.AddComponent<TutorialWindow>();
+                UnityEventTools.AddPersistentListener(CityLayout.Get<GameObject>(window, "_window").AddComponent<Button>().onClick, window.ClickOnWindow);
+            } },
+        };
+
         /// <summary>Points the entry point and the ping at the given server on this machine.</summary>
         public static void Configure(string entryPointUrl)
         {
             NetController.UrlDefaultSetting = entryPointUrl;
             PingListenerData.PingHost = new Uri(entryPointUrl).Host;
             foreach (var scene in Scenes) SceneManager.SceneTable[scene.Key] = scene.Value;
+            foreach (var prefab in Prefabs) Resources.PrefabTable[prefab.Key] = prefab.Value;
         }
 
         /// <summary>The boot scene: the global object (Awake runs once its fields are set), then its preloader.</summary>

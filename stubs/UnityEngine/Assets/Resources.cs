@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine's Resources (outside code, not rebuilt): data files (TextAsset) are read
-// from the client's Resources folder; anything else with no data file is a blank placeholder.
+// from the client's Resources folder; anything else with no data file is a blank placeholder, which
+// holds what PrefabTable lists for its path.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,6 +9,9 @@ namespace UnityEngine
 {
     public static class Resources
     {
+        // Stand-in setting: what a prefab that has no asset holds, made on its blank placeholder when it is loaded.
+        public static readonly Dictionary<string, Action<GameObject>> PrefabTable = new Dictionary<string, Action<GameObject>>();
+
         static string root;
         static readonly Dictionary<(string, Type), Object> loaded = new Dictionary<(string, Type), Object>();
         static readonly string[] DataExtensions = { ".json", ".txt", ".bytes", ".xml" };
@@ -60,6 +64,7 @@ namespace UnityEngine
                 o = ((GameObject)Load(path, typeof(GameObject))).FindOrMake(systemTypeInstance);
             else
                 o = Blank.Asset(systemTypeInstance, Path.GetFileName(path));
+            if (o is GameObject go && PrefabTable.TryGetValue(path, out var content)) content(go);
             if (o != null) loaded[key] = o;
             return o;
         }

@@ -176,7 +176,7 @@ namespace UnityEngine
             result = v;
             if (v == null || v is string || v.GetType().IsValueType) return true;
             if (v is Object o) { result = map.TryGetValue(o, out var m) ? m : o; return true; }
-            if (v is Events.UnityEventBase) { result = Activator.CreateInstance(v.GetType()); return true; }
+            if (v is Events.UnityEventBase ev) { result = ev.CopyFor(o => map.TryGetValue(o, out var m) ? m : o); return true; }
             if (depth > 8) return false;
             var t = v.GetType();
             if (v is Array a)

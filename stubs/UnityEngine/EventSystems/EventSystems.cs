@@ -1,5 +1,7 @@
 // Stand-in for UnityEngine.EventSystems (outside code, not rebuilt): the pointer/drag handler
-// interfaces, event data, EventSystem and UIBehaviour. Pointer events are sent by callers (tests).
+// interfaces, event data, EventSystem, ExecuteEvents and UIBehaviour. Pointer events are sent by callers (tests).
+using System.Linq;
+
 namespace UnityEngine.EventSystems
 {
     public interface IEventSystemHandler { }
@@ -31,6 +33,21 @@ namespace UnityEngine.EventSystems
         protected virtual void OnDestroy() { }
         public virtual bool IsActive() => isActiveAndEnabled;
         public bool IsDestroyed() => destroyed;
+    }
+
+    // Delivers an event to every handler of it on the target object, as Unity's event system does with a tap.
+    public static class ExecuteEvents
+    {
+        public delegate void EventFunction<T1>(T1 handler, BaseEventData eventData);
+
+        public static EventFunction<IPointerClickHandler> pointerClickHandler { get; } = (handler, data) => handler.OnPointerClick((PointerEventData)data);
+
+        public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
+        {
+            var handlers = target.components.Where(c => c is T && !c.destroyed && (!(c is Behaviour b) || b.isActiveAndEnabled)).ToArray();
+            foreach (var handler in handlers) functor((T)(object)handler, eventData);
+            return handlers.Length > 0;
+        }
     }
 
     public class EventSystem : UIBehaviour
