@@ -534,6 +534,19 @@ namespace JaltaBex.Shared.StaticData
                                                     TaskId = "Park1Alley1Hill1Slot1_Task",
                                                     Price = CreatePricePack(StaticDataExtensions.Stars(1)),
                                                     Options = new List<string>{"Park1Alley1Hill1Slot1_Char1"}
+                                                },
+                                                // The tutorial has the player choose this slot's option again once it stands at its second stage.
+                                                new SlotStage
+                                                {
+                                                    TaskId = "Park1Alley1Hill1Slot1_Task",
+                                                    Price = CreatePricePack(StaticDataExtensions.Stars(1)),
+                                                    Options = new List<string>{"Park1Alley1Hill1Slot1_Char1"}
+                                                },
+                                                new SlotStage
+                                                {
+                                                    TaskId = "Park1Alley1Hill1Slot1_Task",
+                                                    Price = CreatePricePack(StaticDataExtensions.Stars(1)),
+                                                    Options = new List<string>{"Park1Alley1Hill1Slot1_Char1"}
                                                 }
                                             }
                                         },

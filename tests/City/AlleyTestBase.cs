@@ -9,12 +9,12 @@ using Object = UnityEngine.Object;
 
 namespace JaltaBex.Tests.City
 {
-    /// <summary>The running city with the tutorial passed, and the alley screen's entries as a player uses them.</summary>
+    /// <summary>The running city (the tutorial passed unless asked otherwise), and the alley screen's entries as a player uses them.</summary>
     public abstract class AlleyTestBase : CityTestBase
     {
-        protected AlleyTestBase()
+        protected AlleyTestBase(bool skipTutorial = true)
         {
-            TutorialController.Skip();
+            if (skipTutorial) TutorialController.Skip();
             EngineLoop.Frame();
         }
 
@@ -67,6 +67,8 @@ namespace JaltaBex.Tests.City
         /// <summary>A tap on the hill button at a scroll place opens the upgrade window; an option is bought.</summary>
         protected static void Build(int place, int option)
         {
+            // A window closed the frame before goes at the frame's end.
+            EngineLoop.Frame();
             Assert.True(EngineLoop.RunUntil(() => Alley.hills[place].HillButton.button.activeInHierarchy, 150));
             Tap(Alley.hills[place].HillButton.button);
             Assert.True(WindowsStorage.IsShowing<WindowUpgradeSlotController>());

@@ -56,8 +56,8 @@ namespace JaltaBex.Tests.City
         {
             // The pinata shows only once the alley is complete.
             Assert.False(Alley.Pinata.transform.Find("container").gameObject.activeSelf);
-            WinStars(14);
-            for (var i = 0; i < 3; i++) Build(1, 0);
+            WinStars(15);
+            for (var i = 0; i < 5; i++) Build(1, 0);
             // The first hill's end popup; a tap scrolls on to the next hill.
             Object.FindObjectOfType<WindowAlleyCompleteAnimController>().OnClick();
             EngineLoop.Frame();
@@ -71,7 +71,7 @@ namespace JaltaBex.Tests.City
             Assert.Equal((gold + 100, cp + 1), (Player.Wallet.Gold, Player.Wallet.Cp));
             SendCommands();
             Assert.Equal("Park1Alley1", Received<AlleyTakeRewardArgs>(CommandNames.AlleyTakeReward).AlleyId);
-            Assert.Equal(7, Server.ReceivedCommands.Count(c => c.Name == CommandNames.ChangeSlotStage));
+            Assert.Equal(9, Server.ReceivedCommands.Count(c => c.Name == CommandNames.ChangeSlotStage));
             Assert.Empty(Exceptions);
         }
 
@@ -89,7 +89,7 @@ namespace JaltaBex.Tests.City
             Assert.True(EngineLoop.RunUntil(() => scroller.progressY == 2 && Alley.hills[1].HillButton.button.activeInHierarchy, 100));
 
             // The second alley opens once the first is completed.
-            WinStars(14);
+            WinStars(15);
             CompleteInBl(BlAlley(0));
             GoToAlley(1);
             Assert.True(EngineLoop.RunUntil(() => ShowsAlley("Park1Alley2Hill1"), 1000));

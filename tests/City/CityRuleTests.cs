@@ -64,7 +64,7 @@ namespace JaltaBex.Tests.City
         [Fact]
         public void A_finished_alley_whose_reward_is_not_taken_replays_the_pinata_on_entry_until_taken()
         {
-            WinStars(14);
+            WinStars(15);
             CompleteInBl(BlAlley(0));
             GlobalsController.Instance.sceneChangerController.AlleyToAlley();
             Assert.True(EngineLoop.RunUntil(WindowsStorage.IsShowing<WindowAlleyCompleteAnimController>, 1000));

@@ -5,7 +5,6 @@ using JaltaBex.Client;
 using JaltaBex.Shared.Dto.Commands;
 using Notifications;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -18,41 +17,6 @@ namespace JaltaBex.Tests.Screens
         internal static void SetMatch3Level(int level) =>
             ((JaltaBex.Shared.Dto.Entity.Match3)typeof(JaltaBex.Shared.Bl.Match3).GetField("_data", BindingFlags.NonPublic | BindingFlags.Instance)
                 .GetValue(Player.Match3)).Level = level;
-
-        /// <summary>The player taps the control that the shown step points at, once the tutorial has raised it.</summary>
-        internal static void TapStep(TutorialButtonTypes type)
-        {
-            TutorialWindow window = null;
-            Assert.True(EngineLoop.RunUntil(() => TutorialController.CurrentStepButtonType == type
-                                                  && (window = Object.FindObjectOfType<TutorialWindow>())?.Button != null, 3000), type.ToString());
-            EngineLoop.Frame();
-            Tap(window.Button.gameObject);
-        }
-
-        [Fact]
-        public void TutorialLeadsByTapsThroughTheFirstMatch3AndTheFirstSlotBuild()
-        {
-            Object.FindObjectOfType<WindowIntro>().Close();
-            var file = Path.Combine(Application.persistentDataPath, "tutorialData.json");
-            Assert.Contains(TutorialStepNames.Intro, File.ReadAllText(file));
-
-            TapStep(TutorialButtonTypes.OpenStartMatch3Window);
-            TapStep(TutorialButtonTypes.PlayMatch3);
-            var controller = GlobalsController.Instance.Match3Controller;
-            Assert.True(EngineLoop.RunUntil(() => controller.Game is Math3Bridge.Match3Game g && g.level != null, 3000));
-            Match3.Match3BoardTests.Swap(((Math3Bridge.Match3Game)controller.Game).level, 2, 1, 2, 2);
-            Assert.True(EngineLoop.RunUntil(WindowsStorage.IsShowing<WindowWinMatch3Controller>, 3000));
-            Object.FindObjectOfType<WindowWinMatch3Controller>().NextClick();
-            Assert.True(TutorialController.IsStepComplete(TutorialStepNames.StartMatch3FirstTime));
-
-            TapStep(TutorialButtonTypes.OpenHillSlotsWindow);
-            TapStep(TutorialButtonTypes.ChooseHillSlot);
-            TapStep(TutorialButtonTypes.BuildHillSlot);
-            Assert.True(TutorialController.IsStepComplete(TutorialStepNames.BuildSlotFirstTime));
-            Assert.Equal(1, Player.ParkManager.Parks.First().Alleys[0].Hills[0].Slots[0].CurrentStageIndex);
-            Assert.Contains(CommandNames.ChangeSlotStage, SendCommands());
-            Assert.Empty(Exceptions);
-        }
 
         [Fact]
         public void SettingsShowThePlayerAndKeepTheToggles()

@@ -259,7 +259,7 @@ namespace JaltaBex.Tests.Shared
         [Fact]
         public void Finished_alley_gives_its_reward_once()
         {
-            Give(14.Stars());
+            Give(16.Stars());
             var alley = _player.ParkManager.Current.CurrentAlley;
             var completed = 0;
             foreach (var hill in alley.Hills) hill.OnComplete += (s, e) => completed++;

@@ -21,8 +21,6 @@ namespace JaltaBex.Tests.Shop
             Application.logMessageReceived += (text, trace, type) => _log.Add(type + ": " + text);
         }
 
-        private static T Show<T>(string prefab) where T : Component => Object.Instantiate(Resources.Load<T>(prefab));
-
         private static T[] In<T>(Component window) => window.GetComponentsInChildren<T>();
 
         private static void LoseAllLives()
@@ -75,14 +73,15 @@ namespace JaltaBex.Tests.Shop
         {
             var gold = Player.Wallet.Gold;
             Give(StaticObjects.Gold, 1300 + 1900);
-            // An empty bonus slot offers its shop pack.
-            var bonus = Show<BonusPackAmountController>("Match3/BonusPack");
-            bonus.Init(Player.Match3.BonusPacks.First(p => p.ObjectId == "pack_spider"));
-            bonus.OnPointerClick(null);
-            In<PriceAmountObjectController>(Object.FindObjectOfType<WindowShopItemInfoController>()).Single().SpendClick();
+            // An empty bonus slot of the start window offers its shop pack; once bought it is chosen.
+            GlobalsController.Instance.Match3Controller.OpenStartMatch3Window(false);
+            var start = Object.FindObjectOfType<WindowStartMatch3Controller>();
+            Tap(In<BonusPackAmountController>(start).Single(b => b.ObjectId == "pack_spider").gameObject);
+            Tap(In<PriceAmountObjectController>(Object.FindObjectOfType<WindowShopItemInfoController>()).Single().gameObject);
             Assert.Equal(gold + 1900, Player.Wallet.Gold);
             Assert.Equal(3, Player.Match3.BonusPacks.First(p => p.ObjectId == "pack_spider").Amount);
-            Assert.True(bonus.Selected());
+            EngineLoop.Frame();
+            Assert.True(In<BonusPackAmountController>(start).Single(b => b.ObjectId == "pack_spider").Selected());
 
             var bought = false;
             Assert.True(EngineLoop.RunUntil(() => !WindowsStorage.IsShowing<WindowShopItemInfoController>(), 100));
