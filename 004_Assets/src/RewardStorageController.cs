@@ -14,13 +14,13 @@ public class RewardStorageController : MonoBehaviour
 {
     public GameObject reward1Prefab; 
     public Transform container; 
+
+    private readonly List<RewardController> _rewardControllers = new List<RewardController>();
     
     void Awake()
     {
         
     }
-
-    private readonly List<RewardController> _rewardControllers = new List<RewardController>();
 
     /// <summary>
     /// A view for each reward that has none yet, such as one whose booster ended while the city

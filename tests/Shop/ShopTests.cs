@@ -38,7 +38,7 @@ namespace JaltaBex.Tests.Shop
             Player.Steward.TakeObjectPack(new ObjectPack { Boosters = new[] { new AmountObject { ObjectId = "Goose_1", Amount = 1 } } });
             Assert.Equal(mood.BoostTextColor, mood.koefTextField.color);
 
-            mood.OnPointerClick(null);
+            Tap(mood.gameObject);
             var window = Object.FindObjectOfType<WindowBoostersController>();
             var rows = In<BoosterItemController>(window);
             Assert.Equal(new[] { "01:00", "02:00" }, rows.Select(r => r.TimeText.text));

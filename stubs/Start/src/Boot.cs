@@ -1,6 +1,7 @@
 // Does Unity's part for the client, which has no Unity here: points the client's settings at this
-// machine, supplies the scene table and what the tutorial's prefabs hold, creates the boot object with the components its scene holds
-// (setting GlobalsController's fields as the scene would) and lets the preloader load the main menu.
+// machine, supplies the scene table and what the tutorial's prefabs hold, creates the boot object
+// with the components its scene holds (setting GlobalsController's fields as the scene would) and
+// lets the preloader load the main menu.
 using System;
 using System.Collections.Generic;
 using JaltaBex.Client;
