@@ -47,11 +47,12 @@ namespace Start
                 }
                 // Stopping is the player leaving the app: the client sends its queued commands and schedules its reminders.
                 var queue = GameManager.Instance.localManager.localCommandManager;
-                var queued = queue.GetCommandBulk()?.Count ?? 0;
+                int Queued() => queue.GetCommandBulk()?.Count ?? 0;
+                var queued = Queued();
                 var received = server?.ReceivedCommands.Length ?? 0;
                 Application.GoToBackground();
-                EngineLoop.RunUntil(() => (queue.GetCommandBulk()?.Count ?? 0) == 0, 150);
-                Console.WriteLine("stopped: " + (queued - (queue.GetCommandBulk()?.Count ?? 0)) + " of " + queued + " queued commands sent"
+                EngineLoop.RunUntil(() => Queued() == 0, 150);
+                Console.WriteLine("stopped: " + (queued - Queued()) + " of " + queued + " queued commands sent"
                                   + (server != null ? ", the server received " + (server.ReceivedCommands.Length - received) : ""));
                 return 0;
             }
