@@ -30,7 +30,7 @@ namespace JaltaBex.Shared.Bl
             // is kept in every entry.
             var packedFiles = PackFilesToByteArray(files, Directory.GetParent(sourceDirectory).FullName);
             var outputDirectory = Path.GetDirectoryName(outputFile);
-            if (!Directory.Exists(outputDirectory))
+            if (!string.IsNullOrEmpty(outputDirectory) && !Directory.Exists(outputDirectory))
                 Directory.CreateDirectory(outputDirectory);
             File.WriteAllBytes(outputFile, packedFiles);
         }
