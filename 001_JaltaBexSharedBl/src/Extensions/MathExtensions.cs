@@ -40,11 +40,12 @@ namespace JaltaBex.Shared.Bl.Extensions
             // Works in whole seconds, e.g. 10.5 becomes 37800, giving 10°30'0".
             var rest = (int) Math.Round(coordinates*3600);
             degrees = rest/3600;
-            // Abs keeps minutes and seconds positive; the sign stays only in degrees, so -0.5
-            // gives degrees 0.
+            // Abs keeps minutes and seconds positive; the sign stays in degrees, except when
+            // degrees is 0, where minutes and seconds carry it, so -0.5 gives 0°-30'0".
+            var sign = degrees == 0 && rest < 0 ? -1 : 1;
             rest = Math.Abs(rest%3600);
-            minutes = rest/60;
-            seconds = rest%60;
+            minutes = sign*(rest/60);
+            seconds = sign*(rest%60);
         }
 
         public static double PercentAt(this double value, double number)
