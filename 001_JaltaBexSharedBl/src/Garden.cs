@@ -167,7 +167,7 @@ namespace JaltaBex.Shared.Bl
                 
                 var dropItem = _staticStorage.StaticData.Gardener.GrowRewardTable[index];
                 var amount = dropItem.MaxAmount != null
-                    ? RandomExtension.Rng.Next((int) dropItem.Amount, (int) dropItem.MaxAmount.Value)
+                    ? RandomExtension.Rng.Next((int) dropItem.Amount, (int) dropItem.MaxAmount.Value + 1)
                     : dropItem.Amount;
                 var reward = new Dto.Entity.AmountObject { ObjectId = dropItem.ObjectId, Amount = amount }.ToObjectPack(_staticStorage);
                 rewards.Join(reward);
