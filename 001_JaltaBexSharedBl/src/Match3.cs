@@ -286,11 +286,11 @@ namespace JaltaBex.Shared.Bl
             if (IsAllLevelsComplete)
                 throw new Exception("Can't start the new game. All levels completed");
 
+            // Runs before InGame is set, so a missing bonus pack throws with the game not
+            // marked as started and no pack consumed.
+            PrepareBonusesForStartGame(bonusPacks);
             _movesPackPriceCounter = 0;
             _data.InGame = true;
-            // Runs after InGame is set, so a missing bonus pack throws with the game already
-            // marked as started; packs consumed before the failing one stay consumed.
-            PrepareBonusesForStartGame(bonusPacks);
             _commandRegistrator.RegisterCommand(CommandNames.Match3StartGame, new Match3StartGameArgs { BonusPacks = bonusPacks });
             OnStart(new OnStartGameEventArgs { Bonuses = bonusPacks, EventTime = _timeReader.Time, Level = Level });
         }
@@ -356,6 +356,8 @@ namespace JaltaBex.Shared.Bl
         private void PrepareBonusesForStartGame(params string[] bonusPacks)
         {
             if (bonusPacks == null || !bonusPacks.Any()) return;
+            if (bonusPacks.GroupBy(x => x).Any(g => BonusPacks.Where(x => x.ObjectId == g.Key && x.Amount >= 1).Sum(x => x.Amount) < g.Count()))
+                throw new Exception("Bonus pack not found or not enought items");
             foreach (string bonusPack in bonusPacks)
             {
                 // A repeated id in bonusPacks consumes one unit per occurrence.

@@ -98,6 +98,10 @@ namespace JaltaBex.Tests.Shared
         public void Match3_start_spends_chosen_packs_and_is_refused_without_lives()
         {
             _player.Steward.TakeObjectPack(new ObjectPack {Packs = new[] {new AmountObject {ObjectId = "pack_spider", Amount = 2}}});
+            // A pack the player lacks refuses the start before any pack is spent.
+            Assert.ThrowsAny<Exception>(() => _player.Match3.StartGame("pack_spider", "pack_shovel"));
+            Assert.Equal(2, Packs("pack_spider"));
+            Assert.False(_player.Match3.InGame);
             _player.Match3.StartGame("pack_spider");
             Assert.Equal(1, Packs("pack_spider"));
             Assert.True(_player.Match3.InGame);
