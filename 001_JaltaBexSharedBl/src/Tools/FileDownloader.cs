@@ -45,16 +45,23 @@ namespace JaltaBex.Shared.Bl.Tools
                 var request = (HttpWebRequest) WebRequest.Create(_fileUrl);
                 if( position > 0 )
                     request.AddRange( (int)position );
-                using (var response = request.GetResponse())
+                WebResponse rangedResponse = GetResponseUnlessSatisfied(request);
+                if (rangedResponse == null)
+                {
+                    OnDownloadComplete?.Invoke( this, EventArgs.Empty );
+                    return;
+                }
+                using (var response = rangedResponse)
                 {
                     using (var stream = response.GetResponseStream())
                     {
-                        // ContentLength is the remaining range size, so this gives the full size;
-                        // it is -1 when the server omits it.
-                        long totalSize = position + response.ContentLength;
+                        // ContentLength is the remaining range size, or the full size when the range is ignored,
+                        // so this gives the full size; it is -1 when the server omits it.
+                        long skip = position > 0 && (response as HttpWebResponse)?.StatusCode == HttpStatusCode.OK ? position : 0;
+                        long totalSize = position - skip + response.ContentLength;
 
                         // Nothing left to fetch, so completion is reported without reading.
-                        if (position >= totalSize )
+                        if (response.ContentLength >= 0 && position >= totalSize )
                         {
                             OnDownloadComplete?.Invoke( this, EventArgs.Empty );
                             return;
@@ -62,6 +69,10 @@ namespace JaltaBex.Shared.Bl.Tools
 
                         int readCount;
                         var buffer = new byte[_partSize];
+
+                        // The server sent the whole body, so the bytes already in the file are read past.
+                        while ( skip > 0 && ( readCount = stream.Read(buffer, 0, (int)Math.Min(skip, _partSize))) > 0 )
+                            skip -= readCount;
 
                         // Progress fires after every chunk of at most partSize bytes.
                         while ( ( readCount = stream.Read(buffer, 0, _partSize)) > 0 )
@@ -74,6 +85,19 @@ namespace JaltaBex.Shared.Bl.Tools
                         OnDownloadComplete?.Invoke( this, EventArgs.Empty );
                     }
                 }
+            }
+        }
+
+        private static WebResponse GetResponseUnlessSatisfied(HttpWebRequest request)
+        {
+            try
+            {
+                return request.GetResponse();
+            }
+            catch (WebException e) when ((e.Response as HttpWebResponse)?.StatusCode == HttpStatusCode.RequestedRangeNotSatisfiable)
+            {
+                e.Response.Close();
+                return null;
             }
         }
     }
