@@ -535,6 +535,7 @@ namespace Assets.Match3.Scripts.Graphic {
                 data.id = 500;
                 data.amount = 5;
                 _shovelInUse = false;
+                _level.renderer.useShovel = _shovelInUse;
 
                 Match3GameSingleton.itemsController.addItem(data, handler, updateHandler);
             }
