@@ -91,7 +91,7 @@ namespace Assets.Match3.Scripts.Graphic {
         public void move(GameItem item) {
             DisplayObject displayObject = null;
             // A goal that is already met gets no flying piece.
-            if (_item.complete >= _item.amount) {
+            if (!_item.residue ? _item.complete >= _item.amount : _item.complete <= _item.amount) {
                 return;
             }
             _inMove = true;
