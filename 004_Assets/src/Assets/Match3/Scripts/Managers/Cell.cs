@@ -1888,10 +1888,14 @@ namespace Assets.Match3.Scripts.Managers
                 }
                 else
                 {
-                    // This toggles on every call, so a spawn cell produces an item only every
-                    // other time.
-                    _waitNextSpawn = !_waitNextSpawn;
-                    if (!_waitNextSpawn)
+                    // This toggles on every call that is not a test, so a spawn cell produces an
+                    // item only every other time.
+                    bool waitNextSpawn = !_waitNextSpawn;
+                    if (!test)
+                    {
+                        _waitNextSpawn = waitNextSpawn;
+                    }
+                    if (!waitNextSpawn)
                     {
                         return true;
                     }
