@@ -73,6 +73,7 @@ namespace Assets.Match3.Scripts.Managers
 			{
 				// Clears the cached screen position on every coordinate change.
 				_position = null;
+				_gridPosition = null;
 				_posX = value;
 			}
 		}
@@ -86,6 +87,7 @@ namespace Assets.Match3.Scripts.Managers
 			set
 			{
 				_position = null;
+				_gridPosition = null;
 				_posY = value;
 			}
 		}
