@@ -299,10 +299,10 @@ namespace Assets.Match3.Scripts.Utilities {
 		}
 		public void removeAllChildren() {
 			DisplayObject dobj;
-			// Index 0 is read each time, because each dispose takes a child out of the list; the
-			// loop runs once per child counted at the start.
+			// Each child is read at its own index, because Destroy is deferred and the children stay
+			// in the list until the frame ends; the loop runs once per child counted at the start.
 			for (int i = numChildren - 1; i >= 0; i--) {
-				dobj = getChildAt(0);
+				dobj = getChildAt(i);
 				dobj.dispose();
 			}
 		}
