@@ -207,14 +207,14 @@ namespace Assets.Match3.Scripts.Utilities
 				Tweener tweener;
 				if (global) {
 					if (bezier != null) {
-						// The bezier point becomes a middle waypoint of a CatmullRom path. Even in
-						// global mode the path is local, built from localPosition.
+						// The bezier point becomes a middle waypoint of a CatmullRom path. In
+						// global mode the path is in world space, built from position.
 						Vector3[] bezierPath = new Vector3[] {
-							displayObject.transform.localPosition,
+							displayObject.transform.position,
 							new Vector3((float)bezier.x, (float)bezier.y, targetPosition.z),
 							targetPosition
 						};
-						tweener = displayObject.transform.DOLocalPath(bezierPath, (float)time, PathType.CatmullRom, PathMode.Ignore, 2);
+						tweener = displayObject.transform.DOPath(bezierPath, (float)time, PathType.CatmullRom, PathMode.Ignore, 2);
 					} else {	
 						tweener = displayObject.transform.DOMove(targetPosition, (float)time, false);
 					}
