@@ -592,7 +592,7 @@ namespace Assets.Match3.Scripts.Utilities
 			_tweens.RemoveAt(0);
 
 			// Counts only tweens with a positive delay. If a group has none, nothing reports back
-			// and the chain stops at this group, leaving later groups queued.
+			// and the next group is started directly.
 			foreach (HoldTween hTween in transitions)
 			{
 				if (hTween.delay > 0)
@@ -609,9 +609,12 @@ namespace Assets.Match3.Scripts.Utilities
 				hTween.execute(complete, delayComplete);
 			}
 
-			// The final handler fires here even when groups remain queued after this one.
+			// When groups remain queued after this one, the next group starts right away.
 			if (delayCounter <= 0)
 			{
+				if (_tweens.Count > 0)
+					return execute(completeHandler, finalHandler);
+
 				finish();
 				return false;
 			}
