@@ -386,6 +386,8 @@ namespace Assets.Match3.Scripts.Utilities.Tutorial
 		/// </summary>
 		public void setTutorialStep(Level level, TutorialStepMatch3 step, bool recording, TutorialStepHandler finishHandler)
 		{
+			if (step != null && !recording)
+				this.recording = false;
 			_tutorialStep = step;
 			_level = level;
 			if (_tutorialStep != null)
@@ -514,13 +516,13 @@ namespace Assets.Match3.Scripts.Utilities.Tutorial
 				Vector3 pos = new Vector3(cell.renderer.worldPosition.x, cell.renderer.worldPosition.y, _maskContainer.transform.position.z - 0.5f);
 				if (_tutorialStep.maskAnchor == "ANCHOR_CELL")
 				{
-					if (cell.lastChild.id != id && id != null)
+					if ((cell.lastChild == null || cell.lastChild.id != id) && id != null)
 					{
 						foreach (Cell c in _level.cells)
 						{
 							if (_cells.ContainsKey(cell))
 								continue;
-							if (c.lastChild.id == id && id != null)
+							if (c.lastChild != null && c.lastChild.id == id && id != null)
 							{
 								cell = c;
 								Point p = new Point(cell.renderer.worldPosition.x, cell.renderer.worldPosition.y).substract(new Point(pos.x, pos.y));
