@@ -44,8 +44,8 @@ public class AsyncOperationData
     public void Update()
     {
         var currProgress = _operation.progress;
-        // Handlers fire only when progress rises, and completion is checked only inside that
-        // branch, so an operation already done at wrap time never calls its complete handler.
+        // The update handler fires only when progress rises; completion is checked on every
+        // update.
         if (_progress < currProgress)
         {
             _progress = currProgress;
@@ -54,18 +54,18 @@ public class AsyncOperationData
             {
                 _updateHandler.Invoke(_progress);
             }
+        }
 
-            if (_operation.isDone)
+        if (_operation.isDone)
+        {
+            // Only one completion handler runs; the AsyncOperation listener takes precedence.
+            if (_completeOperationHandler != null)
             {
-                // Only one completion handler runs; the AsyncOperation listener takes precedence.
-                if (_completeOperationHandler != null)
-                {
-                    _completeOperationHandler.Invoke(_operation);
-                }
-                else if (_completeHandler != null)
-                {
-                    _completeHandler.Invoke();
-                }
+                _completeOperationHandler.Invoke(_operation);
+            }
+            else if (_completeHandler != null)
+            {
+                _completeHandler.Invoke();
             }
         }
     }
