@@ -71,9 +71,9 @@ public class BundleRequirer : MonoBehaviour
             bool needToUnload = true;
             if (assetsFromBundle != null)
             {
-                // Becomes true if any whole-bundle entry has needToUnload false, and false when
+                // Becomes false if any whole-bundle entry has needToUnload false, and true when
                 // all request unloading.
-                needToUnload = assetsFromBundle.FirstOrDefault(x => !x.needToUnload) != null;
+                needToUnload = assetsFromBundle.FirstOrDefault(x => !x.needToUnload) == null;
                 if (assetsFromBundle.Any())
                 {
                     assetsFromBundleToLoad = assetsFromBundle.ElementAt(0);
