@@ -121,6 +121,7 @@ public class CommandManager
             else
             {
                 Debug.LogError("!!!!!!!!!!!!!!!!!!!!!! commandBulk == null | commandAmount: " + commandAmount);
+                _isSending = false;
             }            
         }            
     }   
@@ -183,6 +184,9 @@ public class CommandManager
             _bulkCommandForceSuccessHandler(response);
             _bulkCommandForceSuccessHandler = null;
         }
+
+        _isReadyToSend = false;
+        SetReadyToSend(_commandCount >= COMMAND_MAX_STACK_LENGHT);
     }
 
 
@@ -209,6 +213,8 @@ public class CommandManager
                 {
                     _bulkCommandForceSuccessHandler(null);
                 }
+                _bulkCommandForceSuccessHandler = null;
+                _bulkCommandForceErrorHandler = null;
             }
         }
         else

@@ -57,6 +57,20 @@ namespace JaltaBex.Tests.Screens
         }
 
         [Fact]
+        public void CommandsQueuedWhileABatchIsInFlightGoByThemselvesOnceItLands()
+        {
+            Give(JaltaBex.Shared.StaticData.Types.StaticObjects.Gold, 100000);
+            // Three commands a round: the tenth sends a batch, and the rounds after it are queued while it is in flight.
+            for (int i = 0; i < 8; i++)
+            {
+                Player.Match3.StartGame();
+                Player.Match3.WasteLive();
+                Player.Match3.SetFullLives(Player.Steward);
+            }
+            Assert.True(EngineLoop.RunUntil(() => Server.ReceivedCommands.Count(c => c.Name == JaltaBex.Shared.Dto.Commands.CommandNames.Match3SetFullLives) == 8, 600));
+        }
+
+        [Fact]
         public void AnOutdatedClientIsAskedToUpdateAndOkOpensTheStore()
         {
             var version = VersionManager.ClientVersion;
