@@ -432,9 +432,9 @@ public class DisplayCell
 
     public void moveActorTo(int x, int y)
     {
-        if(cell.childItem != null)
+        if(cell.actor != null)
         {
-            var oldActorIcon = cell.childItem.getRenderer(_actorContainer);
+            var oldActorIcon = cell.actor.getRenderer(_actorContainer);
             Transition.place(oldActorIcon, 1.0 * cell.posX, 1.0 * cell.posY);
 
             UnityAction complete = () =>
@@ -466,7 +466,7 @@ public class DisplayCell
 
     public void moveToField(double x, double y, float speed=1)
     {
-        var icon = cell.childItem.icon;
+        var icon = cell.childItem != null ? cell.childItem.icon : null;
         UnityEvent complete;
         UnityAction action = () =>
         {
@@ -517,7 +517,7 @@ public class DisplayCell
 
         if (cell.nativeCollectableItem == null || _collectableIcon != cell.nativeCollectableItem.icon)
         {
-            if (_collectableIcon != null && _collectableIcon.parent == _collectableContainer) _collectableContainer.removeChild(_collectableIcon);
+            if (_collectableIcon != null && _collectableIcon.parent == _collectableContainer.gameObject) _collectableContainer.removeChild(_collectableIcon);
             if (cell.nativeCollectableItem != null)
             {
                 Point collectableSize;
