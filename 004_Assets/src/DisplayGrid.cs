@@ -242,6 +242,12 @@ public class DisplayGrid : DisplayObject
 		}
 
 		fieldBack.removeAllChildren();
+		if (_fieldStroke != null)
+		{
+			_parentsIndex.Remove(_fieldStroke);
+			Destroy(_fieldStroke);
+			_fieldStroke = null;
+		}
 		// Transport cells count as field even if marked as walls. Missing cells never count.
 		Func<Cell, bool> checkCell = (cell) =>
 		{
