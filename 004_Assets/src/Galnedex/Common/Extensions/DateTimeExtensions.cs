@@ -62,22 +62,21 @@ namespace Galnedex.Common.Extensions
         }
 
         /// <summary>
-        /// DateTime has no year or month zero, so new DateTime(0, 0, ...) throws
-        /// ArgumentOutOfRangeException for every input.
+        /// The span is laid on DateTime.MinValue, so its parts format as a time of day.
         /// </summary>
         public static string ToString(this TimeSpan value, string format)
         {
-            return new DateTime(0, 0, value.Days, value.Hours, value.Minutes, value.Seconds, value.Milliseconds).ToString(format);
+            return new DateTime(value.Ticks).ToString(format);
         }
 
         public static string ToString(this TimeSpan value, IFormatProvider formatProvider)
         {
-            return new DateTime(0, 0, value.Days, value.Hours, value.Minutes, value.Seconds, value.Milliseconds).ToString(formatProvider);
+            return new DateTime(value.Ticks).ToString(formatProvider);
         }
 
         public static string ToString(this TimeSpan value, string format, IFormatProvider formatProvider)
         {
-            return new DateTime(0, 0, value.Days, value.Hours, value.Minutes, value.Seconds, value.Milliseconds).ToString(format, formatProvider);
+            return new DateTime(value.Ticks).ToString(format, formatProvider);
         }
 
         /// <summary>
