@@ -62,9 +62,8 @@ public class GameTimer
 	{
 		get
 		{
-			// Scales absolute startup time but subtracts the unscaled start mark, so with a speed
-			// other than 1 the value is not zero right after Init.
-			return (Time.realtimeSinceStartup * _timeSpeed) - _initTimeSinceStartup;
+			// Scales the real time elapsed since Init, so the value is zero right after Init.
+			return (Time.realtimeSinceStartup - _initTimeSinceStartup) * _timeSpeed;
 		}
 	}
 
