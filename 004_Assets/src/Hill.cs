@@ -55,6 +55,7 @@ public class Hill : MonoBehaviour, IPointerClickHandler
             _alleyHillController.OnEnableStage.RemoveListener(PlayUniqueAnimation);
         }
         
+        ClearSlots();
         _blHill = blHill;
         _alleyHillController = alleyHillController;
 
@@ -122,6 +123,7 @@ public class Hill : MonoBehaviour, IPointerClickHandler
                 slotsForDestroy.Add(existSlot);
             }
 
+            blSlot.OnChange -= OnBlSlotChange;
             slotsForCreate.Add(blSlot);
         }
 
@@ -158,6 +160,12 @@ public class Hill : MonoBehaviour, IPointerClickHandler
         AssetsLoader.LoadAsset(prefabDirectoryPath, option, slotPrefab =>
         {
             DestroyPreview();
+
+            var hiddenSlot = _slots.FirstOrDefault(s => s.Number == slotNumber);
+            if (hiddenSlot != null)
+            {
+                hiddenSlot.gameObject.SetActive(false);
+            }
 
             var slotGo = Instantiate(slotPrefab, _previewSlotContainer, false);
             var slot = slotGo.GetComponent<Slot>();
@@ -265,6 +273,7 @@ public class Hill : MonoBehaviour, IPointerClickHandler
 
         blSlot.OnChange += OnBlSlotChange;
 
+        var loadingOption = blSlot.CurrentOption;
         var slotOptionName = blSlot.CurrentOption;
         var prefabDirectoryPath = GetPrefabPath();
         if (string.IsNullOrEmpty(blSlot.CurrentOption))
@@ -275,6 +284,11 @@ public class Hill : MonoBehaviour, IPointerClickHandler
 
         AssetsLoader.LoadAsset(prefabDirectoryPath, slotOptionName, slotPrefab =>
         {
+            if (blSlot.CurrentOption != loadingOption || _slots.Any(s => s.Number == slotNumber))
+            {
+                return;
+            }
+
             var slotGo = Instantiate(slotPrefab, _transform, false);
             var slot = slotGo.GetComponent<Slot>();
             slot.Initialize(blSlot, isNew);
