@@ -161,8 +161,8 @@ public class LocalStaticDataManager
 
 
     /// <summary>
-    /// Creates and saves an empty record when no file exists. If the file fails to parse, the cache
-    /// stays null and null is returned.
+    /// Creates and saves an empty record when no file exists. If the file fails to parse, an empty
+    /// record is returned.
     /// </summary>
     public LocalUserData GetUserData()
     {
@@ -178,6 +178,7 @@ public class LocalStaticDataManager
                 catch
                 {
                     Debug.LogError("LocalUserData DeserializeObject failed");
+                    _localUserData = new LocalUserData();
                 }
             }
             else
@@ -198,7 +199,6 @@ public class LocalStaticDataManager
 
     public string GetUserDataGuestId()
     {
-        // Assumes GetUserData returned a record; a file that failed to parse makes this throw.
         var userData = GetUserData();
         return userData.guestId;
     }
@@ -265,6 +265,7 @@ public class LocalStaticDataManager
                 catch
                 {
                     Debug.LogError("LocalSocialData DeserializeObject failed");
+                    _localSocialData = new LocalSocialData() { socials = new Dictionary<SocialType, SocialAuthData>() };
                 }
             }
             else
