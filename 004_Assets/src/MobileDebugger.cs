@@ -56,7 +56,7 @@ public class MobileDebugger : MonoBehaviour
 		Instance._pauseOnShow = pauseOnShow;
 		
 		Instance._isInit = true;
-		Application.logMessageReceivedThreaded += LogHandler;	
+		Application.logMessageReceived += LogHandler;	
 
 		Debug.Log("Initialize mobile debugger");
 	}
@@ -140,6 +140,9 @@ public class MobileDebugger : MonoBehaviour
 
 	void OnDestroy()
 	{
-		Application.logMessageReceivedThreaded -= LogHandler;	
+		if (_instance == this)
+		{
+			Application.logMessageReceived -= LogHandler;	
+		}
 	}
 }
