@@ -180,16 +180,32 @@ public class NetController : MonoBehaviour
 
     private void ReadFile(string path, Action<byte[]> onComplete)
     {
-        // A read failure, such as the file still being locked, retries every second with no limit.
+        // A read failure, such as the file still being locked, retries every second with no limit;
+        // a missing file is logged and not retried.
+        byte[] contentFile;
         try
         {
-            var contentFile = File.ReadAllBytes(path);
-            if (onComplete != null) onComplete(contentFile);
-            File.Delete(path);
+            contentFile = File.ReadAllBytes(path);
+        }
+        catch (Exception e) when (e is FileNotFoundException || e is DirectoryNotFoundException)
+        {
+            Debug.LogException(e);
+            return;
         }
         catch (Exception e)
         {
+            Debug.LogWarning(e);
             StartCoroutine(RetryReadFile(path, onComplete));
+            return;
+        }
+
+        try
+        {
+            if (onComplete != null) onComplete(contentFile);
+        }
+        finally
+        {
+            File.Delete(path);
         }
     }
 
