@@ -93,6 +93,9 @@ public class NetManager {
                 // cleared.
                 _netController.WaitAutoCheckInternet(RestartAutoCheck);
             }
+            else {
+                _isChecking = false;
+            }
         }
     }
 
