@@ -99,12 +99,12 @@ public class NotificationController : MonoBehaviour
     }
 
     /// <summary>
-    /// Seconds between the date and game time, as a positive whole number. Example: 90.7 s ahead or
-    /// behind gives 90.
+    /// Seconds from game time until the date, as a whole number that is never negative. Example:
+    /// 90.7 s ahead gives 90; a date already past gives 0.
     /// </summary>
     private int GetSecondByDate(DateTime date)
     {
-        return (int)Math.Abs((date - JaltaBex.Client.GameManager.Instance.gameTimer.currentDateTime).TotalSeconds);
+        return (int)Math.Max(0, (date - JaltaBex.Client.GameManager.Instance.gameTimer.currentDateTime).TotalSeconds);
     }
 
     private void ScheduleLocalNotification(string title, string message, int delayInSeconds)
