@@ -31,6 +31,11 @@ public class NumericTweenTextController : TextController
     /// </summary>
     public void SetTextForce(int value)
     {
+        if (_valueTweener != null)
+        {
+            _valueTweener.Kill(false);
+            _valueTweener = null;
+        }
         _value = value;
         base.setText(value.ToString());
     }
