@@ -112,6 +112,14 @@ public class SynchServerManager : QueueManager
         success();
     }
 
+    private void SignInFailed (string step)
+    {
+        if (_queueCoroutine != null)
+            StopCoroutine (_queueCoroutine);
+        if (_singInErrorHandler != null)
+            _singInErrorHandler (step);
+    }
+
     private void Complete ()
     {
         SetState (SynchState.COMPLETE, 1f, 1f);
@@ -260,6 +268,7 @@ public class SynchServerManager : QueueManager
                 WindowsStorage.OpenWindowError(WindowErrorController.ErrorText.InternetProblem, null);
             }
         });
+        if (!isComplete) { SignInFailed ("GetEntryPoint"); yield break; }
         yield return new WaitWhile(() => !isComplete);
     }
 
@@ -323,6 +332,7 @@ public class SynchServerManager : QueueManager
             );
         }
 
+        if (!isComplete) { SignInFailed ("GetToken"); yield break; }
         yield return new WaitWhile(() => !isComplete);
     }
 
@@ -363,6 +373,7 @@ public class SynchServerManager : QueueManager
         }else{
             _localCommandManager.ClearMain();
         }
+        if (!isComplete) { SignInFailed ("BulkCommand"); yield break; }
         yield return new WaitWhile(() => !isComplete);
     }
 
@@ -390,6 +401,7 @@ public class SynchServerManager : QueueManager
             }
         );
 
+        if (!isComplete) { SignInFailed ("GetVersion"); yield break; }
         yield return new WaitWhile(() => !isComplete);
     }
 
@@ -448,6 +460,7 @@ public class SynchServerManager : QueueManager
             }
         );
 
+        if (!isComplete) { SignInFailed ("GetStaticData"); yield break; }
         yield return new WaitWhile(() => !isComplete);
     }
 
@@ -465,6 +478,7 @@ public class SynchServerManager : QueueManager
             Debug.LogError ("getLocaleUrlErrorHandler | response: " + response.StatusCode + " | response.OperationState: " + response.OperationState);
         });
 
+        if (!isComplete) { SignInFailed ("GetLocaleUrl"); yield break; }
         yield return new WaitWhile(() => !isComplete);
     }
 
@@ -482,6 +496,7 @@ public class SynchServerManager : QueueManager
             Debug.LogError ("getLocaleDataErrorHandler | response: " + response.StatusCode + " | response.OperationState: " + response.OperationState);
         });
 
+        if (!isComplete) { SignInFailed ("GetLocaleData"); yield break; }
         yield return new WaitWhile(() => !isComplete);
     }
 
@@ -502,6 +517,7 @@ public class SynchServerManager : QueueManager
             Debug.LogError ("getServerTimeErrorHandler | response: " + response.StatusCode + " | response.OperationState: " + response.OperationState);
         });
 
+        if (!isComplete) { SignInFailed ("GetServerTime"); yield break; }
         yield return new WaitWhile(() => !isComplete);
     }
 
@@ -523,6 +539,7 @@ public class SynchServerManager : QueueManager
             Debug.LogError ("getProfileDataErrorHandler | response: " + response.StatusCode + " | response.OperationState: " + response.OperationState);
         });
 
+        if (!isComplete) { SignInFailed ("GetProfileData"); yield break; }
         yield return new WaitWhile(() => !isComplete);
     }
 
@@ -541,6 +558,7 @@ public class SynchServerManager : QueueManager
                 Debug.LogError ("GetCityInWorldRatingErrorHandler | response: " + response.StatusCode + " | response.OperationState: " + response.OperationState);
         });
 
+        if (!isComplete) { SignInFailed ("GetCityInWorldRating"); yield break; }
         yield return new WaitWhile(() => !isComplete);
     }
 
@@ -566,6 +584,7 @@ public class SynchServerManager : QueueManager
             }
         );
 
+        if (!isComplete) { SignInFailed ("SynchAssets"); yield break; }
         yield return new WaitWhile(() => !isComplete);
     }
 
@@ -578,6 +597,7 @@ public class SynchServerManager : QueueManager
                 isComplete = false;
                 Debug.LogError ("InitAssetBundleManagerErrorHandler");
             });
+        if (!isComplete) { SignInFailed ("InitAssetBundleManager"); yield break; }
         yield return new WaitWhile(() => !isComplete);
     }
 
