@@ -170,9 +170,9 @@ public class SynchSocialManager : BaseManager
         if (socialData == null)
         {
             Debug.LogError("ServerBindInSocial | socialData == null");
-            // Stops the queue without calling QueueError, so _isLoading stays true and no state
-            // change is raised.
-            StopCoroutine(_queueCoroutine);
+            // Stops the queue through QueueError, which resets the loading flag and raises a state
+            // change.
+            QueueError();
             yield break;
         }
 
@@ -214,6 +214,7 @@ public class SynchSocialManager : BaseManager
                 }
                 else
                 {
+                    QueueError();
                     if (NetManager.instance.CheckInternet())
                     {
                         WindowsStorage.OpenWindowError(WindowErrorController.ErrorText.Unknown);
@@ -241,7 +242,7 @@ public class SynchSocialManager : BaseManager
         if (socialData == null)
         {
             Debug.LogError("ServerBindInSocial | socialData == null");
-            StopCoroutine(_queueCoroutine);
+            QueueError();
             yield break;
         }
 
@@ -336,6 +337,7 @@ public class SynchSocialManager : BaseManager
             LocalManager.instance.localStaticDataManager.SetUserDataGuestId(r.ResponseData.GuestId);
         }, (r) =>
         {
+            QueueError();
             if (r.OperationState == GuestSignInOperationState.UpdateRequired)
             { 
                 WindowsStorage.OpenWindowErrorUpdateApp();
