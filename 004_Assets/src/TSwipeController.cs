@@ -28,7 +28,7 @@ public class TSwipeController : MonoBehaviour, IPointerClickHandler, IBeginDragH
     private bool CheckForSwipeCompletion(PointerEventData eventData)
     {
         // A timeToSwipe of zero or less turns off the time limit.
-        if (timeToSwipe > 0 && (Time.time - eventData.clickTime) > timeToSwipe)
+        if (timeToSwipe > 0 && (Time.unscaledTime - eventData.clickTime) > timeToSwipe)
         {
             return false;
         }
