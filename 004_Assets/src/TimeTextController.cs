@@ -9,7 +9,7 @@ public class TimeTextController : MonoBehaviour
     public TimeFormat Format;
 
     private readonly Dictionary<int, string> _timesFormats =
-        new Dictionary<int, string> {{0, "mm\\:ss"}, {1, "hh\\:mm\\:ss"}, {2, "dd \\d hh\\:mm\\:ss"},};
+        new Dictionary<int, string> {{0, "mm\\:ss"}, {1, "hh\\:mm\\:ss"}, {2, "dd\\ \\d\\ hh\\:mm\\:ss"},};
 
     private string _currentFormat;
     
@@ -41,8 +41,7 @@ public class TimeTextController : MonoBehaviour
         }
 
         var diff = timeTo.Value - currentTime;
-        // The remaining span is turned into a DateTime for formatting; with "dd" one day left
-        // shows as 02, since the day count starts at 1.
-        TimeTextField.text = new DateTime(diff.Ticks).ToString(_currentFormat);
+        // The remaining span is formatted directly, so "dd" shows the whole day count.
+        TimeTextField.text = diff.ToString(_currentFormat);
     }
 }
