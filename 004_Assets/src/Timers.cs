@@ -158,8 +158,8 @@ public class SimpleTimer : BaseTimer {
 			if (endAction != null) {
 				Timers.resetTime("updateImp");
 				endAction(sender);
-				// Passing sender's type name throws when sender is null.
-				Timers.getTime("updateImp", stop: 10, name: sender.GetType().Name);
+				// Passes sender's type name, or an empty name when sender is null.
+				Timers.getTime("updateImp", stop: 10, name: sender != null ? sender.GetType().Name : "");
 			}
 			return true;
 		} else {
