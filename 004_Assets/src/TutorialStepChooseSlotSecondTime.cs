@@ -27,8 +27,8 @@ public class TutorialStepChooseSlotSecondTime : TutorialStep
     protected override void CheckComplete()
     {
         base.CheckComplete();
-        // Needs _blSlot; a missing slot throws here, though Subscribe checks for null.
-        if (_blSlot.CurrentStageIndex > 2)
+        // Needs _blSlot; a missing slot is skipped here, as in Subscribe.
+        if (_blSlot != null && _blSlot.CurrentStageIndex > 2)
         {
             Complete();
         }
@@ -41,7 +41,7 @@ public class TutorialStepChooseSlotSecondTime : TutorialStep
         var isWindowShowing = WindowsStorage.IsShowing<WindowUpgradeSlotController>();
         // Ready only at exactly stage 2, after the first choice and with the upgrade window open;
         // stage 3 or more completes instead.
-        if (_blSlot.CurrentStageIndex == 2 && tutorialChooseSlotFirstTimeComplete && isWindowShowing)
+        if (_blSlot != null && _blSlot.CurrentStageIndex == 2 && tutorialChooseSlotFirstTimeComplete && isWindowShowing)
         {
             Ready();
         }
