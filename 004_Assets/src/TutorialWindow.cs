@@ -178,7 +178,7 @@ public class TutorialWindow : MonoBehaviour
 
         foreach (TutorialButton button in _unblockedButtons)
         {
-            button.RenderUp();
+            button.RenderDown();
         }
 
         foreach (TutorialButton button in _additionalButtons)
