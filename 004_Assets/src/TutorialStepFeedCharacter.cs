@@ -28,7 +28,7 @@ public class TutorialStepFeedCharacter : TutorialStep
     {
         base.CheckComplete();
         // Uses the same stage test as CheckReady, so a fed slot seen on load completes at once.
-        if (_blSlot.CurrentStageIndex > 0)
+        if (_blSlot != null && _blSlot.CurrentStageIndex > 0)
         {
             Complete();
         }
@@ -37,7 +37,7 @@ public class TutorialStepFeedCharacter : TutorialStep
     protected override void CheckReady()
     {
         base.CheckReady();
-        if (_blSlot.CurrentStageIndex > 0)
+        if (_blSlot != null && _blSlot.CurrentStageIndex > 0)
         {
             Ready();
         }
