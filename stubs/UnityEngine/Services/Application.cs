@@ -42,7 +42,6 @@ namespace UnityEngine
         public static bool QuitRequested { get; private set; }
 
         public static event LogCallback logMessageReceived;
-        public static event LogCallback logMessageReceivedThreaded;
 
         public static void OpenURL(string url) => OpenedUrls.Add(url);
 
@@ -67,7 +66,6 @@ namespace UnityEngine
                 var w = type == LogType.Log ? Console.Out : Console.Error;
                 w.WriteLine((type == LogType.Log ? "" : type + ": ") + condition);
             }
-            logMessageReceivedThreaded?.Invoke(condition, stackTrace, type);
             logMessageReceived?.Invoke(condition, stackTrace, type);
         }
 

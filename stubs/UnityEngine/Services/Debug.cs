@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine's Debug (outside code, not rebuilt): prints to the console and raises
-// Application.logMessageReceived(Threaded).
+// Application.logMessageReceived.
 using System;
 
 namespace UnityEngine
