@@ -1966,9 +1966,9 @@ namespace Assets.Match3.Scripts.Managers {
             cell.testItem = newItem;
             // This is true when the test piece would form no match here. Callers use it to accept
             // a refill piece that does not complete a line by itself.
-            bool hasMatch = cell.checkMatch(true, true) == null;
+            bool noMatch = cell.checkMatch(true, true) == null;
             cell.testItem = null;
-            return hasMatch;
+            return noMatch;
         }
 
 

@@ -106,10 +106,10 @@ namespace Assets.Match3.Scripts.Utilities.Tutorial
 		{
 			Vector3 pos = Camera.main.ScreenToWorldPoint(position);
 			position = _level.renderer.cellsContainer.transform.position;
-			Vector3 place = _level.renderer.cellsContainer.transform.lossyScale;
+			Vector3 containerScale = _level.renderer.cellsContainer.transform.lossyScale;
 			position = new Vector3(pos.x - position.x, pos.y - position.y);
-			position.x /= place.x;
-			position.y /= place.y;
+			position.x /= containerScale.x;
+			position.y /= containerScale.y;
 			position.x = Mathf.Floor(position.x + 0.5f);
 			position.y = -Mathf.Floor(position.y + 0.5f);
 			return position;
