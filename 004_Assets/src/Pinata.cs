@@ -57,10 +57,10 @@ public class Pinata : MonoBehaviour, IPointerClickHandler
         }
         // Each non-bursting hit knocks the piñata sideways with an impulse of 5, left or right at
         // random.
-        var left = _transform.right * 5f;
+        var impulse = _transform.right * 5f;
         float randomValue = UnityEngine.Random.Range(0, 1f);
-        if (randomValue < 0.5) left *= -1;
-        _pinataRigidbody.AddForce(left, ForceMode2D.Impulse);
+        if (randomValue < 0.5) impulse *= -1;
+        _pinataRigidbody.AddForce(impulse, ForceMode2D.Impulse);
         // Thresholds are expected to rise. For example, with 3, 6 and 9: clicks 1-2 keep the
         // default sprite, 3-5 show the first crack, 6-8 the second, and 9 bursts.
         if (_clickCount < _firstCrackStageClickCount) return;

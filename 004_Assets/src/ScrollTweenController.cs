@@ -48,8 +48,8 @@ public class ScrollTweenController : MonoBehaviour
 
         // Distance to the nearest whole step, at most 0.5; the duration is clamped to at least 0.5
         // seconds.
-        var isFarState = Mathf.Abs(Mathf.Round(toStateValue) - toStateValue);
-        float duration = isFarState / stepTime * stepTweenTime;
+        var distanceToNearestStep = Mathf.Abs(Mathf.Round(toStateValue) - toStateValue);
+        float duration = distanceToNearestStep / stepTime * stepTweenTime;
         duration = Mathf.Clamp(duration, 0.5f, 10.0f);
         TweenToY(Mathf.Round(toStateValue), duration);
     }

@@ -15,8 +15,8 @@ public class TutorialStepOpenWindowSlotsSixTime : TutorialStep
     {
         base.Initialize();
         
-        var isFirstSwipePassed = TutorialController.IsStepComplete("TutorialStepSwipeToFirstHill");
-        if (isFirstSwipePassed)
+        var isFirstSwipeComplete = TutorialController.IsStepComplete("TutorialStepSwipeToFirstHill");
+        if (isFirstSwipeComplete)
         {
             Complete();
         }

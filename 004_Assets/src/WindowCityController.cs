@@ -189,7 +189,7 @@ public class WindowCityController : AnimWindowController
         
         // Collects cities whose name occurs more than once with different ids, so they can be told
         // apart by province.
-        var dbks = new List<City>();
+        var duplicateCities = new List<City>();
         var temp = new List<City>();
         foreach (var city in obj.ResponseData.Cities)
         {
@@ -197,10 +197,10 @@ public class WindowCityController : AnimWindowController
                 foreach (var ct in temp)
                     if (ct.Name == city.Name && ct.Id != city.Id)
                     {
-                        dbks.Add(city);
-                        if (!dbks.Contains(ct))
+                        duplicateCities.Add(city);
+                        if (!duplicateCities.Contains(ct))
                         {
-                            dbks.Add(ct);
+                            duplicateCities.Add(ct);
                         }
 
                     }
@@ -217,7 +217,7 @@ public class WindowCityController : AnimWindowController
             // A duplicated name gets ", Province" added, for example two "Springfield" entries
             // become "Springfield, Illinois" and "Springfield, Ohio". The dictionary Add throws if
             // a shown label still repeats.
-            var ct = (dbks.Contains(city)) ? city.Name + ", " + city.Province : city.Name;
+            var ct = (duplicateCities.Contains(city)) ? city.Name + ", " + city.Province : city.Name;
             _cityesDictionary.Add(ct, city.Id);
             CityesDropdown.options.Add(new TMP_Dropdown.OptionData(ct));
         }

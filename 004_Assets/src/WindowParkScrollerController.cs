@@ -30,10 +30,10 @@ public class WindowParkScrollerController : AnimWindowController
 		int index = 0;
 		// Scale from screen pixels to reference units, e.g. reference height 1080 on a 2160-pixel
 		// screen gives 0.5.
-		float i2 = CanvasScaler.referenceResolution.y / UnityEngine.Screen.height;
+		float scale = CanvasScaler.referenceResolution.y / UnityEngine.Screen.height;
 		// Content is one screen wide per park, e.g. 3 parks on a 1920-wide screen at 0.5 give 2880
 		// units.
-		Content.sizeDelta = new Vector2(UnityEngine.Screen.width * parkLength * i2, UnityEngine.Screen.height * i2);
+		Content.sizeDelta = new Vector2(UnityEngine.Screen.width * parkLength * scale, UnityEngine.Screen.height * scale);
 		// Horizontal scrolling is enabled only when there is more than one park.
 		Scroll.horizontal = parkLength > 1;
 		foreach (var park in _parks)
