@@ -30,7 +30,7 @@ public class BoosterItemController : MonoBehaviour
     {
         // At zero or below the row unsubscribes and removes itself; return stops the null booster
         // being read.
-        if (ElapsedTime <= 0)
+        if (RemainingSeconds <= 0)
         {
             Clear();
             Destroy(gameObject);
@@ -38,11 +38,11 @@ public class BoosterItemController : MonoBehaviour
         }
 
         // Only minutes and seconds are shown, so 3725 seconds reads 02:05.
-        var ts = System.TimeSpan.FromSeconds(ElapsedTime);
+        var ts = System.TimeSpan.FromSeconds(RemainingSeconds);
         TimeText.text = new System.DateTime(ts.Ticks).ToString("mm\\:ss");
         ValueText.text = "+" + _booster.Value.ToStringMin();
         // Fraction left, for example 30 of 120 seconds gives 0.25.
-        ProgressLine.setPercValue(ElapsedTime / _booster.Duration, true);
+        ProgressLine.setPercValue(RemainingSeconds / _booster.Duration, true);
     }
 
     private void Clear()
@@ -51,16 +51,16 @@ public class BoosterItemController : MonoBehaviour
         _booster = null;
     }
 
-    private float TotalSeconds
+    private float ElapsedSeconds
     {
         // Seconds since the booster action started, by game time.
         get { return (float) (GameManager.Instance.gameTimer.currentDateTime - _booster.Action.StartTime).TotalSeconds; }
     }
 
-    private float ElapsedTime
+    private float RemainingSeconds
     {
         // Remaining seconds, negative once the action's duration has passed.
-        get { return _booster.Action.Duration - TotalSeconds; }
+        get { return _booster.Action.Duration - ElapsedSeconds; }
     }
 
     private void OnDestroy()

@@ -74,17 +74,17 @@ public class GardenUiController : MonoBehaviour
 
     private void RecalculateProgress()
     {
-        var purchased = 0f;
+        var progress = 0f;
         // Progress is the share of slots in Growed phase. For example, 3 of 12 gives a fill of
         // 0.25, tweened over one second. The count check also avoids dividing by zero when there
         // are no slots.
         var found = _blGarden.Slots.FindAll(slot => { return slot.Phase == GardenSlotPhases.Growed; });
         if (found.Count > 0)
         {
-            purchased = (float) found.Count / _blGarden.Slots.Count;
+            progress = (float) found.Count / _blGarden.Slots.Count;
         }
 
-        _progressFill.DOFillAmount(purchased, 1f);
+        _progressFill.DOFillAmount(progress, 1f);
     }
 
     private void OnWindowGardensListItemClick(Garden blGarden)

@@ -65,18 +65,18 @@ public class HeaderPanelController : MonoBehaviour
         // A player who never had a free try may always start one.
         var firstTime = agumentReality.LastFreeTryTime == null;
 
-        var cooldown = false;
+        var isCooldownOver = false;
         if (!firstTime)
         {
             int delayInSeconds = GameManager.Instance.staticStorage.StaticData.AgumentReality.Cooldown;
             var nextTime = agumentReality.LastFreeTryTime.Value.AddSeconds(delayInSeconds);
-            // Cooldown is true once the last free try plus the configured delay has passed.
-            cooldown = nextTime < GameManager.Instance.gameTimer.currentDateTime;
+            // isCooldownOver is true once the last free try plus the configured delay has passed.
+            isCooldownOver = nextTime < GameManager.Instance.gameTimer.currentDateTime;
         }
         
         
         // The button also shows while an unclaimed reward is pending, regardless of cooldown.
-        _isArAvailable = agumentReality.IsEnabled && (firstTime || cooldown || !agumentReality.Reward.IsNullOrEmpty());
+        _isArAvailable = agumentReality.IsEnabled && (firstTime || isCooldownOver || !agumentReality.Reward.IsNullOrEmpty());
 
 
 

@@ -78,9 +78,9 @@ public class Hill : MonoBehaviour, IPointerClickHandler
 
     private void Create2DCollaider()
     {
-        var airplaneCollaider = gameObject.AddComponent<CircleCollider2D>();
-        airplaneCollaider.radius = 10;
-        airplaneCollaider.offset = new Vector2(0, -10);
+        var hillCollider = gameObject.AddComponent<CircleCollider2D>();
+        hillCollider.radius = 10;
+        hillCollider.offset = new Vector2(0, -10);
     }
 
     public Transform GetSlotTransformByNumber(int number)

@@ -24,7 +24,7 @@ public class HillCharacterMovementController : MonoBehaviour
     private Vector3 _startRotation;
     private Transform _transform;
     private float _currentIdleTime;
-    private const float RotationSpeed = 0.22f;
+    private const float RotationDuration = 0.22f;
 
     private void Start()
     {
@@ -82,7 +82,7 @@ public class HillCharacterMovementController : MonoBehaviour
             // leg, so each leg turns toward its own target.
             var angle = GetRotation(_currentWaypoint.transform, targetWaypoint.transform);
 
-            _modelRotation.DOLocalRotate(angle, RotationSpeed, RotateMode.Fast);
+            _modelRotation.DOLocalRotate(angle, RotationDuration, RotateMode.Fast);
             _animator.Play("Walk");
 
             // Position is driven by elapsed time, so a leg at speed 1 over 2 units takes 2 seconds

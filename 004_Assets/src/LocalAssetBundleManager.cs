@@ -133,16 +133,16 @@ public class LocalAssetBundleManager
     /// </summary>
     public void SetAssetFile(string fileName, byte[] fileBytes)
     {
-        string encodedName = AssetFileNameConverter.Decode(fileName, _localManager.separator);
-        string filePath = _assetsDirectoryPath + encodedName;
+        string decodedName = AssetFileNameConverter.Decode(fileName, _localManager.separator);
+        string filePath = _assetsDirectoryPath + decodedName;
         Debug.Log("Create AssetFile: " + fileName + "| filePath: " + filePath);
         _localManager.CreateFile(filePath, fileBytes);
     }
 
     public void RemoveAssetFile(string assetBundleName)
     {
-        string encodedName = AssetFileNameConverter.Decode(assetBundleName, _localManager.separator);
-        string filePath = _assetsDirectoryPath + encodedName;
+        string decodedName = AssetFileNameConverter.Decode(assetBundleName, _localManager.separator);
+        string filePath = _assetsDirectoryPath + decodedName;
         Debug.Log("RemoveAsset: " + assetBundleName + "filePath: " + filePath);
         _localManager.DeleteFile(filePath);
     }

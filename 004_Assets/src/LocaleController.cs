@@ -7,7 +7,7 @@ public class LocaleController : MonoBehaviour
     public string Key = "No key";
     public BaseWindowController WindowController;
     
-    LocaleFormat _localeManager;
+    LocaleFormat _localeFormat;
 
     void Start()
     {
@@ -21,8 +21,8 @@ public class LocaleController : MonoBehaviour
          // window's manager object.
          if (WindowController )
          {
-             _localeManager = new LocaleFormat(WindowController.ManagerObject);
-             locale = string.Format(Key, _localeManager);
+             _localeFormat = new LocaleFormat(WindowController.ManagerObject);
+             locale = string.Format(Key, _localeFormat);
          }
          else
          {

@@ -114,9 +114,9 @@ public class Match3LivesController : MonoBehaviour
     {
         if (_player.BoosterKeeper.HasUnlimitedMatch3LifeBooster)
         {
-            // ElapsedTime is the remaining booster time in seconds. Minutes are not wrapped at an
+            // RemainingSeconds is the remaining booster time in seconds. Minutes are not wrapped at an
             // hour, so 5400 s shows as "90:00".
-            var timeSpan = TimeSpan.FromSeconds(ElapsedTime);
+            var timeSpan = TimeSpan.FromSeconds(RemainingSeconds);
             Debug.Log("object:" + Math.Floor(timeSpan.TotalMinutes));
             _timerText.text = $"{Math.Floor(timeSpan.TotalMinutes):#00}:{timeSpan.Seconds:00}";
         }
@@ -130,7 +130,7 @@ public class Match3LivesController : MonoBehaviour
         }
     }
 
-    private float TotalSeconds
+    private float ElapsedSeconds
     {
         get
         {
@@ -140,14 +140,14 @@ public class Match3LivesController : MonoBehaviour
         }
     }
 
-    private float ElapsedTime
+    private float RemainingSeconds
     {
         get
         {
             var action = _player.BoosterKeeper.SingleOrDefault<Match3LifeBooster>();
             if (action == null) return 0;
             // Booster duration minus the seconds since it started gives the remaining seconds.
-            return action.Action.Duration - TotalSeconds;
+            return action.Action.Duration - ElapsedSeconds;
         }
     }
 

@@ -96,8 +96,8 @@ public class NavigateButtonsController : MonoBehaviour
 
     public void GoToTreeClick()
     {
-        WindowParksController windowGarden = WindowsStorage.ShowWindow<WindowParksController>(false);
-        windowGarden.Initialize();
+        WindowParksController windowParks = WindowsStorage.ShowWindow<WindowParksController>(false);
+        windowParks.Initialize();
     }
 
     public void ARClick()

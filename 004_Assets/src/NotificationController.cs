@@ -35,18 +35,18 @@ public class NotificationController : MonoBehaviour
     private void SetWateringNotification(string title, string message)
     {
         Gardener gardener = JaltaBex.Client.GameManager.Instance.playerBl.Gardener;
-        var minTimespan = DateTime.MaxValue;
+        var earliestTime = DateTime.MaxValue;
         foreach (var garden in gardener.Gardens)
         {
-            if (garden.WateringTime < minTimespan)
-                minTimespan = garden.WateringTime;
+            if (garden.WateringTime < earliestTime)
+                earliestTime = garden.WateringTime;
         }
 
         // No gardens leaves MaxValue, so no reminder is set.
-        if (minTimespan == DateTime.MaxValue)
+        if (earliestTime == DateTime.MaxValue)
             return;
 
-        ScheduleLocalNotification(title, message, GetSecondByDate(minTimespan));
+        ScheduleLocalNotification(title, message, GetSecondByDate(earliestTime));
     }
 
     /// <summary>
@@ -56,22 +56,22 @@ public class NotificationController : MonoBehaviour
     private void SetFeedNotification(string title, string message)
     {
         ParkManager parkManager = JaltaBex.Client.GameManager.Instance.playerBl.ParkManager;
-        var minTimespan = DateTime.MaxValue;
+        var earliestTime = DateTime.MaxValue;
         foreach (var park in parkManager.Parks)
         {
             foreach (var alley in park.Alleys)
             {
                 foreach (var hill in alley.Hills)
                 {
-                    if (hill.HungryTime < minTimespan)
-                        minTimespan = hill.HungryTime;
+                    if (hill.HungryTime < earliestTime)
+                        earliestTime = hill.HungryTime;
                 }
             }
         }
-        if (minTimespan == DateTime.MaxValue)
+        if (earliestTime == DateTime.MaxValue)
             return;
 
-        ScheduleLocalNotification(title, message, GetSecondByDate(minTimespan));
+        ScheduleLocalNotification(title, message, GetSecondByDate(earliestTime));
     }
 
     /// <summary>

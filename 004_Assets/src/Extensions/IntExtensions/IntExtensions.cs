@@ -7,7 +7,7 @@ namespace Extensions.IntExtensions
         /// <summary>
         /// The value is ignored and only the message is logged.
         /// </summary>
-        public static void Qwe(this object value, string message)
+        public static void Log(this object value, string message)
         {
             Debug.Log(message);
         }
