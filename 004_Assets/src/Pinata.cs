@@ -58,8 +58,7 @@ public class Pinata : MonoBehaviour, IPointerClickHandler
         // Each non-bursting hit knocks the piñata sideways with an impulse of 5, left or right at
         // random.
         var impulse = _transform.right * 5f;
-        float randomValue = UnityEngine.Random.Range(0, 1f);
-        if (randomValue < 0.5) impulse *= -1;
+        if (UnityEngine.Random.Range(0, 1f) < 0.5) impulse *= -1;
         _pinataRigidbody.AddForce(impulse, ForceMode2D.Impulse);
         // Thresholds are expected to rise. For example, with 3, 6 and 9: clicks 1-2 keep the
         // default sprite, 3-5 show the first crack, 6-8 the second, and 9 bursts.

@@ -56,8 +56,7 @@ public class ProgressLineController : MonoBehaviour
             }
             else
             {
-                Vector3 rectPos = line.rectTransform.anchoredPosition;
-                line.rectTransform.anchoredPosition = new Vector2(pos, rectPos.y);
+                line.rectTransform.anchoredPosition = new Vector2(pos, line.rectTransform.anchoredPosition.y);
             }
         }
 

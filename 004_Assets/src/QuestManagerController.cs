@@ -42,8 +42,7 @@ public class QuestManagerController : MonoBehaviour
         var parkLocationViewer = GameManager.Instance.parkLocationViewer;
 
 
-        var isComing = alley.IsComingSoon;
-        if (isComing)
+        if (alley.IsComingSoon)
         {
             Show();
             return;

@@ -55,8 +55,7 @@ public class SceneChagerController : MonoBehaviour
 
         // Loading a scene this way replaces every open scene, so objects from the previous scene
         // are gone once it completes.
-        var loadSceneOperation = UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(sceneName);
-        yield return loadSceneOperation;
+        yield return UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(sceneName);
 
         // Found by name only after the load, so it resolves to the object in the newly loaded
         // scene; a scene without it skips preloading.

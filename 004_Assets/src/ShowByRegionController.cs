@@ -7,9 +7,7 @@ public class ShowByRegionController : MonoBehaviour
     {
         var country = GameManager.Instance.localManager.localStaticDataManager.GetUserDataCountry();
 
-        var isShow = RegionSettings.GetLogoEnabled(country);
-
         // The object is hidden where the region enables the logo and shown where it does not.
-        gameObject.SetActive(!isShow);
+        gameObject.SetActive(!RegionSettings.GetLogoEnabled(country));
     }
 }

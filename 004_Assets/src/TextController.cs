@@ -23,7 +23,6 @@ public class TextController : MonoBehaviour
     public virtual void setText(float value)
     {
         // "F" gives two decimals in the current culture, e.g. 3.5 becomes "3.50".
-        var v = value.ToString("F");
-        setText(v);
+        setText(value.ToString("F"));
     }
 }

@@ -119,8 +119,7 @@ public abstract class BaseTimer {
 			lastSecondsCount = Time.time;
 			secondAction(sender);
 		}
-		bool status = updateImp();
-		return status;
+		return updateImp();
 	}
 
 	protected abstract bool updateImp();

@@ -6,8 +6,7 @@ public static class TransformExtensions
 {
 	public static double MsSince1970(this DateTime value)
 	{
-		DateTime dt2 = new DateTime(1970, 1, 1, 0, 0, 0, 0);
-		return (value - dt2).TotalMilliseconds;
+		return (value - new DateTime(1970, 1, 1, 0, 0, 0, 0)).TotalMilliseconds;
 	}
 
 	public static DateTime MsToDateTime(this double ms)

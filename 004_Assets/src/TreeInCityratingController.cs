@@ -50,7 +50,7 @@ public class TreeInCityRatingController : MonoBehaviour
 
         foreach (var RatingItem in RatingItems)
         {
-            GameObject Item = (GameObject)Instantiate(ItemPrefab);
+            GameObject Item = Instantiate(ItemPrefab);
             Item.transform.SetParent(this.Container.transform, false);
             var Itemcontrol = Item.GetComponent<TreeInCityRatingItemController>();
             Itemcontrol.init(RatingItem);

@@ -60,8 +60,7 @@ public class TutorialStepManager {
             return;
         }
 
-        var steps = Steps;
-        foreach (var step in steps) {
+        foreach (var step in Steps) {
             if (step.IsReady && !step.IsComplete && !step.IsPassed) {
                 OnStepReady(step);
             }

@@ -128,8 +128,7 @@ public class WindowConnectionController : MonoBehaviour
                 DownloadProgressText.gameObject.SetActive(true);
                 // For example, progress 0.437 reads "43%", followed by the info text when present.
                 var second = Mathf.Floor(stateData.progress * 100);
-                var text = (stateData.Info == null) ? second + "%" : second + "%  |  " + stateData.Info;
-                DownloadProgressText.text = text;
+                DownloadProgressText.text = (stateData.Info == null) ? second + "%" : second + "%  |  " + stateData.Info;
             }
             else
             {

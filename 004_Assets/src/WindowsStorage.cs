@@ -131,8 +131,7 @@ public class WindowsStorage
     {
         var obj = Resources.Load("Windows/WindowGate") as GameObject;
         var go = UnityEngine.Object.Instantiate(obj);
-        WindowGateController window = go.GetComponent<WindowGateController>();
-        return window;
+        return go.GetComponent<WindowGateController>();
     }
 
     /// <summary>
@@ -162,14 +161,12 @@ public class WindowsStorage
 
     public static WindowErrorReloadAppController OpenWindowErrorReloadApp()
     {
-        var window = ShowWindow<WindowErrorReloadAppController>(true);
-        return window;
+        return ShowWindow<WindowErrorReloadAppController>(true);
     }
 
     public static WindowErrorUpdateAppController OpenWindowErrorUpdateApp()
     {
-        var window = ShowWindow<WindowErrorUpdateAppController>(true);
-        return window;
+        return ShowWindow<WindowErrorUpdateAppController>(true);
     }
 
     public static WindowErrorInternetUnavailableController OpenWindowErrorInternetUnavailable(System.Action retryAction = null)
@@ -181,8 +178,7 @@ public class WindowsStorage
 
     public static WindowBoosterRewardController OpenWindowBoosterReward()
     {
-        var window = ShowWindow<WindowBoosterRewardController>();
-        return window;
+        return ShowWindow<WindowBoosterRewardController>();
     }
 
     /// <summary>
@@ -203,9 +199,7 @@ public class WindowsStorage
     {
         Type windowType = typeof(T);
         BaseWindowController controller;
-        bool isExists = WindowList.TryGetValue(windowType, out controller);
-
-        return isExists;
+        return WindowList.TryGetValue(windowType, out controller);
     }
 
     /// <summary>

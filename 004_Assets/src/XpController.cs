@@ -50,7 +50,7 @@ public class XpController : MonoBehaviour
 
         // The fraction of the way between thresholds, for example 150 between 100 and 200 gives
         // 0.5.
-        float perc = (float) ((_currentXp - _prevXp)/(_nextXp - _prevXp));
+        float perc = (_currentXp - _prevXp) / (_nextXp - _prevXp);
         progressLine.setPercValue(perc, true);
     }
 
