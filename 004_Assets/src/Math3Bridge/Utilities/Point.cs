@@ -39,8 +39,7 @@ namespace Math3Bridge.Utilities {
 			}
 		}
 		public Point round(int precision) {
-			Point point = new Point((float)Math.Round(this.x, precision), (float)Math.Round(this.y, precision));
-			return point;
+			return new Point((float)Math.Round(this.x, precision), (float)Math.Round(this.y, precision));
 		}
 		public static Point vectorToPoint(Vector3 vector) {
 			return new Point(vector.x, vector.y);
@@ -77,27 +76,22 @@ namespace Math3Bridge.Utilities {
 			return this.x == x && this.y == y;
 		}
 		public Point average(Point point) {
-			Point avrg = new Point((x + point.x) / 2.0f, (y + point.y) / 2.0f);
-			return avrg;
+			return new Point((x + point.x) / 2.0f, (y + point.y) / 2.0f);
 		}
 		public Point clone() {
 			return new Point(this.x, y);
 		}
 		public Point substract(Point point) {
-			Point result = new Point(x - point.x, y - point.y);
-			return result;
+			return new Point(x - point.x, y - point.y);
 		}
 		public Point substract(Vector2 point) {
-			Point result = new Point(x - point.x, y - point.y);
-			return result;
+			return new Point(x - point.x, y - point.y);
 		}
 		public Point substract(Vector3 point) {
-			Point result = new Point(x - point.x, y - point.y);
-			return result;
+			return new Point(x - point.x, y - point.y);
 		}
 		public Point add(Point point) {
-			Point result = new Point(x + point.x, y + point.y);
-			return result;
+			return new Point(x + point.x, y + point.y);
 		}
 		public Point divide(double divisor) {
 			return new Point(x / (float)divisor, y / (float)divisor);
@@ -113,7 +107,7 @@ namespace Math3Bridge.Utilities {
 		public float getAngle(Point point) {
 			double angle;
 			Point dp = point.substract(this);
-			float len = (float)dp.length;
+			float len = dp.length;
 			float cos = dp.x / len;
 			angle = Math.Acos(cos);
 			if (dp.y < 0) {

@@ -114,8 +114,7 @@ namespace Assets.Match3.Scripts.Constants
 
         public EffectType init(Math3Bridge.DataManagers.GameItemData item, string version = null, Math3Bridge.Utilities.Point position = null)
         {
-            EffectType type = new EffectType(this, item, version, position);
-            return type;
+            return new EffectType(this, item, version, position);
         }
 
         /// <summary>
@@ -208,8 +207,7 @@ namespace Assets.Match3.Scripts.Constants
             {
                 // Raw quaternion components, not Euler angles; every template shown passes 0, so
                 // this branch is not reached for them.
-                Quaternion rotation = new Quaternion(0, 0, _rotation, 0);
-                effect.transform.localRotation = rotation;
+                effect.transform.localRotation = new Quaternion(0, 0, _rotation, 0);
             }
             return effect;
         }

@@ -109,8 +109,7 @@ namespace Assets.Match3.Scripts.Graphic {
             // Destroy only takes effect at the end of the frame, so old target rows still count as
             // children until then. Walking backwards keeps the indices valid either way.
             for (int i = targetsContainer.transform.childCount - 1; i >= 0; i--) {
-                GameObject gameObject = targetsContainer.transform.GetChild(i).gameObject;
-                Destroy(gameObject);
+                Destroy(targetsContainer.transform.GetChild(i).gameObject);
             }
 
             foreach (TargetItem target in _level.targets) {
@@ -185,8 +184,7 @@ namespace Assets.Match3.Scripts.Graphic {
             background.transform.position = pos;
 
 
-            SpriteRenderer spriteRenderer = background.GetComponent<SpriteRenderer>();
-            spriteRenderer.maskInteraction = SpriteMaskInteraction.None;
+            background.GetComponent<SpriteRenderer>().maskInteraction = SpriteMaskInteraction.None;
         }
 
         public void Update() {
@@ -499,9 +497,7 @@ namespace Assets.Match3.Scripts.Graphic {
                 GameItemData data = new GameItemData();
                 // Shovels are counted as inventory items with id 500.
                 data.id = 500;
-                int amount = Match3GameSingleton.itemsController.getItemsAmount(data);
-
-                return amount;
+                return Match3GameSingleton.itemsController.getItemsAmount(data);
             }
         }
 
@@ -649,8 +645,7 @@ namespace Assets.Match3.Scripts.Graphic {
             // DOKill(true) finishes the running fill tween before the next one starts, so queued
             // values play in order and are not merged.
             lightningBar.DOKill(true);
-            Tweener tweener = lightningBar.DOFillAmount(value, 0.5f);
-            tweener.OnStart(delegate () {
+            lightningBar.DOFillAmount(value, 0.5f).OnStart(delegate () {
                 // Readiness is set when the tween starts, not when it finishes.
                 _level.lightningReady = value >= 1;
             });
@@ -658,9 +653,7 @@ namespace Assets.Match3.Scripts.Graphic {
         #endregion LIGHTNING
 
         private void addTarget(TargetItem target) {
-            GameObject prefab = Instantiate(targetItemPrefab);
-
-            DisplayTarget dispayTargetInstance = prefab.GetComponent<DisplayTarget>();
+            DisplayTarget dispayTargetInstance = Instantiate(targetItemPrefab).GetComponent<DisplayTarget>();
 
             dispayTargetInstance.gameObject.name = "DisplayTarget";
 

@@ -1496,16 +1496,12 @@ namespace Assets.Match3.Scripts.Managers
             {
                 if(cell.destroeble || cell.destroyer )
                 {
-                    List<Cell> item = new List<Cell>() { this };
-                    CheckMatchResult res1 = new CheckMatchResult(this, cell, item);
-                    return res1;
+                    return new CheckMatchResult(this, cell, new List<Cell>() { this });
                 }
             }
             if (destroeble && cell.destroyer )
             {
-                List<Cell> item = new List<Cell>() { cell };
-                CheckMatchResult res1 = new CheckMatchResult(cell, this, item);
-                return res1;
+                return new CheckMatchResult(cell, this, new List<Cell>() { cell });
             }
 
             CheckMatchResult res = null;
@@ -1789,8 +1785,7 @@ namespace Assets.Match3.Scripts.Managers
                     return true;
                 }
 
-                bool result = nextCell.moving;
-                return result;
+                return nextCell.moving;
             }
         }
 
@@ -1994,8 +1989,7 @@ namespace Assets.Match3.Scripts.Managers
         {
             get
             {
-                bool noneOrWall = !none && !wall;
-                return noneOrWall;
+                return !none && !wall;
             }
         }
 
@@ -2261,8 +2255,7 @@ namespace Assets.Match3.Scripts.Managers
         {
             // Encodes the position as x*100 + y; (3,7) becomes 307. Names stay distinct only while
             // y is below 100.
-            int res = posX * 100 + posY;
-            return res;
+            return posX * 100 + posY;
         }
 
         public CellData data

@@ -30,11 +30,9 @@ namespace Assets.Match3.Scripts.Managers
 
 			if (data.child != null)
 			{	
-				StaticObject staticObject = StaticSingleton.instance.getObject(data.child.id);
-
 				// An item of subtype 32 is a placeholder. The level swaps it for a random item,
 				// which must exist, and marks that item as spawned.
-				if (staticObject.isSubtype(32))
+				if (StaticSingleton.instance.getObject(data.child.id).isSubtype(32))
 				{
 					childItem = gameLevel.getRandomItem(this.cell);
 					
@@ -329,8 +327,7 @@ namespace Assets.Match3.Scripts.Managers
 
 		public CellItem clone()
 		{	
-			CellItem clonningItem = new CellItem(gameLevel, cell, data); 
-			return clonningItem;
+			return new CellItem(gameLevel, cell, data);
 		}
 
 		public CellItemData data

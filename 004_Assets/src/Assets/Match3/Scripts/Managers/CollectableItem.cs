@@ -49,8 +49,7 @@ namespace Assets.Match3.Scripts.Managers
          
         public CollectableItem clone()
         {
-            CollectableItem clonningItem = new CollectableItem(gameLevel, cell, data);
-            return clonningItem;
+            return new CollectableItem(gameLevel, cell, data);
         }
 
         private bool _autoPosition = true;

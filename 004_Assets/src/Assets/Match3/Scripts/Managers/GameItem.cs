@@ -151,12 +151,11 @@ namespace Assets.Match3.Scripts.Managers
 		{
 			get
 			{
-				var data = new GameItemData()
+				return new GameItemData()
 				{
 					id    = staticObject.id,
 					level = level
 				};
-				return data;
 			}
 		}
 

@@ -120,8 +120,7 @@ namespace Assets.Match3.Scripts.Managers {
                 for (int i = 0; i < StaticSingleton.instance.explosive.Count; i++) {
                     DropItemData item = StaticSingleton.instance.explosive[i];
                     if (item != null) {
-                        DropItem dropItem = new DropItem(this, item);
-                        _allBombs.Add(dropItem);
+                        _allBombs.Add(new DropItem(this, item));
                     }
                 }
             }
@@ -160,8 +159,7 @@ namespace Assets.Match3.Scripts.Managers {
                 
                 caps[group] += item.max;
 
-                DropItem dropItem = new DropItem(this, item);
-                drop.Add(dropItem);
+                drop.Add(new DropItem(this, item));
             }
 
             for (int i = 0; i < drop.Count; i++) {
@@ -169,19 +167,16 @@ namespace Assets.Match3.Scripts.Managers {
             }
 
             foreach (TargetItemData item in data.targets) {
-                TargetItem targetItem = new TargetItem(this, item);
-                targets.Add(targetItem);
+                targets.Add(new TargetItem(this, item));
             }
 
             data.sortCells();
             foreach (CellData item in data.cells) {
-                Cell cell = new Cell(this, item);
-                addCell(cell);
+                addCell(new Cell(this, item));
             }
 
             foreach (CollectableData item in data.collectables) {
-                CollectableItem collectableItem = new CollectableItem(this, null, item);
-                _collectables.Add(collectableItem);
+                _collectables.Add(new CollectableItem(this, null, item));
             }
 
             _renderer.updateBackground();
@@ -234,8 +229,7 @@ namespace Assets.Match3.Scripts.Managers {
         private DisplayObject background {
             get {
                 if (_background == null) {
-                    GameObject bgItem = ResourceUtill.getResource<GameObject>(StaticSingleton.instance.backgrounds[_backId], "Background");
-                    _background = GameObject.Instantiate(bgItem).GetComponent<DisplayObject>();
+                    _background = GameObject.Instantiate(ResourceUtill.getResource<GameObject>(StaticSingleton.instance.backgrounds[_backId], "Background")).GetComponent<DisplayObject>();
                 }
                 return _background;
             }
@@ -340,8 +334,7 @@ namespace Assets.Match3.Scripts.Managers {
                 // Check free cells
                 for (int x = posX; x < posX + size_.x; x++) {
                     for (int y = posY; y < posY + size_.y; y++) {
-                        int isFree_ = cells[x][y];
-                        if (isFree_ == 0) {
+                        if (cells[x][y] == 0) {
                             return false;
                         }
                     }
@@ -370,9 +363,7 @@ namespace Assets.Match3.Scripts.Managers {
 
                 foreach (int x in randomX) {
                     foreach (int y in randomY) {
-                        bool fit = checkFit(x, y, size_, cells);
-
-                        if (fit) {
+                        if (checkFit(x, y, size_, cells)) {
                             // The grid is copied before marking cells as taken, so a failed branch
                             // does not leak its marks into the sibling tries.
                             List<List<int>> copyCells = copyVectorInt(cells);
@@ -899,10 +890,9 @@ namespace Assets.Match3.Scripts.Managers {
             if (moved == null) {
                 return null;
             }
-            List<Vector2> movedPoints = moved.Select(item => {
+            return moved.Select(item => {
                 return new Vector2(item.posX, item.posY);
             }).ToList();
-            return movedPoints;
         }
 
         private void stopFalling() {
@@ -1115,8 +1105,7 @@ namespace Assets.Match3.Scripts.Managers {
             if (_itemsUpdate) {
                 _itemsUpdate = false;
                 foreach (Cell cell in _cells) {
-                    bool updated = cell.autoUpdate();
-                    if (!updated) {
+                    if (!cell.autoUpdate()) {
                         continue;
                     }
                     addMoved(cell);
@@ -1145,9 +1134,7 @@ namespace Assets.Match3.Scripts.Managers {
                         Point p = tempCell.childItem.staticObject.directionPoint;
                         Cell switchTo = getCell(tempCell.posX + (int)p.x, tempCell.posY + (int)p.y);
 
-                        bool switched = swap(tempCell, switchTo, true);
-
-                        if (switched) {
+                        if (swap(tempCell, switchTo, true)) {
                             addMoved(tempCell);
                             addMoved(switchTo);
                         }
@@ -1171,8 +1158,7 @@ namespace Assets.Match3.Scripts.Managers {
                     }
 
                     Catalogue.test = true;
-                    bool switched = cell.translateTo(switchTo, false, true);
-                    if (switched) {
+                    if (cell.translateTo(switchTo, false, true)) {
                         addMoved(switchTo);
                         Catalogue.test = false;
                     }
@@ -1672,8 +1658,7 @@ namespace Assets.Match3.Scripts.Managers {
             neighborhood = sortByDistance(neighborhood, center);
 
             foreach (Cell cell in neighborhood) {
-                Point position = new Point(cell.posX, cell.posY);
-                float distance = center.distance(position);
+                float distance = center.distance(new Point(cell.posX, cell.posY));
                 bool offset = distance > delay;
                 if (offset) {
                     delay += 0.5f;
@@ -2063,14 +2048,10 @@ namespace Assets.Match3.Scripts.Managers {
 				return null;
 			}
 
-            CellItem item = getItemFrom(_allBombs, cell, -1, true);
-
-			return item;
+            return getItemFrom(_allBombs, cell, -1, true);
         }
 
         public CellItem spawnItem(Cell cell, CellActorData actorData) {
-            CellItem item;
-
             List<DropItem> availableDrop = new List<DropItem>();
 
             foreach (DropItem item_ in drop) {
@@ -2079,9 +2060,7 @@ namespace Assets.Match3.Scripts.Managers {
                 }
             }
 
-            item = getItemFrom(availableDrop, cell);
-
-            return item;
+            return getItemFrom(availableDrop, cell);
         }
 
         public CellItem getRandomItem(Cell cell) {
@@ -2089,8 +2068,7 @@ namespace Assets.Match3.Scripts.Managers {
         }
 
         public CellItem getRefreshItem(Cell cell) {
-            CellItem item = getItemFrom(drop, cell, Subtype.DROP, true);
-            return item;
+            return getItemFrom(drop, cell, Subtype.DROP, true);
         }
 
         public List<Cell> cells {
@@ -2355,19 +2333,16 @@ namespace Assets.Match3.Scripts.Managers {
         }
 
         private Cell getRandomCellFrom(List<Cell> cells) {
-            Cell cell;
             // The integer Range excludes its upper bound, so the index stays within the list.
             float temp = UnityEngine.Random.Range(0, cells.Count);
-            cell = cells[Convert.ToInt32(temp)];
-            return cell;
+            return cells[Convert.ToInt32(temp)];
         }
 
         public Cell lightningCell {
             get {
                 if (_lightningCell == null) {
                     _lightningCell = new Cell(this, StaticSingleton.instance.defaultCellData);
-                    CellItem item = new CellItem(this, _lightningCell, StaticSingleton.instance.lighningItemData);
-                    _lightningCell.setNewItem(item);
+                    _lightningCell.setNewItem(new CellItem(this, _lightningCell, StaticSingleton.instance.lighningItemData));
                     // A level with lightning 0 or less hides the charge piece.
                     if (lightning <= 0) {
                         _lightningCell.renderer.gameObject.SetActive(false);

@@ -141,8 +141,7 @@ namespace Assets.Match3.Scripts.StaticData
             {
                 if (_staticData == null)
                 {
-                    String value = ResourceUtill.loadText("Data/StaticData");
-                    _staticData = JsonConvert.DeserializeObject<StaticSingleton>( value );
+                    _staticData = JsonConvert.DeserializeObject<StaticSingleton>(ResourceUtill.loadText("Data/StaticData"));
                 }
                 return _staticData;
             }
@@ -181,10 +180,8 @@ namespace Assets.Match3.Scripts.StaticData
                 return null;
             }
 
-            LevelData data;
             TextAsset asset = ResourceUtill.getResource<TextAsset>("match3/levels", (number + 1).ToString());
-            data = JsonConvert.DeserializeObject<LevelData>(asset.text);
-            return data;
+            return JsonConvert.DeserializeObject<LevelData>(asset.text);
         }
 
         /// <summary>

@@ -148,7 +148,7 @@ namespace Assets.Match3.Scripts.Utilities {
 				}
 			};
 			if (_mouseEnabled) {
-				collider = GetComponent<ColliderType>() as ColliderType;
+				collider = GetComponent<ColliderType>();
 				if (collider == null) {
 					if (typeof(ColliderType) == typeof(Collider2D)) {
 						collider = gameObject.AddComponent<BoxCollider2D>() as ColliderType;
@@ -161,7 +161,7 @@ namespace Assets.Match3.Scripts.Utilities {
 					setEnabled(true);
 				}
 			} else {
-				collider = gameObject.GetComponent<ColliderType>() as ColliderType;
+				collider = gameObject.GetComponent<ColliderType>();
 				if (collider != null) {
 					setEnabled(false);
 				}
@@ -253,10 +253,7 @@ namespace Assets.Match3.Scripts.Utilities {
 			updateMouseHandlers();
 		}
 		public DisplayObject getChildAt(int index) {
-			DisplayObject displayObject;
-			GameObject gameObject = transform.GetChild(index).gameObject;
-			displayObject = gameObject.GetComponent<DisplayObject>();
-			return displayObject;
+			return transform.GetChild(index).gameObject.GetComponent<DisplayObject>();
 		}
 		public int numChildren {
 			get {
@@ -298,12 +295,10 @@ namespace Assets.Match3.Scripts.Utilities {
 			}
 		}
 		public void removeAllChildren() {
-			DisplayObject dobj;
 			// Each child is read at its own index, because Destroy is deferred and the children stay
 			// in the list until the frame ends; the loop runs once per child counted at the start.
 			for (int i = numChildren - 1; i >= 0; i--) {
-				dobj = getChildAt(i);
-				dobj.dispose();
+				getChildAt(i).dispose();
 			}
 		}
 		public bool disposed {

@@ -68,11 +68,9 @@ namespace Assets.Match3.Scripts.Utilities
                 initHelperResource(item.Key, item.Value);
             }
 
-            List<StaticObject> objects = StaticData.StaticSingleton.instance.objects;
-            foreach (StaticObject item in objects)
+            foreach (StaticObject item in StaticData.StaticSingleton.instance.objects)
             {
-                int amount = item.cache;
-                if (amount >= 0)
+                if (item.cache >= 0)
                 {
                     continue;
                 }
@@ -121,8 +119,7 @@ namespace Assets.Match3.Scripts.Utilities
                 throw new Exception("The HelperResource \"" + bundleName + "\" already exists.");
             }
 
-            ItemLevelCache item = new ItemLevelCache(bundleName, amount);
-            _helperCache.Add(bundleName, item);
+            _helperCache.Add(bundleName, new ItemLevelCache(bundleName, amount));
         }
 
         /// <summary>
@@ -137,9 +134,7 @@ namespace Assets.Match3.Scripts.Utilities
                 cached = GameObject.Instantiate<GameObject>(cached, parent);
                 return cached;
             }
-            ItemLevelCache helper = _helperCache[bundleName];
-            cached = helper.getResource<GameObject>(resourceName, parent);
-            return cached;
+            return _helperCache[bundleName].getResource<GameObject>(resourceName, parent);
         }
 
         /// <summary>
@@ -172,8 +167,7 @@ namespace Assets.Match3.Scripts.Utilities
                 CellItemData cell;
                 for (cell = cellItem; cell != null; cell=cell.child)
                 {
-                    StaticObject item = cell.staticObject;
-                    check(item);
+                    check(cell.staticObject);
                 }
 
                 if (cellItem.actor != null)
@@ -184,14 +178,12 @@ namespace Assets.Match3.Scripts.Utilities
 
             foreach (DropItemData drop in level.drop)
             {
-                StaticObject item = drop.staticObject;
-                check(item);
+                check(drop.staticObject);
             }
 
             foreach (DataManagers.CollectableData collect in level.collectables)
             {
-                StaticObject item = collect.staticObject;
-                check(item);
+                check(collect.staticObject);
             }
 
             foreach (KeyValuePair<StaticObject, StaticObject> pair in items)
@@ -238,8 +230,7 @@ namespace Assets.Match3.Scripts.Utilities
 
         public static void addResource( CacheIndex resource )
         {
-            ItemCache item = getItemCache(resource.item.staticObject);
-            item.addResource(resource);
+            getItemCache(resource.item.staticObject).addResource(resource);
         }
 
         /// <summary>
@@ -269,8 +260,7 @@ namespace Assets.Match3.Scripts.Utilities
                 return;
             }
 
-            ItemCache item = new ItemCache(staticObject, true);
-            GraphicCache._cache.Add(id, item);
+            GraphicCache._cache.Add(id, new ItemCache(staticObject, true));
         }
 
         public static Transform cacheContainer
@@ -385,8 +375,7 @@ namespace Assets.Match3.Scripts.Utilities.Cache
                 level = level
             };
 
-            ItemLevelCache resourceCache = new ItemLevelCache(item, _staticObject.getAsset(level), _amount);
-            _cache.Add(item.level, resourceCache);
+            _cache.Add(item.level, new ItemLevelCache(item, _staticObject.getAsset(level), _amount));
         }
 
         public bool temporary
@@ -427,8 +416,7 @@ namespace Assets.Match3.Scripts.Utilities.Cache
         {
             _asset = asset;
             _amount = amount;
-            List<string> resourceNames = asset.resourceNames;
-            foreach (string resourceName in resourceNames)
+            foreach (string resourceName in asset.resourceNames)
             {
                 addResource (item, resourceName);
             }
@@ -471,14 +459,12 @@ namespace Assets.Match3.Scripts.Utilities.Cache
 
         private void addResource(GameItemData item, string resourceName)
         {
-            UnityEngine.Object prefab = ResourceUtill.getResource<UnityEngine.Object>(_asset.name, resourceName);
-            addResource(prefab, item );
+            addResource(ResourceUtill.getResource<UnityEngine.Object>(_asset.name, resourceName), item);
         }
 
         private void addResource( string bundleName, String resourceName )
         {
-            UnityEngine.Object prefab = ResourceUtill.getResource<UnityEngine.Object>( bundleName, resourceName );
-            addResource(prefab);
+            addResource(ResourceUtill.getResource<UnityEngine.Object>(bundleName, resourceName));
         }
 
         /// <summary>
@@ -644,8 +630,7 @@ namespace Assets.Match3.Scripts.Utilities.Cache
 
             CacheIndex index;
             // Instances are built inactive under the hidden container unless a parent is given.
-            GameObject gOobject = GameObject.Instantiate<GameObject>(_prefab, parent, false);
-            index = gOobject.AddComponent<CacheIndex>();
+            index = GameObject.Instantiate<GameObject>(_prefab, parent, false).AddComponent<CacheIndex>();
             index.prefabName = _prefab.name;
             index.item = _item;
             return index;

@@ -154,26 +154,21 @@ namespace Assets.Match3.Scripts.Utilities
 			}
 			Vector3 targetScale = new Vector3(displayObject.transform.localScale.x, displayObject.transform.localScale.y, displayObject.transform.localScale.z);
 			if (x != null) {
-                double xNew = x.Value;
-				targetPosition.x = (float)xNew;
+				targetPosition.x = (float)x.Value;
 			}
 			if (y != null) {
-                double yNew = y.Value;
 				// Y is negated, so callers pass y growing downward. For example, y = 100 gives a
 				// Unity position of -100.
-				targetPosition.y = -(float)yNew;
+				targetPosition.y = -(float)y.Value;
 			}
 			if (z != null) {
-                double zNew = z.Value;
-				targetPosition.z = (float)zNew;
+				targetPosition.z = (float)z.Value;
 			}
 			if (scaleX != null) {
-                double scaleXNew= scaleX.Value;
-				targetScale.x = (float)scaleXNew;
+				targetScale.x = (float)scaleX.Value;
 			}
 			if (scaleY != null) {
-                double scaleYNew = scaleY.Value;
-				targetScale.y = (float)scaleYNew;
+				targetScale.y = (float)scaleY.Value;
 			}
 
 			if (parameter != null) {
@@ -211,7 +206,7 @@ namespace Assets.Match3.Scripts.Utilities
 						// global mode the path is in world space, built from position.
 						Vector3[] bezierPath = new Vector3[] {
 							displayObject.transform.position,
-							new Vector3((float)bezier.x, (float)bezier.y, targetPosition.z),
+							new Vector3(bezier.x, bezier.y, targetPosition.z),
 							targetPosition
 						};
 						tweener = displayObject.transform.DOPath(bezierPath, (float)time, PathType.CatmullRom, PathMode.Ignore, 2);
@@ -222,7 +217,7 @@ namespace Assets.Match3.Scripts.Utilities
 					if (bezier != null) {
 						Vector3[] bezierPath = new Vector3[] {
 							displayObject.transform.localPosition,
-							new Vector3((float)bezier.x, (float)bezier.y, targetPosition.z),
+							new Vector3(bezier.x, bezier.y, targetPosition.z),
 							targetPosition
 						};
 						tweener = displayObject.transform.DOLocalPath(bezierPath, (float)time, PathType.CatmullRom, PathMode.Ignore, 2);

@@ -22,8 +22,7 @@ namespace Assets.Match3.Scripts.Utilities {
 		public static List<string> STATIC_ASSETS = new List<string> { POPUPS_ASSET, LEVELS_ASSET };
 
 		public static string loadText(string path) {
-			string fullPath = "Match3/" + path;
-			TextAsset text = Resources.Load<TextAsset>(fullPath);
+			TextAsset text = Resources.Load<TextAsset>("Match3/" + path);
 			return text.text;
 		}
 

@@ -105,23 +105,20 @@ namespace Assets.Match3.Scripts.Utilities {
 		/// when safe is off.
 		/// </summary>
 		public Point getRelativePos(Vector2 position, bool safe = false) {
-			Point point = null;
 			Vector3 S = size;
 			if (safe) {
 				S.y *= 1f - _yRelativeOffset;
 			}
 
-			point = new Point(0, 0) {
+			return new Point(0, 0) {
 				x = (position.x - bottomLeft.x) / S.x,
 				y = (position.y - bottomLeft.y) / S.y
 			};
-			return point;
 		}
 
 		public float yOffset {
 			get {
-				float offset = (topRight.y - bottomLeft.y) * _yRelativeOffset;
-				return offset;
+				return (topRight.y - bottomLeft.y) * _yRelativeOffset;
 			}
 		}
 

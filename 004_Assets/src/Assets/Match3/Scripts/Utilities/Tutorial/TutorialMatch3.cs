@@ -33,8 +33,7 @@ namespace Assets.Match3.Scripts.Utilities.Tutorial
 
         public void removeTutorial(int level, int step, int number) {
             if (levels.ContainsKey(level)) {
-                LevelTutorial currentLevel = levels[level];
-                currentLevel.removeStep(step, number);
+                levels[level].removeStep(step, number);
             }
         }
 

@@ -428,8 +428,7 @@ namespace Assets.Match3.Scripts.Utilities.Tutorial
 			_arrowPos = _bounds.setRelativePos(_arrow.gameObject, _tutorialStep.arrowPosition.x, _tutorialStep.arrowPosition.y, true, true);
 			_bubblePos = _bounds.setRelativePos(_bubble.gameObject, _tutorialStep.popupPosition.x, _tutorialStep.popupPosition.y, true, true);
 			
-			Vector3 maskScale = _level.renderer.scale;
-			_maskContainer.transform.localScale = maskScale;
+			_maskContainer.transform.localScale = _level.renderer.scale;
 
 			Vector3 arrowRot = _arrow.transform.localEulerAngles;
 			arrowRot.z = _tutorialStep.arrowRotation;
