@@ -22,8 +22,7 @@ namespace JaltaBex.Shared.Bl
         private JaltaBex.Shared.Dto.Entity.Album DefaultData()
         {
             // With no albums in static data, the Id stays null.
-            var album = new JaltaBex.Shared.Dto.Entity.Album {Id = _staticStorage.StaticData.Albums.FirstOrDefault()?.Id};
-            return album;
+            return new JaltaBex.Shared.Dto.Entity.Album {Id = _staticStorage.StaticData.Albums.FirstOrDefault()?.Id};
         }
 
         public Album(IStaticStorage staticStorage, JaltaBex.Shared.Dto.Entity.Album data, ICommandRegistrator commandRegistrator)
@@ -136,9 +135,9 @@ namespace JaltaBex.Shared.Bl
             if(steward==null) throw new ArgumentNullException(nameof(steward));
 
             if (!IsCollected)
-                throw new InvalidOperationException($"Can't take reward for album {(_staticData as BaseObject).Id} couz not all collections are collected");
+                throw new InvalidOperationException($"Can't take reward for album {_staticData.Id} couz not all collections are collected");
             if (_data.IsRewardTaked)
-                throw new InvalidOperationException(($"Can't take reward for album {(_staticData as BaseObject).Id} couz already taked"));
+                throw new InvalidOperationException(($"Can't take reward for album {_staticData.Id} couz already taked"));
             var reward = _staticData.Reward.ToDto();
             // All checks run before anything changes, so a failed call leaves the steward and the
             // album untouched.

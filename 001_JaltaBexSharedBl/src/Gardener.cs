@@ -77,13 +77,12 @@ namespace JaltaBex.Shared.Bl
                 // Only slot 0 starts unlocked; slots are numbered from zero.
                 slots.Add(new DtoGardenSlot { IsLock = i != 0, Number = i, Phase = Dto.Entity.GardenSlotPhases.Empty });
             }
-            var dto = new Dto.Entity.Garden
+            return new Dto.Entity.Garden
                            {
                                Id = staticGarden.Id,
                                LastWateringTime = _timeReader.Time,
                                GardenSlots = slots
                            };
-            return dto;
         }
         
         public void Grow(Garden garden, int slotNumber, DtoObjectPack rewards = null, string plantId = null)

@@ -240,8 +240,7 @@ namespace JaltaBex.Shared.Bl
             {
                 // Counts the next life plus the remaining ones. Example: max 5, lives 2, 1800 s
                 // each: next time plus 2 × 1800 s. Null when full.
-                var result = _data.TimeToNextLive?.AddSeconds(_staticMatch3Data.TimePerOneLiveRegeneration * (_staticMatch3Data.MaxLivesCount - Lives - 1));
-                return result;
+                return _data.TimeToNextLive?.AddSeconds(_staticMatch3Data.TimePerOneLiveRegeneration * (_staticMatch3Data.MaxLivesCount - Lives - 1));
             }
         }
 

@@ -182,8 +182,7 @@ namespace JaltaBex.Shared.Bl
 
         private Bl.Match3 InitMach3Game(Dto.Entity.Match3 match3, ITimeReader timeReader, IStaticStorage staticStorage)
         {
-            var game = new Bl.Match3(this, match3, timeReader, staticStorage, _commandRegistrator);
-            return game;
+            return new Bl.Match3(this, match3, timeReader, staticStorage, _commandRegistrator);
         }
 
         public Shop Shop

@@ -28,8 +28,7 @@ namespace JaltaBex.Shared.Bl
         public int CompareTo(RewardBooster other)
         {
             if (other == null) return 1; 
-            var c = StringComparer.OrdinalIgnoreCase;
-            return c.Compare(Id, other.Id);
+            return StringComparer.OrdinalIgnoreCase.Compare(Id, other.Id);
         }
     }
 }

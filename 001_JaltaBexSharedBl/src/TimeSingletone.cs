@@ -39,8 +39,7 @@ namespace JaltaBex.Shared.Bl
         {
             get
             {
-                var value = Value;
-                return SecSince1970(value);
+                return SecSince1970(Value);
             }
         }
 
@@ -48,8 +47,7 @@ namespace JaltaBex.Shared.Bl
         {
             get
             {
-                var value = Value;
-                return MsSince1970(value);
+                return MsSince1970(Value);
             }
         }
 

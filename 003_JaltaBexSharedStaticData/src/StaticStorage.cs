@@ -1444,11 +1444,10 @@ namespace JaltaBex.Shared.StaticData
                 var staticData = (StaticData)serializer.Deserialize(reader);
                 // Uses the private parameterless constructor, which does not call Init, and sets
                 // the data field directly.
-                var staticStorage = new StaticStorage
+                return new StaticStorage
                 {
                     _staticData = staticData
                 };
-                return staticStorage;
             }
         }
 
@@ -1601,8 +1600,7 @@ namespace JaltaBex.Shared.StaticData
         {
             using (var webClient = new WebClient())
             {
-                var rawData = webClient.DownloadString(url);
-                return rawData;
+                return webClient.DownloadString(url);
             }
         }
 
@@ -1641,9 +1639,8 @@ namespace JaltaBex.Shared.StaticData
             };
 
             // Init runs last, after all fields are set, so every sample collection is indexed.
-            var result = staticStorage;
-            result.Init();
-            return result;
+            staticStorage.Init();
+            return staticStorage;
         }
 
         /// <summary>
@@ -1680,11 +1677,10 @@ namespace JaltaBex.Shared.StaticData
             using (var reader = new StreamReader(path))
             {
                 var staticData = (StaticData)serializer.Deserialize(reader);
-                var staticStorage = new StaticStorage
+                return new StaticStorage
                 {
                     _staticData = staticData
                 };
-                return staticStorage;
             }
         }
 

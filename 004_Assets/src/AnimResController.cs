@@ -42,7 +42,7 @@ public class AnimResController : MonoBehaviour
         for (int i = 0; i < amount; i++)
         {
             GameObject newResource =
-                Instantiate(ResPrefab, isFromTarget ? Container : target, false) as GameObject;
+                Instantiate(ResPrefab, isFromTarget ? Container : target, false);
             Transform resourceTransform = newResource.transform;
             resources[i] = newResource;
 

@@ -44,7 +44,7 @@ public class AnimStarsController : MonoBehaviour
         {
             count++;
 
-            GameObject resObj = Instantiate(ResPrefab, FromTarget, false) as GameObject;
+            GameObject resObj = Instantiate(ResPrefab, FromTarget, false);
             resObj.transform.position = new Vector3(FromTarget.position.x, FromTarget.position.y, _offsetZ);
 
             // Only the last spawned item carries the handler.

@@ -287,8 +287,7 @@ public class AugmentedRealityMain : MonoBehaviour
         randomPosition.y = 0;
         randomPosition.Normalize();
         randomPosition *= distanceRadius;
-        float distance = Vector3.Distance(position, randomPosition);
-        return distance >= distanceRadius ? randomPosition : GetRandomPointAround(position, distanceRadius);
+        return Vector3.Distance(position, randomPosition) >= distanceRadius ? randomPosition : GetRandomPointAround(position, distanceRadius);
     }
     
     /// <summary>

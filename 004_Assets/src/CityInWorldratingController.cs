@@ -54,7 +54,7 @@ public class CityInWorldRatingController : MonoBehaviour {
 
         foreach (var RatingItem in RatingItems)
         {
-            GameObject Item = (GameObject)Instantiate(ItemPrefab);
+            GameObject Item = Instantiate(ItemPrefab);
             Item.transform.SetParent(this.Container.transform, false);
             var Itemcontrol = Item.GetComponent<CityInWorldRatingItemController>();
             Itemcontrol.init(RatingItem);

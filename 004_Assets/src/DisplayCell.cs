@@ -193,11 +193,10 @@ public class DisplayCell
     /// </summary>
     public void setOffset(Point affector, float power)
     {
+        affector = cell.gridPosition.substract(affector);
         // The effect reaches 2.2 times the power in grid units. Cells at or beyond that distance,
         // and the source cell itself (length 0, which would divide by zero), are left untouched.
-        var reach = power * 2.2f;
-        affector = cell.gridPosition.substract(affector);
-        var maxLength = reach;
+        var maxLength = power * 2.2f;
         var length = affector.length;
         if (maxLength <= length || length==0) return;
 
@@ -248,7 +247,7 @@ public class DisplayCell
         // Kills any running ascend or descend tween before starting a new one, so only one chain
         // drives the icon. Y is negated to convert grid rows to world space.
         display.DOKill();
-        var ascend = display.DOLocalMove(new Vector3((float)_offsetTense.x,(float)-_offsetTense.y, display.localPosition.z), 0.2f);
+        var ascend = display.DOLocalMove(new Vector3(_offsetTense.x, -_offsetTense.y, display.localPosition.z), 0.2f);
         ascend.OnComplete(ascendTweenComplete);
     }
 
@@ -349,8 +348,8 @@ public class DisplayCell
         start1.AddListener(start);
         if (sourcePos != null)
         {
-            px = (float)sourcePos.x;
-            py = (float)sourcePos.y;
+            px = sourcePos.x;
+            py = sourcePos.y;
         }
         switch(type)
         {

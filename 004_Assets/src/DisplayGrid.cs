@@ -268,8 +268,7 @@ public class DisplayGrid : DisplayObject
 
 		Func<int, int, bool> checkNext = (int posX, int posY) =>
 		{
-			var cell = level.getCell(posX, posY);
-			return checkCell(cell);
+			return checkCell(level.getCell(posX, posY));
 		};
 
 		Action<Sprite, double, double> draw = (Sprite sprite, double posX, double posY) =>

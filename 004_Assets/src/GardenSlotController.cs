@@ -149,8 +149,6 @@ public class GardenSlotController : MonoBehaviour, IPointerClickHandler
         if (prefab == null)
             return null;
 
-        var go = Instantiate(prefab, _flowerContainer, false);
-
-        return go;
+        return Instantiate(prefab, _flowerContainer, false);
     }
 }

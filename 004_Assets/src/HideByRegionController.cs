@@ -6,7 +6,6 @@ public class HideByRegionController : MonoBehaviour
     {
         string country = JaltaBex.Client.GameManager.Instance.localManager.localStaticDataManager.GetUserDataCountry();
         // The object stays active only where the region allows the logo; decided once at Awake.
-        bool enable = RegionSettings.GetLogoEnabled(country);
-        this.gameObject.SetActive(enable);
+        this.gameObject.SetActive(RegionSettings.GetLogoEnabled(country));
     }
 }

@@ -89,8 +89,7 @@ public class HillCharacterMovementController : MonoBehaviour
             // regardless of frame rate.
             while ((Time.time - startTime) < moveTime)
             {
-                var newPosition = Vector3.Lerp(startPosition, targetPosition, (Time.time - startTime) / moveTime);
-                _transform.localPosition = newPosition;
+                _transform.localPosition = Vector3.Lerp(startPosition, targetPosition, (Time.time - startTime) / moveTime);
                 yield return null;
             }
 
@@ -119,7 +118,6 @@ public class HillCharacterMovementController : MonoBehaviour
         // y changes, x and z keep the start rotation.
         angle = 360f - angle + 90f;
 
-        var newAngle = new Vector3(_startRotation.x, angle, _startRotation.z);
-        return newAngle;
+        return new Vector3(_startRotation.x, angle, _startRotation.z);
     }
 }

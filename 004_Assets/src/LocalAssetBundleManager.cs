@@ -229,11 +229,9 @@ public class LocalAssetBundleManager
         Debug.Log("UnzipZipFile: " + fileName + "| filePath: " + filePath);
         if (_localManager.CheckPathFile(_zipDirectoryPath, fileName))
         {
-            string destPath = _rootDirectoryPath;
-
             try
             {
-                Bundler.Unpack(filePath, destPath);
+                Bundler.Unpack(filePath, _rootDirectoryPath);
             }
             catch
             {

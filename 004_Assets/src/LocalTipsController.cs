@@ -27,8 +27,7 @@ public class LocalTipsController : MonoBehaviour
     private void Init()
     {
         _tips = new List<string>();
-        var assetTip = LocaleManager.instance.DefaultLocaleKeys;
-        foreach (var tip in assetTip)
+        foreach (var tip in LocaleManager.instance.DefaultLocaleKeys)
         {
             // This is a substring match, so any key that contains "eco_slogan" anywhere is
             // included.

@@ -128,9 +128,7 @@ public class NavigateButtonsController : MonoBehaviour
 
     private void CheckSeedAvailbale()
     {
-        bool isAnyHasSeed = GameManager.Instance.playerBl.Wallet.Seeds > 0;
-     
-        SeedIcon.SetActive(isAnyHasSeed);
+        SeedIcon.SetActive(GameManager.Instance.playerBl.Wallet.Seeds > 0);
     }
 
     private void CheckWateringAvailbale()

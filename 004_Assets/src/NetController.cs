@@ -82,8 +82,7 @@ public class NetController : MonoBehaviour
     private IEnumerator GetBytesEnumerator<TData>(string url, Action<WebResponse, TData> completeHandler, Action<float> progressHandler, TData data)
     {
         var request = new UnityWebRequest(url);
-        var downloadHandler = new DownloadHandlerBuffer();
-        request.downloadHandler = downloadHandler;
+        request.downloadHandler = new DownloadHandlerBuffer();
 
         var sendAsynchOperation = request.Send();
         if (progressHandler != null)
@@ -223,8 +222,7 @@ public class NetController : MonoBehaviour
     private IEnumerator SendGetEnumerator<TData>(string url, Action<WebResponse, TData> completeHandler, TData data)
     {
         var request = new UnityWebRequest(url, "GET");
-        var downloadHandler = new DownloadHandlerBuffer();
-        request.downloadHandler = downloadHandler;
+        request.downloadHandler = new DownloadHandlerBuffer();
 
         yield return request.Send();
 
@@ -295,8 +293,7 @@ public class NetController : MonoBehaviour
         uploadHandler.contentType = "application/x-www-form-urlencoded";
         request.uploadHandler = uploadHandler;
 
-        var downloadHandler = new DownloadHandlerBuffer();
-        request.downloadHandler = downloadHandler;
+        request.downloadHandler = new DownloadHandlerBuffer();
 
         yield return request.SendWebRequest();
 

@@ -125,8 +125,7 @@ public class NetManager {
     public bool CheckInternet() {
         // NotReachable is the only state treated as offline. Both carrier and local-network
         // reachability count as possibly online.
-        var isInternetAvailable = (Application.internetReachability != NetworkReachability.NotReachable);
-        return isInternetAvailable;
+        return Application.internetReachability != NetworkReachability.NotReachable;
     }
 
     public void CheckInternetConnection(PingListener completeHandler) {

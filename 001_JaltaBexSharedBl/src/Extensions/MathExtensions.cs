@@ -98,8 +98,7 @@ namespace JaltaBex.Shared.Bl.Extensions
         /// </summary>
         public static int Progression(this int value, int start = 1, double step = 1.0)
         {
-            double result = (((2*start) + (step*(value - 1)))/2.0)*value;
-            return (int) result;
+            return (int) ((((2*start) + (step*(value - 1)))/2.0)*value);
         }
 
         public static bool Between<T>(this T value, T min, T max) where T : IComparable<T>

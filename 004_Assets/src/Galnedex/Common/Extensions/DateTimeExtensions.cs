@@ -11,10 +11,9 @@ namespace Galnedex.Common.Extensions
         public static long ToUnixTimestamp(DateTime dateTime)
         {
             var time = new DateTime(1970, 1, 1, 0, 0, 0); // 1970
-            TimeSpan span = new TimeSpan(dateTime.Ticks - time.Ticks);
             // Integer division truncates toward zero, so times before 1970 round up toward the
             // epoch.
-            return span.Ticks / TimeSpan.TicksPerSecond;
+            return (dateTime.Ticks - time.Ticks) / TimeSpan.TicksPerSecond;
         }
 
         public static DateTime FromUnixTimestamp(long timestamp)
@@ -24,8 +23,7 @@ namespace Galnedex.Common.Extensions
 
         public static double DateTime2MsSince1970(DateTime value)
         {
-            DateTime dt2 = new DateTime(1970, 1, 1, 0, 0, 0, 0);
-            return (value - dt2).TotalMilliseconds;
+            return (value - new DateTime(1970, 1, 1, 0, 0, 0, 0)).TotalMilliseconds;
         }
 
         public static DateTime MsSince19702DateTime(double ms)
@@ -35,8 +33,7 @@ namespace Galnedex.Common.Extensions
 
         public static double MsSince1970(this DateTime value)
         {
-            DateTime dt2 = new DateTime(1970, 1, 1, 0, 0, 0, 0);
-            return (value - dt2).TotalMilliseconds;
+            return (value - new DateTime(1970, 1, 1, 0, 0, 0, 0)).TotalMilliseconds;
         }
 
         public static DateTime MsToDateTime(this double ms)
@@ -46,9 +43,8 @@ namespace Galnedex.Common.Extensions
 
         public static long SecSince1970(this DateTime value)
         {
-            var dt2 = new DateTime(1970, 1, 1, 0, 0, 0, 0);
             // The cast truncates toward zero, so 1.9 s becomes 1 and -1.9 s becomes -1.
-            return (long) (value - dt2).TotalSeconds;
+            return (long) (value - new DateTime(1970, 1, 1, 0, 0, 0, 0)).TotalSeconds;
         }
 
         public static DateTime SecToDateTime(this long sec)
