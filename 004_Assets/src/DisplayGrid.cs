@@ -12,7 +12,7 @@ public class DisplayGrid : DisplayObject
 {
 	/// <summary>
 	/// Pixels per board cell in the stroke texture. Sprites use 100 pixels per unit, so one cell is
-	/// one local unit, and draw uses the same literal 100.
+	/// one local unit.
 	/// </summary>
 	public const int RESOLUTION = 100;
 
@@ -174,7 +174,7 @@ public class DisplayGrid : DisplayObject
 			{
 				Catalogue.FIELD_SIZE_X = _level.sizeX;
 			}
-			if (_level.sizeY > 12)
+			if (_level.sizeY > Catalogue.MAX_FIELD_SIZE_Y)
 			{
 				// This works out to max(FIELD_SIZE_X, MAX_FIELD_SIZE_X - MAX_FIELD_SIZE_Y +
 				// sizeY), so levels taller than 12 rows are scaled as wider fields and shrink to
@@ -285,7 +285,7 @@ public class DisplayGrid : DisplayObject
 
 			// Texture rows run bottom-up, so y is mirrored against sizeY, while board rows grow
 			// downward.
-			fieldStroke.SetPixels((int)(100 * (posX + 0.5)), (int)(100 * (level.sizeY - posY + 1)), 
+			fieldStroke.SetPixels((int)(RESOLUTION * (posX + 0.5)), (int)(RESOLUTION * (level.sizeY - posY + 1)), 
 				(int)sprite.textureRect.width, (int)sprite.textureRect.height, pixels);
 		};
 
