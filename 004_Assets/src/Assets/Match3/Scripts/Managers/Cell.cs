@@ -646,7 +646,7 @@ namespace Assets.Match3.Scripts.Managers
             // An explosive cell detonates instead of being checked for matches.
             if(explosive)
             {
-                explode(1);
+                explode(ItemEffect.EXPLODE);
             }
             else
             {
@@ -672,7 +672,7 @@ namespace Assets.Match3.Scripts.Managers
                 // The curse needs both the item and the level to have a positive lightning value.
                 curse = childItem.staticObject.lightning > 0d && gameLevel.lightning > 0d;
                 // Type 8 still cracks the cell but does not report it as destroyed.
-                if (type != 8)
+                if (type != ItemEffect.SUPERBOMBEXPLOSION)
                 {
                     result = true;
                 }
@@ -705,7 +705,7 @@ namespace Assets.Match3.Scripts.Managers
             return result;
         }
 
-        public void explode(int type = 1, bool force = false, bool queue = false, Cell source = null)
+        public void explode(int type = ItemEffect.EXPLODE, bool force = false, bool queue = false, Cell source = null)
         {
             if (none)
             {
@@ -737,7 +737,7 @@ namespace Assets.Match3.Scripts.Managers
             {
                 // The last argument is weak, so these neighbour cracks never reach the neighbour's
                 // actor.
-                c.crack(0, false, false, true);
+                c.crack(ItemEffect.CRACK, false, false, true);
             }
         }
 
@@ -784,7 +784,7 @@ namespace Assets.Match3.Scripts.Managers
                             }
                             else
                             {
-                                c.destroy(4);
+                                c.destroy(ItemEffect.EXPLODE_BY_BOMB);
                             }
                         }
                     }
@@ -865,9 +865,9 @@ namespace Assets.Match3.Scripts.Managers
             }
             // After success, type 1 is swapped for type 6, which changes only the animation
             // variant passed to the renderer.
-            if (type == 1 && gameLevel.success)
+            if (type == ItemEffect.EXPLODE && gameLevel.success)
             {
-                type = 6;
+                type = ItemEffect.OUT_LINE;
             }
 
             bool prevContainer = false;
@@ -918,7 +918,7 @@ namespace Assets.Match3.Scripts.Managers
             {
                 // The collectable is animated and reported as completed before it is disposed and
                 // its footprint released.
-                renderer.animateCollectable(0, false, null, null);
+                renderer.animateCollectable(ItemEffect.CRACK, false, null, null);
 
                 complete(collectableItem, false);
 
@@ -948,7 +948,7 @@ namespace Assets.Match3.Scripts.Managers
                     {
                         childItem.level--;
                     }
-                    res = 0;
+                    res = ItemEffect.CRACK;
                 }
                 else
                 {
@@ -965,7 +965,7 @@ namespace Assets.Match3.Scripts.Managers
                     {
                         if(complete(childItem, test))
                         {
-                            res = 7;
+                            res = ItemEffect.COLLECT;
                         }
 
                         setNewItem(newIt);
@@ -991,7 +991,7 @@ namespace Assets.Match3.Scripts.Managers
 
                         if(complete(childItem, test))
                         {
-                            res = 7;
+                            res = ItemEffect.COLLECT;
                         }
 
                         if (!test)
@@ -1032,13 +1032,13 @@ namespace Assets.Match3.Scripts.Managers
                     {
                         actor.level--;
                     }
-                    res = 0;
+                    res = ItemEffect.CRACK;
                 }
                 else
                 {
                     if (complete(actor, test))
                     {
-                        res = 7;
+                        res = ItemEffect.COLLECT;
                     }
                     
                     if (!test)
@@ -1167,7 +1167,7 @@ namespace Assets.Match3.Scripts.Managers
         /// </summary>
         private void updateBaseProperties()
         {
-            this._finisherReceiver = staticObject.isSubtype(5);
+            this._finisherReceiver = staticObject.isSubtype(Subtype.FINISHER_RECEIVER);
             this._transport = staticObject.isSubtype(3);
             this._background = staticObject.isSubtype(6);
             this._none = staticObject.isSubtype(1);
@@ -1545,7 +1545,7 @@ namespace Assets.Match3.Scripts.Managers
             {
                 if (!test)
                 {
-                    crack(0, true);
+                    crack(ItemEffect.CRACK, true);
                 }
                 return null;
             }
@@ -1554,7 +1554,7 @@ namespace Assets.Match3.Scripts.Managers
             {
                 if (!test)
                 {
-                    crack(0, true);
+                    crack(ItemEffect.CRACK, true);
                 }
                 return null;
             }
@@ -1609,7 +1609,7 @@ namespace Assets.Match3.Scripts.Managers
 
                 foreach (Cell c in match)
                 {
-                    c.explode(2, false, false, bomb ? this : null);
+                    c.explode(ItemEffect.CREATE_BOMB, false, false, bomb ? this : null);
                     Point distance = new Point(c.posX - posX, c.posY - posY);
                     // With a bomb, cells closer to this cell flash later. This cell waits 2/8 s
                     // and a neighbour 1/8 s.

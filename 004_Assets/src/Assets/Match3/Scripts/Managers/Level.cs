@@ -1143,7 +1143,7 @@ namespace Assets.Match3.Scripts.Managers {
 
                 List<Cell> autoCells = new List<Cell>();
                 foreach (Cell cell in cells) {
-                    if (cell.spawn && cell.actor.staticObject.direction != 0) {
+                    if (cell.spawn && cell.actor.staticObject.direction != Direction.TOP) {
                         autoCells.Add(cell);
                     }
                 }
@@ -1417,7 +1417,7 @@ namespace Assets.Match3.Scripts.Managers {
                 if (isFree) {
                     foreach (Cell cell_ in freeCells) {
                         if (cell_.destroeble) {
-                            cell_.crack(0, false, false, true);
+                            cell_.crack(ItemEffect.CRACK, false, false, true);
                         }
                     }
                     collectables.Remove(item);
@@ -1615,7 +1615,7 @@ namespace Assets.Match3.Scripts.Managers {
 
             UnityAction destroyCompleteAction = () => {
                 trail.dispose();
-                toCell.explode(5, false);
+                toCell.explode(ItemEffect.EXPLODE_BY_RADIO_COMMUNICATOR, false);
             };
 
             addMoved(toCell);
@@ -1648,7 +1648,7 @@ namespace Assets.Match3.Scripts.Managers {
             foreach (Cell cell in _cells) {
                 // Other destroyers on the board are cracked instead of exploded with the rest.
                 if (cell.destroyer && cell != cell1 && cell != cell2) {
-                    cell.crackActor(5);
+                    cell.crackActor(ItemEffect.EXPLODE_BY_RADIO_COMMUNICATOR);
                     continue;
                 }
                 neighborhood.Add(cell);
@@ -1663,7 +1663,7 @@ namespace Assets.Match3.Scripts.Managers {
                 if (offset) {
                     delay += 0.5f;
                 }
-                cell.explode(8, false, offset);
+                cell.explode(ItemEffect.SUPERBOMBEXPLOSION, false, offset);
             }
         }
 
@@ -1831,7 +1831,7 @@ namespace Assets.Match3.Scripts.Managers {
             CellItem icon;
 
             UnityAction callback = () => {
-                cell.destroy(0, true);
+                cell.destroy(ItemEffect.CRACK, true);
                 completeEvent = new UnityEvent();
                 completeEvent.AddListener(updateField);
                 Transition.execute(null, completeEvent);

@@ -194,12 +194,12 @@ namespace Assets.Match3.Scripts.Utilities
 			if (match.to != null)
 				cells.Add(match.to);
 
-			Transition.transit(false, match.from.childItem.icon.instance, null, null, null, null, null, null, null, 1.0, 0.0, null, new AParameter("Shake"), false, false, EffectType.SHAKE.init(match.from.childItem.data, null));
+			Transition.transit(false, match.from.childItem.icon.instance, null, null, null, null, null, null, null, HINT_TIME, HINT_DELAY, null, new AParameter("Shake"), false, false, EffectType.SHAKE.init(match.from.childItem.data, null));
 
 			foreach (Cell cell in cells)
 			{
 				if (match.from != cell && cell.childItem != null && cell.childItem.icon != null)
-					Transition.transit(false, cell.childItem.icon.instance, null, null, null, null, null, null, null, 1.0, 0.0, null, new AParameter("Flash"), false, false, EffectType.FLASH.init(match.from.childItem.data, null));
+					Transition.transit(false, cell.childItem.icon.instance, null, null, null, null, null, null, null, HINT_TIME, HINT_DELAY, null, new AParameter("Flash"), false, false, EffectType.FLASH.init(match.from.childItem.data, null));
 			}
 		}
 
