@@ -74,13 +74,12 @@ namespace JaltaBex.Shared.Bl
             foreach (var r in resources)
             {
                 AmountObject resource = GetResource(r.ObjectId);
-                // The subtraction is stored before the check, so on throw the amount stays
-                // negative and no event fires.
-                resource.Amount -= r.Amount;
-                if (resource.Amount < 0)
+                // Checked before the subtraction, so a refused removal leaves the amount as it was.
+                if (resource.Amount < r.Amount)
                     throw new InvalidOperationException(
                         string.Format("Amount existed resource:{0} in wallet can't be smaller than resource to remove",
                             resource.ObjectId));
+                resource.Amount -= r.Amount;
 
                 InvokeResourceChange(resource);
             }

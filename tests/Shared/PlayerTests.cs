@@ -198,6 +198,8 @@ namespace JaltaBex.Tests.Shared
 
             Assert.Throws<InvalidOperationException>(() => _player.Steward.Spend(new JaltaBex.Shared.Dto.Entity.PricePack {Resources = new[] {11.Gold()}}));
             Assert.Equal(10, _player.Wallet.Gold);
+            Assert.Throws<InvalidOperationException>(() => _player.Wallet.Remove(11.Gold()));
+            Assert.Equal(10, _player.Wallet.Gold);
         }
 
         [Fact]
