@@ -44,6 +44,13 @@ namespace JaltaBex.Tests.Shared
         }
 
         [Fact]
+        public void QuiteEquals_ignores_float_rounding_but_not_real_differences()
+        {
+            Assert.True((1.1f * 3f).QuiteEquals(3.3f));
+            Assert.False(3.3f.QuiteEquals(3.31f));
+        }
+
+        [Fact]
         public void TimeSpan_formats_as_a_time_of_day()
         {
             Assert.Equal("01:30:05", DateTimeExtensions.ToString(new TimeSpan(1, 30, 5), "HH:mm:ss"));

@@ -6,9 +6,9 @@ namespace JaltaBex.Shared.Bl.Extensions
     {
         public static bool QuiteEquals(this float val1, float val2)
         {
-            // Fixed 1e-7 tolerance, smaller than float precision for values above about 1, so
-            // those compare almost exactly.
-            return Math.Abs(val1 - val2) < 0.0000001;
+            // 1e-7 for small values, else one millionth of the larger value, so values apart
+            // only by float rounding compare equal.
+            return Math.Abs(val1 - val2) < Math.Max(0.0000001, 0.000001 * Math.Max(Math.Abs(val1), Math.Abs(val2)));
         }
 
         /// <summary>
