@@ -30,8 +30,7 @@ public class AnimWindowController : BaseWindowController
     }
 
     /// <summary>
-    /// base.Close is called here and again in the default CloseComplete, so overrides decide
-    /// whether the second call happens.
+    /// The window closes here; CloseComplete is only a hook for what must follow the close.
     /// </summary>
     private void CloseAnimCompleteHandler()
     {
@@ -41,7 +40,6 @@ public class AnimWindowController : BaseWindowController
 
     public virtual void CloseComplete()
     {
-        base.Close();
     }
 
     /// <summary>
