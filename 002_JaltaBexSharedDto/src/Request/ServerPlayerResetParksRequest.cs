@@ -7,7 +7,7 @@ namespace JaltaBex.Shared.Dto.Request
     /// </summary>
     [Serializable]
     [RequestBind(Name = MethodStrings.ServerPlayerResetParks)]
-    public class ServerPlayerResetParksRequest : ServerRequest
+    public class ServerPlayerResetParksRequest : ServerPlayerRequest
     {
     }
 }
